@@ -1,0 +1,98 @@
+using CALLENEX.DataLib.API;
+using CALLENEX.DataLib.Core;
+using CALLENEX.DataLib.Interfaces;
+using CALLENEX.DataLib.Models;
+using SQLite.Net;
+using SQLite.Net.Async;
+using SQLiteNetExtensions.Extensions;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace CALLENEX.DataLib
+{
+    public partial class DataManager
+    {
+        public delegate void CustomEventHandler(string message);
+        public delegate void DownloadProgressHandler(int bookId, float progress);
+        public delegate void EmptyEventHandler();
+
+        internal async Task<bool> RemoveBookmarks(List<Bookmark> bookmarks)
+        {
+            try
+            {
+                if (NetworkHelper.IsNetworkAvailable())
+                {
+                    // The server response is not checked; the local table is refreshed from the
+                    // server whether or not the removal succeeded.
+                    bool IsSuccess = await Request.PostReader<List<Bookmark>>(API.Type.RemoveBookmark, bookmarks);
+                    // Only the first bookmark's book is refreshed, so the list is expected to hold
+                    // marks of one book; an empty list throws here and yields false.
+                    await UpdateBookmarks(bookmarks[0]?.bookId.ToString()); //update db
+                    return true;
+                }
+                else
+                {
+                    // Offline, marks are only flagged as deleted and kept in the table rather than
+                    // removed.
+                    foreach(var bookmark in bookmarks)
+                    {
+                        bookmark.IsDeleted = true;
+                        Database.Update(bookmark);
+                    }
+                    return true;
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Returns an empty list when offline or on any failure, so callers cannot tell "no
+        /// bookmarks" from "could not reach the server".
+        /// </summary>
+        internal async Task<List<Bookmark>> UpdateBookmarks(string bookId)
+        {
+            if (!NetworkHelper.IsNetworkAvailable())
+            {
+                return new List<Bookmark>();
+            }
+
+            try
+            {
+                var result = await Request.PostReader<List<Bookmark>>(API.Type.GetBookmarks, UserId, bookId);
+                if (result != null)
+                {
+                    var db = Database.Table<Bookmark>().Where((Bookmark x) => x.bookId.Equals(bookId)).ToList();
+                    // The local copy is rewritten only when the counts differ; equal counts with
+                    // different contents leave the table as it is.
+                    if (result.Count != db.Count)
+                    {
+                        for (int i = 0; i < result.Count; i++)
+                        {
+                            // A fresh record is built so the local flags (IsAdded, IsDeleted and
+                            // the pending flags) start as false for every row taken from the
+                            // server.
+                            Database.InsertOrReplace(new Bookmark
+                            {
+                                Id = result[i].Id,
+                                bookId = result[i].bookId,
+                                location = result[i].location,
+                                Timestamp = result[i].Timestamp,
+                                custId = result[i].custId
+                            });
+                        }
+                    }
+                }
+                return result.ToList();
+            }
+            catch (Exception)
+            { 
+                return new List<Bookmark>();
+            }
+        }  
+    }
+}

@@ -1,0 +1,7 @@
+namespace CALLENEX.DataLib.Interfaces
+{
+    public interface INetworkHelper
+    {
+        bool IsNetworkAvailable();
+    }
+}

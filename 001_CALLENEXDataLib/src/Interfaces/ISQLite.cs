@@ -1,0 +1,9 @@
+using SQLite.Net;
+
+namespace CALLENEX.DataLib.Interfaces
+{
+	public interface ISQLite
+	{
+		SQLiteConnection GetConnection();
+	}
+}

@@ -1,0 +1,28 @@
+using SQLite.Net.Attributes;
+
+namespace CALLENEX.DataLib.Models
+{
+    /// <summary>
+    /// Bookmark row. The location must be unique across the whole table, not just within one book.
+    /// </summary>
+    public class Bookmark
+    {
+        [PrimaryKey, AutoIncrement]
+        public int Id { get; set; }
+
+        public int custId { get; set; }
+        public int bookId { get; set; }
+        [Unique]
+        public string location { get; set; }
+        public string date { get; set; }
+        public string bookmark_text { get; set; }
+        public string Timestamp { get; set; }
+        /// <summary>
+        /// These flags are only set locally; rows rebuilt from the server reset them to false.
+        /// </summary>
+        public bool IsAdded { get; set; }
+        public bool IsDeleted { get; set; }
+        public bool PendingAdded { get; set; }
+        public bool PendingDeleted { get; set; }
+    }
+}

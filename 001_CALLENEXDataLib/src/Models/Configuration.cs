@@ -1,0 +1,15 @@
+using SQLite.Net.Attributes;
+
+namespace CALLENEX.DataLib.Models
+{
+    /// <summary>
+    /// A key and value setting kept in SQLite, with one row per key.
+    /// </summary>
+    class Configuration
+    {
+        [PrimaryKey]
+        public string Key { get; set; }
+        [Indexed]
+        public string Value { get; set; }
+    }
+}
