@@ -227,7 +227,7 @@ namespace CALLENEX.DataLib
 
             try
             {
-                var rootFolder = System.IO.Path.Combine(DependencyServiceManager.Get<IFileHelper>().GetRootFolder(), bookId);
+                var rootFolder = System.IO.Path.Combine(FileManager.GetFullPath(""), bookId);
                 var tempZipFolder = System.IO.Path.Combine(rootFolder, "temp.zip");
                 if (File.Exists(tempZipFolder))
                 {
@@ -423,7 +423,7 @@ namespace CALLENEX.DataLib
 
         public async Task<RankResponse> GetProductRank(string categoryId, string genreId, string productId)
         {
-            var result = await Request.GetProductRank(categoryId, genreId, productId);
+            var result = await GetRankData(categoryId, genreId, productId);
             return (result);
         }
 
@@ -521,7 +521,7 @@ namespace CALLENEX.DataLib
 
         public async Task<LoginResponse> GetMSISDN()
         {
-            return await Request.Get<LoginResponse>(Type.GetMSISDN, "");
+            return await GetMsisnd();
         }
 
 
@@ -578,18 +578,6 @@ namespace CALLENEX.DataLib
         }
         #endregion Bookmarks
 
-
-        /// <summary>
-        /// Pulls the updated Bookmark objects and fille the current models. 
-        /// </summary>
-        /// <param name="bookId">The book identifier.</param>
-        /// <returns></returns>
-        private async Task<List<Bookmark>> UpdateBookmarks(string bookId)
-        {
-            var bookmarks = Database.Table<Bookmark>().Where(x => x.bookId.Equals(bookId)).ToList();
-
-            return bookmarks;
-        }
 
         public async Task<List<ProductBook>> GetProductsOfGroup(int groupId)
         {

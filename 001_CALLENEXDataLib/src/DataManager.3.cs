@@ -70,7 +70,7 @@ namespace CALLENEX.DataLib
                 // Local highlights are pushed to the server first and only then fetched back. If
                 // the push reports failure, the server copy is not fetched and the cached list is
                 // returned unchanged.
-                if (await Request.PostReaderListData(Type.SaveHighlights, finalResult)){
+                if (await Request.PostReaderListData<List<HighlightModel>>(Type.SaveHighlights, finalResult)){
                     var getResult = await Request.PostReader<List<HighlightModel>>(Type.GetHighlights, UserId, bookId);
                     if (getResult == null)
                     {
@@ -405,15 +405,6 @@ namespace CALLENEX.DataLib
 
             return dataToPost;
         }
-        #endregion
-
-        #region PromotionDialogue
-        public async Task<List<PromotionDialogueProducts>> GetPromotionDialogueProducts()
-        {
-            var promotionProducts = await Request.PostGeneric(Type.GetPromotionProducts, (Dictionary < string, string > )null);
-            return promotionProducts;
-        }
-
         #endregion
 
         public async Task RemoveCachedContent()

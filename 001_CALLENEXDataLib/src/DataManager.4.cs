@@ -2,7 +2,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using CALLENEX.DataLib.API;
 using SQLite.Net;
-using SQLiteNetExtensions.Extensions;
 using CALLENEX.DataLib.Models;
 using System;
 using System.Collections.Generic;
@@ -88,13 +87,13 @@ namespace CALLENEX.DataLib
             {
                 // Not awaited: the cached journals are returned at once and the local table is
                 // refreshed in the background, so this call sees the rows from before the refresh.
-                UpdateJournalPackageData(PackageId);
+                UpdateJournalData(PackageId);
 
                 return lstJournals;
             }
 
             // An empty cache has nothing to show, so here the caller waits for the download.
-            return await UpdateJournalPackageData(PackageId);
+            return await UpdateJournalData(PackageId);
         }
 
         #region Promotion Books

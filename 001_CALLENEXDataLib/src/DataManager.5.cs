@@ -10,8 +10,7 @@ using Newtonsoft.Json;
 
 using SQLite.Net;
 using System.Threading.Tasks;
-using CALLENEX.DataLib.Wishlist;
-using CALLENEX.DataLib.Constants;
+using Type = CALLENEX.DataLib.API.Type;
 
 namespace CALLENEX.DataLib
 {

@@ -10,7 +10,6 @@ using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using CALLENEX.DataLib.Helpers;
 using Newtonsoft.Json;
-using SQLiteNetExtensions.Extensions;
 using System.Net.Http;
 using SQLite;
 using IO = System.IO;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using CALLENEX.DataLib.Storage;
 using SQLite.Net;
 using Newtonsoft.Json;
 using System.Linq;
 using CALLENEX.DataLib.Models;
-using SQLiteNetExtensions.Extensions;
 using System.Threading.Tasks;
 using System.Net.Http;
 
@@ -25,7 +23,7 @@ namespace CALLENEX.DataLib {
 				ItemHashTable packData = Database.Table<ItemHashTable>().First(x => x.Id.Equals(packId + "_PackProducts"));
 
 				var bookHolder = JsonConvert.DeserializeObject<ProductBookHolder>(packData.Data);
-				var book = bookHolder?.Products?.FirstOrDefault(x => x.productID.Equals(productId));
+				var book = bookHolder?.Products?.FirstOrDefault(x => x.ID.Equals(productId));
 				// If the product is not in the pack, book is null, this line throws and nothing is
 				// written.
 				book.last_download_read = DateTime.Now.ToString();
@@ -113,29 +111,6 @@ namespace CALLENEX.DataLib {
 
 			}
 
-		}
-
-		public async Task<List<Bookmark>> UpdateBookmarks(string bookId) {
-			if (NetworkHelper.IsNetworkAvailable()) {
-				var bookmarks = await API.Request.PostReader<List<Bookmark>>(API.Type.GetBookmarks, UserId, bookId);
-
-				// Clears bookmarks for every book, not only bookId, before inserting the server
-				// list.
-				Database.DeleteAll<Bookmark>();
-
-				if (bookmarks != null) {
-					foreach (var bookmark in bookmarks) {
-						try {
-							Database.Insert(bookmark);
-						}
-						catch (Exception) {
-						}
-					}
-				}
-				return bookmarks;
-			}
-
-			return Database.Table<Bookmark>().Where(x => x.bookId.Equals(bookId) && x.IsDeleted != true)?.ToList();
 		}
 
 		public async Task<bool> AddBookmarks(List<Bookmark> bookmarks) {

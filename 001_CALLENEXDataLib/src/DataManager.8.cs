@@ -1,10 +1,7 @@
 using CALLENEX.DataLib.API;
-using CALLENEX.DataLib.Core;
 using CALLENEX.DataLib.Interfaces;
 using CALLENEX.DataLib.Models;
 using SQLite.Net;
-using SQLite.Net.Async;
-using SQLiteNetExtensions.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -51,14 +48,14 @@ namespace CALLENEX.DataLib
         }
 
         /// <summary>
-        /// Returns an empty list when offline or on any failure, so callers cannot tell "no
-        /// bookmarks" from "could not reach the server".
+        /// Offline, the stored marks of the book that are not flagged deleted are returned. Any
+        /// failure online returns an empty list.
         /// </summary>
         internal async Task<List<Bookmark>> UpdateBookmarks(string bookId)
         {
             if (!NetworkHelper.IsNetworkAvailable())
             {
-                return new List<Bookmark>();
+                return Database.Table<Bookmark>().Where(x => x.bookId.Equals(bookId) && x.IsDeleted != true).ToList();
             }
 
             try

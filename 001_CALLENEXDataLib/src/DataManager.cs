@@ -8,8 +8,6 @@ using CALLENEX.DataLib.Interfaces;
 using CALLENEX.DataLib.Models;
 using Newtonsoft.Json;
 using SQLite.Net;
-using SQLite.Net.Interop;
-using SQLiteNetExtensions.Extensions;
 using CALLENEX.DataLib.API;
 
 namespace CALLENEX.DataLib
@@ -266,12 +264,12 @@ namespace CALLENEX.DataLib
                 var result = JsonConvert.DeserializeObject<MagazinePackageHolder>(data.Data);
 
                 if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
-                    UpdateMagazinePackProducts(updatedPhonenumber);
+                    GetMagazinePackage(updatedPhonenumber);
                 return result;
             }
             else
             {
-                return await UpdateMagazinePackProducts(updatedPhonenumber);
+                return await GetMagazinePackage(updatedPhonenumber);
             }
         }
 
@@ -299,12 +297,12 @@ namespace CALLENEX.DataLib
                 var result = JsonConvert.DeserializeObject<MagazinePackageHolder>(data.Data);
 
                 if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
-                    UpdateJournalPackProducts(updatedPhonenumber);
+                    GetMagazinePackageData(updatedPhonenumber);
                 return result;
             }
             else
             {
-                return await UpdateJournalPackProducts(updatedPhonenumber);
+                return await GetMagazinePackageData(updatedPhonenumber);
             }
         }
 

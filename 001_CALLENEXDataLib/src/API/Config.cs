@@ -7,11 +7,16 @@ namespace CALLENEX.DataLib.API
     /// </summary>
     internal static class Config
     {
-        internal static string BaseUrl { get => "https://reader-portal.example/EBooksAPI/apiV1/index.php/"; }
+        /// <summary>
+        /// The server's address, from the CALLENEX_SERVER setting (for example http://127.0.0.1:5080/).
+        /// </summary>
+        private static string Server { get => System.Environment.GetEnvironmentVariable("CALLENEX_SERVER") ?? "https://reader-portal.example/"; }
 
-        internal static string ReaderBaseUrl { get => "https://reader-portal.example/API/"; }
+        internal static string BaseUrl { get => Server + "EBooksAPI/apiV1/index.php/"; }
 
-        internal static string eComBaseUrl { get => "https://reader-portal.example/ecomapi/"; }
+        internal static string ReaderBaseUrl { get => Server + "API/"; }
+
+        internal static string eComBaseUrl { get => Server + "ecomapi/"; }
 
         /// <summary>
         /// Filled only once, in the static constructor; after that it is only read.

@@ -662,7 +662,7 @@ namespace CALLENEX.DataLib.API
 			return default(T);
 		}
 
-		public static async Task<T> GetForPayment<T>(Type type, string transId, string otp)
+		public static async Task<T> GetForPayment<T>(Type type, string transId, string otp = null)
 		{
             var url = (type != Type.ResendPaymentOTP) ? Config.GeteComFullURL(type).Replace("{0}", transId.ToString()).Replace("{1}", otp.ToString()) : Config.GeteComFullURL(type).Replace("{0}", transId.ToString());
 

@@ -1,4 +1,5 @@
-using SQLite.Net.Attributes;
+using SQLite;
+using System.Collections.Generic;
 using SQLiteNetExtensions.Attributes;
 
 namespace CALLENEX.DataLib.Models
@@ -111,5 +112,21 @@ namespace CALLENEX.DataLib.Models
         public string RentCampaignPrice { get; set; }
 
         public string RentCampaignEndDate { get; set; }
+
+        public string productID { get; set; }
+
+        public string PackId { get; set; }
+
+        /// <summary>
+        /// The numeric product id; not stored, since SQLite column names ignore case and ID is the key.
+        /// </summary>
+        [Ignore]
+        public int id { get; set; }
+
+        /// <summary>
+        /// The packages that hold this product, each with its own download URL.
+        /// </summary>
+        [Ignore]
+        public List<ProductPackage> PackageList { get; set; }
     }
 }

@@ -1,4 +1,3 @@
-using SQLite.Net.Attributes;
 using System.Collections.Generic;
 
 namespace CALLENEX.DataLib.Models

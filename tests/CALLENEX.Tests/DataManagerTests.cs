@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using CALLENEX.DataLib;
+using CALLENEX.DataLib.Interfaces;
+using CALLENEX.DataLib.Models;
+using SQLite.Net;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CALLENEX.Tests
+{
+    /// <summary>
+    /// DataManager over a real SQLite file; no server is reachable (CALLENEX_SERVER points at a closed port).
+    /// </summary>
+    public class DataManagerTests : IDisposable
+    {
+        private readonly string folder = Directory.CreateTempSubdirectory("callenex").FullName;
+        private readonly Network network = new Network();
+
+        static DataManagerTests()
+        {
+            Environment.SetEnvironmentVariable("CALLENEX_SERVER", "http://127.0.0.1:9/");
+        }
+
+        private SQLiteConnection Connection() => new SQLiteConnection(Path.Combine(folder, "callenex.db"));
+
+        private DataManager Open() => new DataManager(Connection(), null, network, null);
+
+        [Fact]
+        public async Task SettingsAndSignInStateAreReadBackFromTheirRows()
+        {
+            var first = Open();
+            Assert.False(first.IsLoggedIn);
+            Assert.Equal("false", first.isAppLauchedFirstTime);
+            await first.SetSelectedLanguage("English");
+            first.UpdateFirstLaunch();
+            first.Database.Execute("INSERT INTO Configuration (Key, Value) VALUES (?, ?), (?, ?)", "Token", "token-1", "user_id", "7");
+
+            var next = Open();
+            Assert.Equal("English", next.SelectedLanguage);
+            Assert.Equal("true", next.isAppLauchedFirstTime);
+            Assert.True(next.IsLoggedIn);
+            Assert.Equal("7", next.UserId);
+            Assert.Equal("token-1", DataManager.Cookie);
+        }
+
+        [Fact]
+        public async Task CachedPromotionIsServedUntilMarkedSeen()
+        {
+            var manager = Open();
+            manager.Database.Insert(new PromotionDialogueProducts { ID = "1", Status = (int)BookStatusType.Promotion });
+            manager.Database.Insert(new PromotionDialogueProducts { ID = "2", Status = (int)BookStatusType.Promotion, isAlreadyShown = true });
+            manager.Database.Insert(new PromotionDialogueProducts { ID = "3", Status = 0 });
+
+            var shown = await manager.GetPromotionDialogueProducts();
+            Assert.Equal("1", Assert.Single(shown).ID);
+
+            await manager.MarkPromotionAsSeen(shown[0]);
+            Assert.Empty(await manager.GetPromotionDialogueProducts());
+        }
+
+        [Fact]
+        public void LastViewedPageIsKeptPerBook()
+        {
+            var manager = Open();
+            Assert.Equal(0, manager.GetLastViewedPage(12));
+            manager.SetLastViewedPage(12, 40);
+            manager.SetLastViewedPage(13, 2);
+            manager.SetLastViewedPage(12, 41);
+            Assert.Equal(41, Open().GetLastViewedPage(12));
+        }
+
+        [Fact]
+        public async Task OfflineBookmarksComeFromTheLocalRows()
+        {
+            network.Available = false;
+            var manager = Open();
+            manager.Database.Insert(new Bookmark { bookId = 5, location = "p1" });
+            manager.Database.Insert(new Bookmark { bookId = 5, location = "p2", IsDeleted = true });
+            manager.Database.Insert(new Bookmark { bookId = 6, location = "p3" });
+
+            var marks = await manager.GetBookmarks("5");
+            Assert.Equal("p1", Assert.Single(marks).location);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+
+        private class Network : INetworkHelper
+        {
+            public bool Available = true;
+
+            public bool IsNetworkAvailable() => Available;
+        }
+    }
+}
