@@ -36,7 +36,7 @@ namespace CALLENEX.DataLib
         /// </summary>
         public async Task<ResponseModel> Logout()
         {
-            var response = await Request.Get<ResponseModel>(Type.Logout);
+            var response = await Request.GetMyData<ResponseModel>(Type.Logout, "");
 
             var responseModel = response.Result.FirstOrDefault();
 
@@ -462,6 +462,11 @@ namespace CALLENEX.DataLib
         public async Task<PaymentResponseModel> ResendOTPForPayment(string transId)
         {
             return await Request.GetForPayment<PaymentResponseModel>(Type.ResendPaymentOTP, transId);
+        }
+
+        public async Task<PaymentResponseModel> UnsubscribePack(string productId, string price, string mobile, string transId, string subscriptionType, string frequency)
+        {
+            return await Request.Get<PaymentResponseModel>(Type.UnsubscribePack, new List<string> { productId, price, mobile, transId, subscriptionType, frequency });
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace CALLENEX.DataLib
                     var getResult = await Request.PostReader<List<HighlightModel>>(Type.GetHighlights, UserId, bookId);
                     if (getResult == null)
                     {
-                        return new List<HighlightModel>();
+                        return finalResult;
                     }
                     Database.InsertOrReplace(new ItemHashTable
                     {
@@ -278,6 +278,7 @@ namespace CALLENEX.DataLib
                || (this.Database.Table<ItemHashTable>().Any(x => x.Id == "Suggestions") && (DateTime.Now.Subtract(this.Database.Table<ItemHashTable>().First(x => x.Id == "Suggestions").Updated).TotalMinutes >= 30)))
             {
                 var suggestionsResponse = await Request.GetData<SuggestionsResponse>(Type.GetSuggestions, "test");
+                if (suggestionsResponse == null) return;
                 Database.InsertOrReplace(new ItemHashTable
                 {
                     Id = "Suggestions",

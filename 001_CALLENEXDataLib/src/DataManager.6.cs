@@ -24,7 +24,7 @@ namespace CALLENEX.DataLib
         {
             try
             {
-                string packageKey = "JournalPackage";
+                string packageKey = "JournalPackageHolder";
                 var response = await Request.GetData<List<MagazinePackageHolder>>(mptlib.Type.GetJournalPack, phoneNumber);
                 MagazinePackageHolder package = new MagazinePackageHolder();
                 if (response != null)

@@ -274,7 +274,8 @@ namespace CALLENEX.DataLib
         }
 
         /// <summary>
-        /// Same pattern as GetMagazinePackData under the "JournalPackage" key.
+        /// Same pattern as GetMagazinePackData under the "JournalPackageHolder" key ("JournalPackage"
+        /// holds the Bookpack of GetNewJournalPackData).
         /// </summary>
         public async Task<MagazinePackageHolder> GetJournalPackData()
         {
@@ -288,7 +289,7 @@ namespace CALLENEX.DataLib
                 updatedPhonenumber = MobileNumber.ToString();
             }
 
-            var key = "JournalPackage";
+            var key = "JournalPackageHolder";
 
             if (Database.Table<ItemHashTable>().Any(x => x.Id == key))
             {
