@@ -1224,6 +1224,972 @@ namespace CALLENEX.Droid {
             public const int youMayLikeLayout=2131558691;
             
             public const int youMayLikeThumbRecycler=2131558693;
+            
+            public const int BtnApply=2131559009;
+            
+            public const int BtnCancelFilter=2131559010;
+            
+            public const int Btn_Category=2131559011;
+            
+            public const int Btn_Currency=2131559012;
+            
+            public const int Btn_Genre=2131559013;
+            
+            public const int Btn_Language=2131559014;
+            
+            public const int Btn_Latest=2131559015;
+            
+            public const int Btn_Price=2131559016;
+            
+            public const int Button_Sort=2131559017;
+            
+            public const int ComingSoon=2131559018;
+            
+            public const int Description=2131559019;
+            
+            public const int EndDateValue=2131559020;
+            
+            public const int FifthRadioButton=2131559021;
+            
+            public const int FifthRadioButton_TextView=2131559022;
+            
+            public const int FirstRadioButton=2131559023;
+            
+            public const int FirstRadioButtonOuter=2131559024;
+            
+            public const int FirstRadioButton_Price=2131559025;
+            
+            public const int FirstRadioButton_TextView=2131559026;
+            
+            public const int FourthRadioButton=2131559027;
+            
+            public const int HtmlLayoutContainer=2131559028;
+            
+            public const int Img_Cancel=2131559029;
+            
+            public const int Img_SearchIcon=2131559030;
+            
+            public const int Img_clearSearch=2131559031;
+            
+            public const int ItemBody=2131559032;
+            
+            public const int Listview_Sub_FilterList=2131559033;
+            
+            public const int MainTitle=2131559034;
+            
+            public const int MyBooksComingSoonLayout=2131559035;
+            
+            public const int MybookViewPager=2131559036;
+            
+            public const int No_Content_View=2131559037;
+            
+            public const int PackDescription=2131559038;
+            
+            public const int Rly_layout_error=2131559039;
+            
+            public const int SecondRadioButton=2131559040;
+            
+            public const int SecondRadioButtonOuter=2131559041;
+            
+            public const int SecondRadioButton_DateRange=2131559042;
+            
+            public const int SecondRadioButton_Detail=2131559043;
+            
+            public const int SecondRadioButton_Price=2131559044;
+            
+            public const int SecondRadioButton_TextView=2131559045;
+            
+            public const int SecondRadioButton_Title=2131559046;
+            
+            public const int SecondRadioButton_pc=2131559047;
+            
+            public const int StartDateValue=2131559048;
+            
+            public const int ThirdRadioButton=2131559049;
+            
+            public const int ThirdRadioButtonOuter=2131559050;
+            
+            public const int ThirdRadioButton_Price=2131559051;
+            
+            public const int ThirdRadioButton_TextView=2131559052;
+            
+            public const int ThumbnailImage=2131559053;
+            
+            public const int TitleSubChapterText=2131559054;
+            
+            public const int Txt_ResultCount=2131559055;
+            
+            public const int Txt_search=2131559056;
+            
+            public const int ac_searchEdit=2131559057;
+            
+            public const int actionbar_title=2131559058;
+            
+            public const int addCommentImgView=2131559059;
+            
+            public const int addHighlightAndCommentLayout=2131559060;
+            
+            public const int addHighlightImgView=2131559061;
+            
+            public const int addNoteImgView=2131559062;
+            
+            public const int addTextImgView=2131559063;
+            
+            public const int animation1=2131559064;
+            
+            public const int app_discover=2131559065;
+            
+            public const int arrowBackImgView=2131559066;
+            
+            public const int bookCoverImage=2131559067;
+            
+            public const int bookImg=2131559068;
+            
+            public const int bookName=2131559069;
+            
+            public const int bookPackCover=2131559070;
+            
+            public const int bookTitle=2131559071;
+            
+            public const int bookView=2131559072;
+            
+            public const int bookViewForFixedOrEpub=2131559073;
+            
+            public const int bookViewLinearLayout=2131559074;
+            
+            public const int book_daily_package_layout=2131559075;
+            
+            public const int book_daily_radio_btn=2131559076;
+            
+            public const int book_monthly_package_layout=2131559077;
+            
+            public const int book_monthly_radio_btn=2131559078;
+            
+            public const int book_pack_daily=2131559079;
+            
+            public const int book_pack_desc=2131559080;
+            
+            public const int book_pack_monthly=2131559081;
+            
+            public const int book_pack_promotion_desc=2131559082;
+            
+            public const int bookmarkContentTextView=2131559083;
+            
+            public const int bookmarkImgView=2131559084;
+            
+            public const int bookmarkLabelTextView=2131559085;
+            
+            public const int bookmarkTitleTextView=2131559086;
+            
+            public const int bookmarksLayout=2131559087;
+            
+            public const int booksListview=2131559088;
+            
+            public const int btnAddMagazine=2131559089;
+            
+            public const int btnAddToWishlist=2131559090;
+            
+            public const int btnBack=2131559091;
+            
+            public const int btnBillingInformation=2131559092;
+            
+            public const int btnCancelFilter=2131559093;
+            
+            public const int btnCategoryShowAll=2131559094;
+            
+            public const int btnClearSearch=2131559095;
+            
+            public const int btnCloseFilter=2131559096;
+            
+            public const int btnDownloadBook=2131559097;
+            
+            public const int btnDownloadMyIBooks=2131559098;
+            
+            public const int btnDownloadProductPackNewVersion=2131559099;
+            
+            public const int btnDownloadStatus=2131559100;
+            
+            public const int btnEditorEmail=2131559101;
+            
+            public const int btnExpiredProductPackNewVersion=2131559102;
+            
+            public const int btnExplore=2131559103;
+            
+            public const int btnFilterCategory=2131559104;
+            
+            public const int btnFilterClose=2131559105;
+            
+            public const int btnFilterGenre=2131559106;
+            
+            public const int btnFilterLanguage=2131559107;
+            
+            public const int btnFilterPackage=2131559108;
+            
+            public const int btnFilterPrice=2131559109;
+            
+            public const int btnFilterSort=2131559110;
+            
+            public const int btnFilterX=2131559111;
+            
+            public const int btnFragBooks=2131559112;
+            
+            public const int btnFragEBookCombo=2131559113;
+            
+            public const int btnFragJournalPack=2131559114;
+            
+            public const int btnFragMagazinePack=2131559115;
+            
+            public const int btnFreeItemDelete=2131559116;
+            
+            public const int btnGenre=2131559117;
+            
+            public const int btnJournalSubscribe=2131559118;
+            
+            public const int btnOpenMyIBooks=2131559119;
+            
+            public const int btnPricePlan=2131559120;
+            
+            public const int btnPromotionalRow=2131559121;
+            
+            public const int btnReadBook=2131559122;
+            
+            public const int btnRentAgain=2131559123;
+            
+            public const int btnSampleMyIBooks=2131559124;
+            
+            public const int btnSaveNote=2131559125;
+            
+            public const int btnSearchBox=2131559126;
+            
+            public const int btnSend=2131559127;
+            
+            public const int btnShowAllBooksPack=2131559128;
+            
+            public const int btnShowFilter=2131559129;
+            
+            public const int btnSortOrder=2131559130;
+            
+            public const int btnSubscribePack=2131559131;
+            
+            public const int btnVeiwAll=2131559132;
+            
+            public const int btnWish=2131559133;
+            
+            public const int btn_bookdowload=2131559134;
+            
+            public const int btn_buyproduct=2131559135;
+            
+            public const int btn_cancel=2131559136;
+            
+            public const int btn_delete=2131559137;
+            
+            public const int btn_delete_product=2131559138;
+            
+            public const int btn_fragBooks=2131559139;
+            
+            public const int btn_open=2131559140;
+            
+            public const int btn_read=2131559141;
+            
+            public const int btn_save=2131559142;
+            
+            public const int buy_book_package_btn=2131559143;
+            
+            public const int buy_daily_package_montly=2131559144;
+            
+            public const int buy_daily_package_yearly=2131559145;
+            
+            public const int cancelSearchBtn=2131559146;
+            
+            public const int cancelSearchImgView=2131559147;
+            
+            public const int catIcon=2131559148;
+            
+            public const int catLabel=2131559149;
+            
+            public const int categoryBar=2131559150;
+            
+            public const int categoryImage=2131559151;
+            
+            public const int closeAddNotePopUp=2131559152;
+            
+            public const int closeButton=2131559153;
+            
+            public const int closeNotesNHighlightsButton=2131559154;
+            
+            public const int close_promotion=2131559155;
+            
+            public const int closesearch=2131559156;
+            
+            public const int connectivityContainer=2131559157;
+            
+            public const int containerNav=2131559158;
+            
+            public const int contentInPackDesc=2131559159;
+            
+            public const int contentList=2131559160;
+            
+            public const int content_detail=2131559161;
+            
+            public const int content_frame=2131559162;
+            
+            public const int copyright=2131559163;
+            
+            public const int cover=2131559164;
+            
+            public const int crossImageView=2131559165;
+            
+            public const int dailyPackPriceDaily=2131559166;
+            
+            public const int dailyPackPriceMonthly=2131559167;
+            
+            public const int dailyTxt=2131559168;
+            
+            public const int daily_monthly_button=2131559169;
+            
+            public const int daily_radioBtn=2131559170;
+            
+            public const int daily_radioBtn_section=2131559171;
+            
+            public const int dateTextView=2131559172;
+            
+            public const int deleteIcon=2131559173;
+            
+            public const int deleteImgView=2131559174;
+            
+            public const int delete_bookmark=2131559175;
+            
+            public const int descMagazine=2131559176;
+            
+            public const int discovery_button=2131559177;
+            
+            public const int drawer=2131559178;
+            
+            public const int drawer_wrapper=2131559179;
+            
+            public const int editTextPassword=2131559180;
+            
+            public const int editValue=2131559181;
+            
+            public const int enteredOtp=2131559182;
+            
+            public const int errorHideCartLayout=2131559183;
+            
+            public const int errorLoadingDataLayout=2131559184;
+            
+            public const int errorTextView=2131559185;
+            
+            public const int et_OTP=2131559186;
+            
+            public const int favouriteButton=2131559187;
+            
+            public const int filterApplyBtn=2131559188;
+            
+            public const int filterCancelBtn=2131559189;
+            
+            public const int filterCloseBtn=2131559190;
+            
+            public const int filterContainer=2131559191;
+            
+            public const int filterContainerLayout=2131559192;
+            
+            public const int filterOptionListView=2131559193;
+            
+            public const int firstLayout=2131559194;
+            
+            public const int fontSizeScrollView=2131559195;
+            
+            public const int freeProducts=2131559196;
+            
+            public const int fullPackPriceDaily=2131559197;
+            
+            public const int fullPackPriceMonthly=2131559198;
+            
+            public const int genreV=2131559199;
+            
+            public const int headerLayout=2131559200;
+            
+            public const int heading_data=2131559201;
+            
+            public const int highlight=2131559202;
+            
+            public const int home_button=2131559203;
+            
+            public const int home_icon=2131559204;
+            
+            public const int home_layout=2131559205;
+            
+            public const int imageRuler=2131559206;
+            
+            public const int imageView5=2131559207;
+            
+            public const int imageView_thumbnail=2131559208;
+            
+            public const int imageview_carousel_item_book_image=2131559209;
+            
+            public const int imgDeleteBookmark=2131559210;
+            
+            public const int imgFilter=2131559211;
+            
+            public const int imgViewExpandPageSlider=2131559212;
+            
+            public const int img_clearSearch=2131559213;
+            
+            public const int img_find=2131559214;
+            
+            public const int img_fragBooks=2131559215;
+            
+            public const int img_fragJournal=2131559216;
+            
+            public const int img_fragMagazine=2131559217;
+            
+            public const int img_fragMyBooks=2131559218;
+            
+            public const int img_thumbnail=2131559219;
+            
+            public const int imgvwSearch=2131559220;
+            
+            public const int isBookNum=2131559221;
+            
+            public const int itemGroup=2131559222;
+            
+            public const int itemImage=2131559223;
+            
+            public const int itemName=2131559224;
+            
+            public const int item_image=2131559225;
+            
+            public const int item_link=2131559226;
+            
+            public const int ivMagazine=2131559227;
+            
+            public const int ivPartOfPack=2131559228;
+            
+            public const int ivProductThumbnail=2131559229;
+            
+            public const int iv_cover_image=2131559230;
+            
+            public const int journalThumbnail=2131559231;
+            
+            public const int journalTitle=2131559232;
+            
+            public const int journal_title=2131559233;
+            
+            public const int knowMore=2131559234;
+            
+            public const int lablelsearch=2131559235;
+            
+            public const int lastReadText=2131559236;
+            
+            public const int layoutAddNote=2131559237;
+            
+            public const int layoutFilter=2131559238;
+            
+            public const int layoutLiftFilter=2131559239;
+            
+            public const int layoutNoResult=2131559240;
+            
+            public const int layoutOptions=2131559241;
+            
+            public const int layoutProgress=2131559242;
+            
+            public const int lblBookSearch=2131559243;
+            
+            public const int lblBookTitle=2131559244;
+            
+            public const int lblDescription=2131559245;
+            
+            public const int lblPackPdpProductDescription=2131559246;
+            
+            public const int lblRelatedBook=2131559247;
+            
+            public const int linlay_subscribe=2131559248;
+            
+            public const int linlayout_fav=2131559249;
+            
+            public const int list=2131559250;
+            
+            public const int listBookmark=2131559251;
+            
+            public const int listNotes=2131559252;
+            
+            public const int listViewPromotions=2131559253;
+            
+            public const int listViewShowAll=2131559254;
+            
+            public const int list_view_list_books=2131559255;
+            
+            public const int listview_books=2131559256;
+            
+            public const int ll1=2131559257;
+            
+            public const int llNoDataFoundSubCat=2131559258;
+            
+            public const int llSearchDetail=2131559259;
+            
+            public const int llnoproducts=2131559260;
+            
+            public const int lnly_buy=2131559261;
+            
+            public const int lnly_daily_subs=2131559262;
+            
+            public const int lnly_free_product=2131559263;
+            
+            public const int lnly_monthly_subs=2131559264;
+            
+            public const int lnly_rent=2131559265;
+            
+            public const int loadingItemsLayout=2131559266;
+            
+            public const int login_name=2131559267;
+            
+            public const int lvChapters=2131559268;
+            
+            public const int lvMagazineFilter=2131559269;
+            
+            public const int lvSearchResults=2131559270;
+            
+            public const int lvmyitems_onrent=2131559271;
+            
+            public const int lyConnectionBox=2131559272;
+            
+            public const int lyFilter=2131559273;
+            
+            public const int lyFilterArea=2131559274;
+            
+            public const int lyFilterBoxArea=2131559275;
+            
+            public const int lyLoading=2131559276;
+            
+            public const int lyNoResultFound=2131559277;
+            
+            public const int lyResultArea=2131559278;
+            
+            public const int lySearchArea=2131559279;
+            
+            public const int lySearchIcon=2131559280;
+            
+            public const int mainFragment=2131559281;
+            
+            public const int monthlyTxt=2131559282;
+            
+            public const int monthlyTxtCount=2131559283;
+            
+            public const int monthly_daily_buy_button=2131559284;
+            
+            public const int monthly_description=2131559285;
+            
+            public const int monthly_price=2131559286;
+            
+            public const int monthly_radioBtn=2131559287;
+            
+            public const int monthly_radioBtn_section=2131559288;
+            
+            public const int mtitle=2131559289;
+            
+            public const int myBookBtn=2131559290;
+            
+            public const int myBookTabTitle=2131559291;
+            
+            public const int myBooksTitle=2131559292;
+            
+            public const int my_book_button=2131559293;
+            
+            public const int my_books_icon=2131559294;
+            
+            public const int my_books_layout=2131559295;
+            
+            public const int mywishlist=2131559296;
+            
+            public const int noContentLayout=2131559297;
+            
+            public const int norecords=2131559298;
+            
+            public const int notesNhighlightsBtn=2131559299;
+            
+            public const int notesNhighlightsLayout=2131559300;
+            
+            public const int optionsImageView=2131559301;
+            
+            public const int optionsLV=2131559302;
+            
+            public const int optionsLayout=2131559303;
+            
+            public const int otpCode=2131559304;
+            
+            public const int otpText=2131559305;
+            
+            public const int overlaybkrdr=2131559306;
+            
+            public const int packDailyPrice=2131559307;
+            
+            public const int packImage=2131559308;
+            
+            public const int packIncludes=2131559309;
+            
+            public const int packMonthlyPrice=2131559310;
+            
+            public const int packTitle=2131559311;
+            
+            public const int packageContent=2131559312;
+            
+            public const int packageImage=2131559313;
+            
+            public const int packagePromotionList=2131559314;
+            
+            public const int packageText=2131559315;
+            
+            public const int package_amount=2131559316;
+            
+            public const int package_title=2131559317;
+            
+            public const int pageSliderContentLayout=2131559318;
+            
+            public const int pager_imagePager=2131559319;
+            
+            public const int parameterImgView=2131559320;
+            
+            public const int pgTxt=2131559321;
+            
+            public const int plusButton=2131559322;
+            
+            public const int privacy_text=2131559323;
+            
+            public const int productTitle=2131559324;
+            
+            public const int promoLogo=2131559325;
+            
+            public const int promotion_close_gradient=2131559326;
+            
+            public const int promotion_frame_layout=2131559327;
+            
+            public const int promotionalRecyclerView=2131559328;
+            
+            public const int purchaseDate=2131559329;
+            
+            public const int purchaseDateTitle=2131559330;
+            
+            public const int purchasedListView=2131559331;
+            
+            public const int rBWishlist=2131559332;
+            
+            public const int radioButton1=2131559333;
+            
+            public const int radioButton2=2131559334;
+            
+            public const int radio_buy=2131559335;
+            
+            public const int radio_daily=2131559336;
+            
+            public const int radio_free=2131559337;
+            
+            public const int radio_monthly=2131559338;
+            
+            public const int radio_rent=2131559339;
+            
+            public const int rbDay=2131559340;
+            
+            public const int rbMonth=2131559341;
+            
+            public const int recyclerView=2131559342;
+            
+            public const int relativeLayoutDaily=2131559343;
+            
+            public const int relativeLayoutMonthly=2131559344;
+            
+            public const int resubscribeBtn=2131559345;
+            
+            public const int resubscribeBtnRemoved=2131559346;
+            
+            public const int rlLayoutSort=2131559347;
+            
+            public const int rlLayoutSortandResultCount=2131559348;
+            
+            public const int rlday=2131559349;
+            
+            public const int rlmonth=2131559350;
+            
+            public const int rvPackPromotions=2131559351;
+            
+            public const int sb=2131559352;
+            
+            public const int searchBox=2131559353;
+            
+            public const int searchMyBooksButton=2131559354;
+            
+            public const int searchView=2131559355;
+            
+            public const int searchlayout=2131559356;
+            
+            public const int selectFavouritesButton=2131559357;
+            
+            public const int selectedPromotionBookLayout=2131559358;
+            
+            public const int settings_text=2131559359;
+            
+            public const int show_book_author_date=2131559360;
+            
+            public const int showdetailandcartlistayout=2131559361;
+            
+            public const int sizeLayout=2131559362;
+            
+            public const int sortImage=2131559363;
+            
+            public const int sortOptionButton=2131559364;
+            
+            public const int subItemOuterLayout=2131559365;
+            
+            public const int subscribeBtn=2131559366;
+            
+            public const int subscribedlist=2131559367;
+            
+            public const int suggestionTextView=2131559368;
+            
+            public const int tabs=2131559369;
+            
+            public const int terms=2131559370;
+            
+            public const int termsAndCondition=2131559371;
+            
+            public const int termsAndConditionsView=2131559372;
+            
+            public const int termsAndConditions_title=2131559373;
+            
+            public const int terms_and_conditions=2131559374;
+            
+            public const int terms_heading=2131559375;
+            
+            public const int terms_text=2131559376;
+            
+            public const int textSnippetTextView=2131559377;
+            
+            public const int textView10=2131559378;
+            
+            public const int textView14=2131559379;
+            
+            public const int textView15=2131559380;
+            
+            public const int textView2=2131559381;
+            
+            public const int textView3=2131559382;
+            
+            public const int textView5=2131559383;
+            
+            public const int textView9=2131559384;
+            
+            public const int textViewCurrentlyReading=2131559385;
+            
+            public const int textViewGenreTitle=2131559386;
+            
+            public const int textview_carousal_book_title=2131559387;
+            
+            public const int textview_carousel_item_issue=2131559388;
+            
+            public const int textview_carousel_item_month=2131559389;
+            
+            public const int textview_carousel_item_subtext=2131559390;
+            
+            public const int timeType=2131559391;
+            
+            public const int titleMagazine=2131559392;
+            
+            public const int titleTextView=2131559393;
+            
+            public const int title_fragment=2131559394;
+            
+            public const int tocChapterTextView=2131559395;
+            
+            public const int tocImgView=2131559396;
+            
+            public const int tocLayout=2131559397;
+            
+            public const int tocSubchapterItemsListView=2131559398;
+            
+            public const int toplayout=2131559399;
+            
+            public const int toplayoutnavi=2131559400;
+            
+            public const int tutorial=2131559401;
+            
+            public const int tvEndDate=2131559402;
+            
+            public const int tvEndDateValue=2131559403;
+            
+            public const int tvFreeItemName=2131559404;
+            
+            public const int tvGenre=2131559405;
+            
+            public const int tvName=2131559406;
+            
+            public const int tvStartDate=2131559407;
+            
+            public const int tvStartDateValue=2131559408;
+            
+            public const int tv_buyNow=2131559409;
+            
+            public const int tv_issue=2131559410;
+            
+            public const int tv_magazine_cat_heading=2131559411;
+            
+            public const int tv_magazine_date=2131559412;
+            
+            public const int tv_magazine_excerpt=2131559413;
+            
+            public const int tv_magazine_title=2131559414;
+            
+            public const int tv_vol=2131559415;
+            
+            public const int tv_wishlist=2131559416;
+            
+            public const int txtBookCount=2131559417;
+            
+            public const int txtBook_Description=2131559418;
+            
+            public const int txtBookmarkDetail=2131559419;
+            
+            public const int txtCollAuthor=2131559420;
+            
+            public const int txtFilterCategoryName=2131559421;
+            
+            public const int txtFilterOption=2131559422;
+            
+            public const int txtFilterTitle=2131559423;
+            
+            public const int txtFontSize10=2131559424;
+            
+            public const int txtFontSize11=2131559425;
+            
+            public const int txtFontSize12=2131559426;
+            
+            public const int txtFontSize13=2131559427;
+            
+            public const int txtFontSize14=2131559428;
+            
+            public const int txtFontSize8=2131559429;
+            
+            public const int txtFontSize9=2131559430;
+            
+            public const int txtHeader=2131559431;
+            
+            public const int txtHighlightTitle=2131559432;
+            
+            public const int txtLoading=2131559433;
+            
+            public const int txtNoteDetail=2131559434;
+            
+            public const int txtPackPdpProductAge=2131559435;
+            
+            public const int txtPackPdpProductDownload=2131559436;
+            
+            public const int txtPackPdpProductEditor=2131559437;
+            
+            public const int txtPackPdpProductIllustration=2131559438;
+            
+            public const int txtPackPdpProductLanguage=2131559439;
+            
+            public const int txtPackPdpProductPrice=2131559440;
+            
+            public const int txtPackPdpProductPublish=2131559441;
+            
+            public const int txtPackPdpProductTitle=2131559442;
+            
+            public const int txtPackTitle=2131559443;
+            
+            public const int txtPriceDaily=2131559444;
+            
+            public const int txtPriceMonthly=2131559445;
+            
+            public const int txtProductEdition=2131559446;
+            
+            public const int txtProductISBN=2131559447;
+            
+            public const int txtProductPublished=2131559448;
+            
+            public const int txtRelatedCat=2131559449;
+            
+            public const int txtResultCount=2131559450;
+            
+            public const int txtSearchBox=2131559451;
+            
+            public const int txt_OTP=2131559452;
+            
+            public const int txt_add_date=2131559453;
+            
+            public const int txt_add_date_title=2131559454;
+            
+            public const int txt_autorenewal=2131559455;
+            
+            public const int txt_bookpack_daily_price=2131559456;
+            
+            public const int txt_bookpack_itemcount=2131559457;
+            
+            public const int txt_bookpack_monthly_price=2131559458;
+            
+            public const int txt_books_tags=2131559459;
+            
+            public const int txt_buy_old_price=2131559460;
+            
+            public const int txt_buy_text1=2131559461;
+            
+            public const int txt_buy_title=2131559462;
+            
+            public const int txt_buy_todate=2131559463;
+            
+            public const int txt_category=2131559464;
+            
+            public const int txt_category_title=2131559465;
+            
+            public const int txt_daily_title=2131559466;
+            
+            public const int txt_free_title=2131559467;
+            
+            public const int txt_last_read=2131559468;
+            
+            public const int txt_monthly_title=2131559469;
+            
+            public const int txt_note=2131559470;
+            
+            public const int txt_note_title=2131559471;
+            
+            public const int txt_pdf_price_title=2131559472;
+            
+            public const int txt_price=2131559473;
+            
+            public const int txt_price_note=2131559474;
+            
+            public const int txt_rent_old_price=2131559475;
+            
+            public const int txt_rent_text1=2131559476;
+            
+            public const int txt_rent_title=2131559477;
+            
+            public const int txt_rent_todate=2131559478;
+            
+            public const int txt_terms=2131559479;
+            
+            public const int txt_title=2131559480;
+            
+            public const int txtsearch=2131559481;
+            
+            public const int unSubscribeBtn=2131559482;
+            
+            public const int viewPackBtn=2131559483;
+            
+            public const int webView=2131559484;
+            
+            public const int web_terms_and_conditions=2131559485;
+            
+            public const int weekly_description=2131559486;
+            
+            public const int weekly_package_title=2131559487;
+            
+            public const int yesNo=2131559488;
+            
+            public const int youLike=2131559489;
+            
+            public const int you_May_Like_Poster=2131559490;
+            
+            public const int zeroPackageDescription=2131559491;
 
             static Id() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();

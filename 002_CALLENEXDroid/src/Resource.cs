@@ -11,6 +11,253 @@ namespace CALLENEX.Droid
 	public partial class Resource
 	{
 		
+		public partial class Animation
+		{
+			
+			// aapt resource value: 0x7f040000
+			public const int basic_animation = 2130968576;
+			
+			static Animation()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Animation()
+			{
+			}
+		}
+		
+		public partial class Color
+		{
+			
+			// aapt resource value: 0x7f070000
+			public const int CALLENEXGray = 2131165184;
+			
+			// aapt resource value: 0x7f070001
+			public const int CALLENEXRed = 2131165185;
+			
+			// aapt resource value: 0x7f070002
+			public const int black = 2131165186;
+			
+			// aapt resource value: 0x7f070003
+			public const int blueBtnColor = 2131165187;
+			
+			// aapt resource value: 0x7f070004
+			public const int borderGreyColor = 2131165188;
+			
+			// aapt resource value: 0x7f070005
+			public const int boxBg = 2131165189;
+			
+			// aapt resource value: 0x7f070006
+			public const int btnSelector = 2131165190;
+			
+			// aapt resource value: 0x7f070007
+			public const int button_selected_color = 2131165191;
+			
+			// aapt resource value: 0x7f070008
+			public const int button_unselected_color = 2131165192;
+			
+			// aapt resource value: 0x7f070009
+			public const int colorTextBlue = 2131165193;
+			
+			// aapt resource value: 0x7f07000a
+			public const int color_active_bluish = 2131165194;
+			
+			// aapt resource value: 0x7f07000b
+			public const int color_aluminium = 2131165195;
+			
+			// aapt resource value: 0x7f07000c
+			public const int cornerRed = 2131165196;
+			
+			// aapt resource value: 0x7f07000d
+			public const int darkgrayColor = 2131165197;
+			
+			// aapt resource value: 0x7f07000e
+			public const int deselectedColor = 2131165198;
+			
+			// aapt resource value: 0x7f07000f
+			public const int filter_click_color = 2131165199;
+			
+			// aapt resource value: 0x7f070010
+			public const int filter_font_color = 2131165200;
+			
+			// aapt resource value: 0x7f070011
+			public const int filtermenuItem_gray = 2131165201;
+			
+			// aapt resource value: 0x7f070012
+			public const int font_gray_color = 2131165202;
+			
+			// aapt resource value: 0x7f070013
+			public const int joker = 2131165203;
+			
+			// aapt resource value: 0x7f070014
+			public const int magentaColor = 2131165204;
+			
+			// aapt resource value: 0x7f070015
+			public const int normal_text_color = 2131165205;
+			
+			// aapt resource value: 0x7f070016
+			public const int normal_text_color_1 = 2131165206;
+			
+			// aapt resource value: 0x7f070017
+			public const int secondaryHighlightBgColor = 2131165207;
+			
+			// aapt resource value: 0x7f070018
+			public const int secondaryHighlightTextColor = 2131165208;
+			
+			// aapt resource value: 0x7f070019
+			public const int white = 2131165209;
+			
+			// aapt resource value: 0x7f07001a
+			public const int white60 = 2131165210;
+			
+			// aapt resource value: 0x7f07001b
+			public const int whitePrimary = 2131165211;
+			
+			static Color()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color()
+			{
+			}
+		}
+		
+		public partial class Dimension
+		{
+			
+			// aapt resource value: 0x7f0a0000
+			public const int BookPackagePromotionImageHeightAndWidth = 2131361792;
+			
+			// aapt resource value: 0x7f0a0001
+			public const int BookPackagePromotionTextViewHeight = 2131361793;
+			
+			// aapt resource value: 0x7f0a0002
+			public const int MyItemsOnRentimageheight = 2131361794;
+			
+			// aapt resource value: 0x7f0a0003
+			public const int PromotionPackBookImageHeight = 2131361795;
+			
+			// aapt resource value: 0x7f0a0004
+			public const int books_header_height = 2131361796;
+			
+			// aapt resource value: 0x7f0a0005
+			public const int books_list_item_height = 2131361797;
+			
+			// aapt resource value: 0x7f0a0006
+			public const int headingHeight = 2131361798;
+			
+			// aapt resource value: 0x7f0a0007
+			public const int single_thumbnail_menu_height = 2131361799;
+			
+			// aapt resource value: 0x7f0a0008
+			public const int thumbnailImageHeight = 2131361800;
+			
+			static Dimension()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Dimension()
+			{
+			}
+		}
+		
+		public partial class Drawable
+		{
+			
+			// aapt resource value: 0x7f020000
+			public const int AddDotExb = 2130837504;
+			
+			// aapt resource value: 0x7f020001
+			public const int AddTEXT = 2130837505;
+			
+			// aapt resource value: 0x7f020002
+			public const int AddText = 2130837506;
+			
+			// aapt resource value: 0x7f020003
+			public const int SelectedBookmark = 2130837507;
+			
+			// aapt resource value: 0x7f020004
+			public const int UnCheckedLink = 2130837508;
+			
+			// aapt resource value: 0x7f020005
+			public const int blue_container_border = 2130837509;
+			
+			// aapt resource value: 0x7f020006
+			public const int btn_addNote_autogen = 2130837510;
+			
+			// aapt resource value: 0x7f020007
+			public const int btn_addnote = 2130837511;
+			
+			// aapt resource value: 0x7f020008
+			public const int btn_bookmark = 2130837512;
+			
+			// aapt resource value: 0x7f020009
+			public const int btn_search_cancel = 2130837513;
+			
+			// aapt resource value: 0x7f02000a
+			public const int btn_settings = 2130837514;
+			
+			// aapt resource value: 0x7f02000b
+			public const int btntoc = 2130837515;
+			
+			// aapt resource value: 0x7f02000c
+			public const int btntoccancel = 2130837516;
+			
+			// aapt resource value: 0x7f02000d
+			public const int checkbox = 2130837517;
+			
+			// aapt resource value: 0x7f02000e
+			public const int checkboxactive = 2130837518;
+			
+			// aapt resource value: 0x7f02000f
+			public const int checkedLink = 2130837519;
+			
+			// aapt resource value: 0x7f020010
+			public const int home_active = 2130837520;
+			
+			// aapt resource value: 0x7f020011
+			public const int home_inactive = 2130837521;
+			
+			// aapt resource value: 0x7f020012
+			public const int ic_fill_radio_blue = 2130837522;
+			
+			// aapt resource value: 0x7f020013
+			public const int ic_radio = 2130837523;
+			
+			// aapt resource value: 0x7f020014
+			public const int my_books_active = 2130837524;
+			
+			// aapt resource value: 0x7f020015
+			public const int my_books_inactive = 2130837525;
+			
+			// aapt resource value: 0x7f020016
+			public const int nocoverbook = 2130837526;
+			
+			// aapt resource value: 0x7f020017
+			public const int pressed_settings = 2130837527;
+			
+			// aapt resource value: 0x7f020018
+			public const int rent_container_border = 2130837528;
+			
+			// aapt resource value: 0x7f020019
+			public const int selected = 2130837529;
+			
+			// aapt resource value: 0x7f02001a
+			public const int unchecked_box = 2130837530;
+			
+			static Drawable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable()
+			{
+			}
+		}
+		
 		public class Layout
 		{
 			
@@ -392,12 +639,229 @@ namespace CALLENEX.Droid
 			// aapt resource value: 0x7f03007d
 			public const int wishlistItem = 2130903165;
 			
+			// aapt resource value: 0x7f03007e
+			public const int AlertLayout = 2130903166;
+			
+			// aapt resource value: 0x7f03007f
+			public const int All_Books = 2130903167;
+			
+			// aapt resource value: 0x7f030080
+			public const int BannerSingle = 2130903168;
+			
+			// aapt resource value: 0x7f030081
+			public const int BookMarkItem = 2130903169;
+			
+			// aapt resource value: 0x7f030082
+			public const int BookPackPromotion = 2130903170;
+			
+			// aapt resource value: 0x7f030083
+			public const int BookReader = 2130903171;
+			
+			// aapt resource value: 0x7f030084
+			public const int BooksItemView = 2130903172;
+			
+			// aapt resource value: 0x7f030085
+			public const int DetailView = 2130903173;
+			
+			// aapt resource value: 0x7f030086
+			public const int DialogMessageUI = 2130903174;
+			
+			// aapt resource value: 0x7f030087
+			public const int DialogPaymentUI = 2130903175;
+			
+			// aapt resource value: 0x7f030088
+			public const int FilterItem = 2130903176;
+			
+			// aapt resource value: 0x7f030089
+			public const int FilterListItem = 2130903177;
+			
+			// aapt resource value: 0x7f03008a
+			public const int FilterPopupItemRow = 2130903178;
+			
+			// aapt resource value: 0x7f03008b
+			public const int FreeBookItem = 2130903179;
+			
+			// aapt resource value: 0x7f03008c
+			public const int FreeProducts = 2130903180;
+			
+			// aapt resource value: 0x7f03008d
+			public const int GroupedListItem = 2130903181;
+			
+			// aapt resource value: 0x7f03008e
+			public const int HomePageGenrePromotionRow = 2130903182;
+			
+			// aapt resource value: 0x7f03008f
+			public const int IndividualItem = 2130903183;
+			
+			// aapt resource value: 0x7f030090
+			public const int JournalPackagePromotionIfExistsLayout = 2130903184;
+			
+			// aapt resource value: 0x7f030091
+			public const int LayoutPDPSingleCellThumbnail = 2130903185;
+			
+			// aapt resource value: 0x7f030092
+			public const int Layout_Package = 2130903186;
+			
+			// aapt resource value: 0x7f030093
+			public const int MenuItemViewItem = 2130903187;
+			
+			// aapt resource value: 0x7f030094
+			public const int MyBooksComingSoon = 2130903188;
+			
+			// aapt resource value: 0x7f030095
+			public const int MyBooksPaymentInfo = 2130903189;
+			
+			// aapt resource value: 0x7f030096
+			public const int MyBooksSection = 2130903190;
+			
+			// aapt resource value: 0x7f030097
+			public const int NetworkNotAvailable = 2130903191;
+			
+			// aapt resource value: 0x7f030098
+			public const int NoNeworkFragment = 2130903192;
+			
+			// aapt resource value: 0x7f030099
+			public const int NotesComponent = 2130903193;
+			
+			// aapt resource value: 0x7f03009a
+			public const int OTPDialog = 2130903194;
+			
+			// aapt resource value: 0x7f03009b
+			public const int PackProductDetail = 2130903195;
+			
+			// aapt resource value: 0x7f03009c
+			public const int PackageContentCarouselItem = 2130903196;
+			
+			// aapt resource value: 0x7f03009d
+			public const int PageThumbnailItem = 2130903197;
+			
+			// aapt resource value: 0x7f03009e
+			public const int PreviewPopup = 2130903198;
+			
+			// aapt resource value: 0x7f03009f
+			public const int ProductPackSingleListItem = 2130903199;
+			
+			// aapt resource value: 0x7f0300a0
+			public const int PromotionalThumbRow = 2130903200;
+			
+			// aapt resource value: 0x7f0300a1
+			public const int PurchasedProducts = 2130903201;
+			
+			// aapt resource value: 0x7f0300a2
+			public const int SearchDropDownItem = 2130903202;
+			
+			// aapt resource value: 0x7f0300a3
+			public const int SearchLayoutCell = 2130903203;
+			
+			// aapt resource value: 0x7f0300a4
+			public const int ShowBookEntry = 2130903204;
+			
+			// aapt resource value: 0x7f0300a5
+			public const int ShowGroupListItem = 2130903205;
+			
+			// aapt resource value: 0x7f0300a6
+			public const int SingleBookMyBooksItemLayout = 2130903206;
+			
+			// aapt resource value: 0x7f0300a7
+			public const int SubscriptionTermsDialog = 2130903207;
+			
+			// aapt resource value: 0x7f0300a8
+			public const int TOCTitleSubchapter = 2130903208;
+			
+			// aapt resource value: 0x7f0300a9
+			public const int TocItem = 2130903209;
+			
+			// aapt resource value: 0x7f0300aa
+			public const int VerifyOTP = 2130903210;
+			
+			// aapt resource value: 0x7f0300ab
+			public const int WishlistCell = 2130903211;
+			
+			// aapt resource value: 0x7f0300ac
+			public const int WishlistPage = 2130903212;
+			
+			// aapt resource value: 0x7f0300ad
+			public const int bookpackage_view = 2130903213;
+			
+			// aapt resource value: 0x7f0300ae
+			public const int dialog_otp_confirmation = 2130903214;
+			
+			// aapt resource value: 0x7f0300af
+			public const int highlight_items = 2130903215;
+			
+			// aapt resource value: 0x7f0300b0
+			public const int item = 2130903216;
+			
+			// aapt resource value: 0x7f0300b1
+			public const int journal = 2130903217;
+			
+			// aapt resource value: 0x7f0300b2
+			public const int layout_all_books_gridview = 2130903218;
+			
+			// aapt resource value: 0x7f0300b3
+			public const int layout_nointernet_gridview = 2130903219;
+			
+			// aapt resource value: 0x7f0300b4
+			public const int list_filter_view = 2130903220;
+			
+			// aapt resource value: 0x7f0300b5
+			public const int magazine_detail_subscription_confirm_view = 2130903221;
+			
+			// aapt resource value: 0x7f0300b6
+			public const int nointernetborder = 2130903222;
+			
+			// aapt resource value: 0x7f0300b7
+			public const int otp = 2130903223;
+			
+			// aapt resource value: 0x7f0300b8
+			public const int otpVerificationAlert = 2130903224;
+			
+			// aapt resource value: 0x7f0300b9
+			public const int purchases_item_list = 2130903225;
+			
+			// aapt resource value: 0x7f0300ba
+			public const int searchandshowjournlas = 2130903226;
+			
+			// aapt resource value: 0x7f0300bb
+			public const int showAllBooks = 2130903227;
+			
+			// aapt resource value: 0x7f0300bc
+			public const int subscribedtab = 2130903228;
+			
+			// aapt resource value: 0x7f0300bd
+			public const int suggestion_list_item = 2130903229;
+			
+			// aapt resource value: 0x7f0300be
+			public const int view_terms_and_conditions = 2130903230;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
 			private Layout()
+			{
+			}
+		}
+		
+		public partial class Mipmap
+		{
+			
+			// aapt resource value: 0x7f050000
+			public const int icon_arrow_left = 2131034112;
+			
+			// aapt resource value: 0x7f050001
+			public const int icon_btn_p = 2131034113;
+			
+			// aapt resource value: 0x7f050002
+			public const int packageItem_button_buy = 2131034114;
+			
+			static Mipmap()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap()
 			{
 			}
 		}
@@ -1432,6 +1896,594 @@ namespace CALLENEX.Droid
 			public const int view = 2131231031;
 			
 			public const int xxx_items_found = 2131231169;
+			
+			public const int Apply = 2131231234;
+			
+			public const int Ascending = 2131231235;
+			
+			public const int Basic = 2131231236;
+			
+			public const int Cancel = 2131231237;
+			
+			public const int Close = 2131231238;
+			
+			public const int Currency = 2131231239;
+			
+			public const int DeleteWishlist = 2131231240;
+			
+			public const int Descending = 2131231241;
+			
+			public const int Download_alert_Title = 2131231242;
+			
+			public const int Downloading = 2131231243;
+			
+			public const int English = 2131231244;
+			
+			public const int JournalAllBooks = 2131231245;
+			
+			public const int Latin = 2131231246;
+			
+			public const int LogOut = 2131231247;
+			
+			public const int Login = 2131231248;
+			
+			public const int MonthlyPackageText = 2131231249;
+			
+			public const int MyBooksTabTitle = 2131231250;
+			
+			public const int MyBooks_Fragment_Text_By = 2131231251;
+			
+			public const int MyBooks_Fragment_Text_Issue = 2131231252;
+			
+			public const int MyBooks_Fragment_Text_Volume = 2131231253;
+			
+			public const int MyBooks_Search_Keyword = 2131231254;
+			
+			public const int Myanmar = 2131231255;
+			
+			public const int NO_CONNECTION_ALERT_BODY_TEXT = 2131231256;
+			
+			public const int NO_CONNECTION_ALERT_TITLE = 2131231257;
+			
+			public const int Network = 2131231258;
+			
+			public const int NetworkError = 2131231259;
+			
+			public const int Network_Error_Content = 2131231260;
+			
+			public const int Network_Error_Title = 2131231261;
+			
+			public const int No_Data_Label = 2131231262;
+			
+			public const int Notconnected = 2131231263;
+			
+			public const int OTPnote = 2131231264;
+			
+			public const int Ok = 2131231265;
+			
+			public const int Package = 2131231266;
+			
+			public const int Per_title = 2131231267;
+			
+			public const int PieButton = 2131231268;
+			
+			public const int Premium = 2131231269;
+			
+			public const int Price = 2131231270;
+			
+			public const int Rent = 2131231271;
+			
+			public const int ResendOtpBtn = 2131231272;
+			
+			public const int Resend_OTP = 2131231273;
+			
+			public const int Searchjournals = 2131231274;
+			
+			public const int Selectallthat = 2131231275;
+			
+			public const int Sort = 2131231276;
+			
+			public const int Sort_AtoZ = 2131231277;
+			
+			public const int Sort_Date = 2131231278;
+			
+			public const int Sort_Title = 2131231279;
+			
+			public const int Sort_ZtoA = 2131231280;
+			
+			public const int Sort_by_name_en_lbl = 2131231281;
+			
+			public const int Sort_by_name_lbl = 2131231282;
+			
+			public const int Sort_by_name_zg_lbl = 2131231283;
+			
+			public const int UnsubscribeWarning = 2131231284;
+			
+			public const int Vol = 2131231285;
+			
+			public const int add_wishlist = 2131231286;
+			
+			public const int added_date = 2131231287;
+			
+			public const int alert_dialog_negative = 2131231288;
+			
+			public const int alert_dialog_title_information = 2131231289;
+			
+			public const int alert_error_network = 2131231290;
+			
+			public const int alert_error_network_title = 2131231291;
+			
+			public const int alert_nointernet = 2131231292;
+			
+			public const int alert_noserver = 2131231293;
+			
+			public const int alert_otp = 2131231294;
+			
+			public const int alert_otp_success = 2131231295;
+			
+			public const int alert_post_wishlist_error = 2131231296;
+			
+			public const int alert_post_wishlist_success = 2131231297;
+			
+			public const int allBook = 2131231298;
+			
+			public const int all_promotional_books = 2131231299;
+			
+			public const int already_in_mybooks = 2131231300;
+			
+			public const int already_in_wishlist = 2131231301;
+			
+			public const int already_purchase = 2131231302;
+			
+			public const int already_purchased = 2131231303;
+			
+			public const int already_subscribed_book_package = 2131231304;
+			
+			public const int app_LblOk = 2131231305;
+			
+			public const int apply = 2131231306;
+			
+			public const int are_you_sure = 2131231307;
+			
+			public const int are_you_sure_continue = 2131231308;
+			
+			public const int are_you_sure_delete_book = 2131231309;
+			
+			public const int back = 2131231310;
+			
+			public const int book_package_title = 2131231311;
+			
+			public const int books = 2131231312;
+			
+			public const int bookshelf = 2131231313;
+			
+			public const int btnOk = 2131231314;
+			
+			public const int burmese = 2131231315;
+			
+			public const int buy = 2131231316;
+			
+			public const int buy_confirm_message = 2131231317;
+			
+			public const int cancelText = 2131231318;
+			
+			public const int cancel_btn = 2131231319;
+			
+			public const int cancel_n = 2131231320;
+			
+			public const int category = 2131231321;
+			
+			public const int check_internet = 2131231322;
+			
+			public const int clearAllBookmarks = 2131231323;
+			
+			public const int collections = 2131231324;
+			
+			public const int coming_soon_Journal = 2131231325;
+			
+			public const int coming_soon_Magazine = 2131231326;
+			
+			public const int coming_soon_Newspapers = 2131231327;
+			
+			public const int confirm_error_message = 2131231328;
+			
+			public const int confirmation_title = 2131231329;
+			
+			public const int daily = 2131231330;
+			
+			public const int dailyPackageText = 2131231331;
+			
+			public const int day = 2131231332;
+			
+			public const int days = 2131231333;
+			
+			public const int deleteTitle = 2131231334;
+			
+			public const int delete_bookmark = 2131231335;
+			
+			public const int delete_product_alert_message_no_connection = 2131231336;
+			
+			public const int delete_product_alert_msg = 2131231337;
+			
+			public const int delete_product_alert_title = 2131231338;
+			
+			public const int dialog_positive_ok = 2131231339;
+			
+			public const int discovery_header = 2131231340;
+			
+			public const int dowloading_text = 2131231341;
+			
+			public const int downloaded_percent = 2131231342;
+			
+			public const int downloading = 2131231343;
+			
+			public const int editionsText = 2131231344;
+			
+			public const int emptyConfirm = 2131231345;
+			
+			public const int engLanguage = 2131231346;
+			
+			public const int enter_otp = 2131231347;
+			
+			public const int errorTextTitle = 2131231348;
+			
+			public const int errorTitle = 2131231349;
+			
+			public const int error_button_d = 2131231350;
+			
+			public const int error_message = 2131231351;
+			
+			public const int error_occured = 2131231352;
+			
+			public const int error_title = 2131231353;
+			
+			public const int error_transaction = 2131231354;
+			
+			public const int fail = 2131231355;
+			
+			public const int filterBy = 2131231356;
+			
+			public const int filter_popup_package_or_not = 2131231357;
+			
+			public const int filter_popup_price = 2131231358;
+			
+			public const int filter_popup_sort_by = 2131231359;
+			
+			public const int free = 2131231360;
+			
+			public const int genre = 2131231361;
+			
+			public const int giftcode = 2131231362;
+			
+			public const int google_analytics_tracking_id = 2131231363;
+			
+			public const int guest_user = 2131231364;
+			
+			public const int high_to_low = 2131231365;
+			
+			public const int home = 2131231366;
+			
+			public const int inernetFailTryAgain = 2131231367;
+			
+			public const int internetCheck = 2131231368;
+			
+			public const int invalid_title = 2131231369;
+			
+			public const int issue = 2131231370;
+			
+			public const int joker = 2131231371;
+			
+			public const int journal = 2131231372;
+			
+			public const int journalPack = 2131231373;
+			
+			public const int jump_to_page = 2131231374;
+			
+			public const int just_a_moment = 2131231375;
+			
+			public const int kyat = 2131231376;
+			
+			public const int language = 2131231377;
+			
+			public const int launch_ebookstore = 2131231378;
+			
+			public const int launch_search = 2131231379;
+			
+			public const int logout_msg = 2131231380;
+			
+			public const int logout_success_msg = 2131231381;
+			
+			public const int low_to_high = 2131231382;
+			
+			public const int magazine = 2131231383;
+			
+			public const int magazinePack = 2131231384;
+			
+			public const int magazines = 2131231385;
+			
+			public const int menu_bar_EN = 2131231386;
+			
+			public const int menu_bar_MM = 2131231387;
+			
+			public const int menu_bar_about_us = 2131231388;
+			
+			public const int menu_bar_books = 2131231389;
+			
+			public const int menu_bar_home = 2131231390;
+			
+			public const int menu_bar_journals = 2131231391;
+			
+			public const int menu_bar_magazines = 2131231392;
+			
+			public const int menu_bar_my_wishlist = 2131231393;
+			
+			public const int menu_bar_mybook = 2131231394;
+			
+			public const int menu_bar_newspapers = 2131231395;
+			
+			public const int menu_bar_setting = 2131231396;
+			
+			public const int mmLanguage = 2131231397;
+			
+			public const int more_information = 2131231398;
+			
+			public const int msg_no_network = 2131231399;
+			
+			public const int multiple_day = 2131231400;
+			
+			public const int my_books = 2131231401;
+			
+			public const int my_wishlist_page_name = 2131231402;
+			
+			public const int networkError = 2131231403;
+			
+			public const int networkErrorRetryText = 2131231404;
+			
+			public const int network_error = 2131231405;
+			
+			public const int network_error_content = 2131231406;
+			
+			public const int new_books = 2131231407;
+			
+			public const int new_magazine = 2131231408;
+			
+			public const int noData = 2131231409;
+			
+			public const int noInternetMessage = 2131231410;
+			
+			public const int noInternetMsg = 2131231411;
+			
+			public const int noInternetTitle = 2131231412;
+			
+			public const int no_connecton = 2131231413;
+			
+			public const int no_data = 2131231414;
+			
+			public const int no_internet = 2131231415;
+			
+			public const int no_internet_conn_title = 2131231416;
+			
+			public const int no_internet_connection = 2131231417;
+			
+			public const int no_internet_message = 2131231418;
+			
+			public const int no_internet_msg = 2131231419;
+			
+			public const int no_network = 2131231420;
+			
+			public const int no_network_content = 2131231421;
+			
+			public const int no_network_exception_msg = 2131231422;
+			
+			public const int no_network_title = 2131231423;
+			
+			public const int notice = 2131231424;
+			
+			public const int okText = 2131231425;
+			
+			public const int ok_btn = 2131231426;
+			
+			public const int okayText = 2131231427;
+			
+			public const int open_book = 2131231428;
+			
+			public const int optText = 2131231429;
+			
+			public const int otpVerificationTitle = 2131231430;
+			
+			public const int otp_send_success = 2131231431;
+			
+			public const int packMonth = 2131231432;
+			
+			public const int package = 2131231433;
+			
+			public const int packageRangeTitle = 2131231434;
+			
+			public const int package_already_added = 2131231435;
+			
+			public const int package_description = 2131231436;
+			
+			public const int package_has_been_added = 2131231437;
+			
+			public const int package_is_already_purchased = 2131231438;
+			
+			public const int packgae = 2131231439;
+			
+			public const int pendingText = 2131231440;
+			
+			public const int pls_check_your_internet_connection = 2131231441;
+			
+			public const int popular_books = 2131231442;
+			
+			public const int popular_magazines = 2131231443;
+			
+			public const int price = 2131231444;
+			
+			public const int priceRangeTitle = 2131231445;
+			
+			public const int privacy = 2131231446;
+			
+			public const int product_pdp_btn_buy_now = 2131231447;
+			
+			public const int product_pdp_btn_subscribe_now = 2131231448;
+			
+			public const int product_pdp_buy_pack = 2131231449;
+			
+			public const int publishedmagazines = 2131231450;
+			
+			public const int purchase_type = 2131231451;
+			
+			public const int receive_OTP = 2131231452;
+			
+			public const int rent_again = 2131231453;
+			
+			public const int rent_confirm_message = 2131231454;
+			
+			public const int rentmyanmar = 2131231455;
+			
+			public const int resend = 2131231456;
+			
+			public const int resend_otp = 2131231457;
+			
+			public const int results = 2131231458;
+			
+			public const int save = 2131231459;
+			
+			public const int search = 2131231460;
+			
+			public const int search_hint = 2131231461;
+			
+			public const int secondary_head_text = 2131231462;
+			
+			public const int server_error = 2131231463;
+			
+			public const int settings = 2131231464;
+			
+			public const int showAllPromotion = 2131231465;
+			
+			public const int something_wrong = 2131231466;
+			
+			public const int sort = 2131231467;
+			
+			public const int sortByTitle = 2131231468;
+			
+			public const int sort_by = 2131231469;
+			
+			public const int sort_first = 2131231470;
+			
+			public const int sort_last = 2131231471;
+			
+			public const int sort_order = 2131231472;
+			
+			public const int str_apply = 2131231473;
+			
+			public const int subscribeWarning = 2131231474;
+			
+			public const int subscription_exist = 2131231475;
+			
+			public const int success = 2131231476;
+			
+			public const int successText = 2131231477;
+			
+			public const int successTextTitle = 2131231478;
+			
+			public const int successTitle = 2131231479;
+			
+			public const int success_give_access = 2131231480;
+			
+			public const int sucess_title = 2131231481;
+			
+			public const int sureToDelete = 2131231482;
+			
+			public const int terms = 2131231483;
+			
+			public const int text_delete_confirmation = 2131231484;
+			
+			public const int text_delete_product = 2131231485;
+			
+			public const int text_downloading = 2131231486;
+			
+			public const int text_need_available_connection = 2131231487;
+			
+			public const int text_no_internet = 2131231488;
+			
+			public const int title_books = 2131231489;
+			
+			public const int to = 2131231490;
+			
+			public const int to_select_from_3_each_day = 2131231491;
+			
+			public const int try_again = 2131231492;
+			
+			public const int txt_cancel = 2131231493;
+			
+			public const int txt_dialog_title = 2131231494;
+			
+			public const int txt_ok = 2131231495;
+			
+			public const int txt_package = 2131231496;
+			
+			public const int txt_resend = 2131231497;
+			
+			public const int unlimited = 2131231498;
+			
+			public const int update_now = 2131231499;
+			
+			public const int volume = 2131231500;
+			
+			public const int year = 2131231501;
+		}
+		
+		public partial class Style
+		{
+			
+			// aapt resource value: 0x7f0b0000
+			public const int AppCompatDialogStyle = 2131427328;
+			
+			// aapt resource value: 0x7f0b0001
+			public const int AppTheme_Dark_Dialog = 2131427329;
+			
+			// aapt resource value: 0x7f0b0002
+			public const int CustomDialogTheme = 2131427330;
+			
+			// aapt resource value: 0x7f0b0003
+			public const int MyAlertDialogStyle = 2131427331;
+			
+			// aapt resource value: 0x7f0b0004
+			public const int MyAlertDialogTheme = 2131427332;
+			
+			// aapt resource value: 0x7f0b0005
+			public const int MyDialogTheme = 2131427333;
+			
+			// aapt resource value: 0x7f0b0006
+			public const int MyTheme = 2131427334;
+			
+			// aapt resource value: 0x7f0b0007
+			public const int ProgressDialogCustom = 2131427335;
+			
+			// aapt resource value: 0x7f0b0008
+			public const int SplashTheme = 2131427336;
+			
+			// aapt resource value: 0x7f0b0009
+			public const int ThemeOverlay_AppCompat_Dialog_Alert = 2131427337;
+			
+			// aapt resource value: 0x7f0b000a
+			public const int Theme_AppCompat_Dialog = 2131427338;
+			
+			// aapt resource value: 0x7f0b000b
+			public const int Theme_CALLENEX_NoActionBar = 2131427339;
+			
+			// aapt resource value: 0x7f0b000c
+			public const int Theme_Transparent_Dialog = 2131427340;
+			
+			static Style()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style()
+			{
+			}
 		}
 	}
 }
