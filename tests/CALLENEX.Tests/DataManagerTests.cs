@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using CALLENEX.DataLib;
-using CALLENEX.DataLib.Interfaces;
 using CALLENEX.DataLib.Models;
 using SQLite.Net;
 using Xunit;
@@ -17,7 +16,7 @@ namespace CALLENEX.Tests
     public class DataManagerTests : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("callenex").FullName;
-        private readonly Network network = new Network();
+        private readonly TestNetwork network = new TestNetwork();
 
         static DataManagerTests()
         {
@@ -89,12 +88,12 @@ namespace CALLENEX.Tests
         {
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
+    }
 
-        private class Network : INetworkHelper
-        {
-            public bool Available = true;
+    internal class TestNetwork : CALLENEX.DataLib.Interfaces.INetworkHelper
+    {
+        public bool Available = true;
 
-            public bool IsNetworkAvailable() => Available;
-        }
+        public bool IsNetworkAvailable() => Available;
     }
 }

@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using CALLENEX.DataLib;
+using CALLENEX.DataLib.Helpers;
+using CALLENEX.DataLib.Models;
+using CALLENEX.Server;
+using SQLite.Net;
+using Xunit;
+
+namespace CALLENEX.Tests
+{
+    /// <summary>
+    /// Each DataLib job against the server replacement, started in-process on a free loopback port.
+    /// </summary>
+    public class ServerJobsTests : IAsyncLifetime
+    {
+        private const string Mobile = "959420000001";
+        private readonly string folder = Directory.CreateTempSubdirectory("callenex").FullName;
+        private readonly TestNetwork network = new TestNetwork();
+        private RunningServer server;
+        private DataManager manager;
+
+        public async Task InitializeAsync()
+        {
+            server = await ReaderServer.StartAsync();
+            Environment.SetEnvironmentVariable("CALLENEX_SERVER", server.BaseAddress.ToString());
+            manager = Open();
+        }
+
+        public async Task DisposeAsync()
+        {
+            await server.StopAsync();
+            Environment.SetEnvironmentVariable("CALLENEX_SERVER", "http://127.0.0.1:9/");
+        }
+
+        private DataManager Open() => new DataManager(new SQLiteConnection(Path.Combine(folder, "callenex.db")), null, network, null);
+
+        private async Task SignIn()
+        {
+            await manager.LoginCall(Mobile, "device-1");
+            await manager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+        }
+
+        [Fact]
+        public async Task SignInWithThePrintedOtpStoresTheSession()
+        {
+            await manager.LoginCall(Mobile, "device-1");
+            var wrong = await manager.LoginOTPCall(Mobile, "000000x", "device-1", "reg-1");
+            Assert.NotEqual(1, wrong.Result[0].error);
+            Assert.False(manager.IsLoggedIn);
+
+            await manager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+            Assert.True(manager.IsLoggedIn);
+            Assert.Equal(Mobile, manager.MobileNumber);
+            Assert.False(string.IsNullOrEmpty(manager.UserId));
+            Assert.True(Open().IsLoggedIn);
+        }
+
+        [Fact]
+        public async Task LogoutEndsTheSessionAndKeepsTheLanguage()
+        {
+            await SignIn();
+            await manager.SetSelectedLanguage("English");
+            var token = DataManager.Cookie;
+            var userId = manager.UserId;
+
+            Assert.Equal(1, (await manager.Logout()).Result[0].error);
+            Assert.False(manager.IsLoggedIn);
+            Assert.Null(manager.UserId);
+            Assert.Equal("English", manager.SelectedLanguage);
+            using (var http = new HttpClient())
+            {
+                http.DefaultRequestHeaders.Add("Security-Token", token);
+                var answer = await http.GetAsync(server.BaseAddress + "EBooksAPI/apiV1/index.php/mybooks/" + userId);
+                Assert.Equal(HttpStatusCode.Unauthorized, answer.StatusCode);
+            }
+        }
+
+        [Fact]
+        public async Task ProfileNameIsChangedOnTheServerAndStored()
+        {
+            await SignIn();
+            Assert.Equal(1, (await manager.UpdateUserName("Aye Aye")).error);
+            Assert.Equal("Aye Aye", manager.UserName);
+        }
+
+        [Fact]
+        public async Task PromotionsAndBannersAreListedAndCached()
+        {
+            var promotions = await manager.GetPromotionalData();
+            Assert.NotEmpty(promotions);
+            Assert.DoesNotContain(promotions, p => p.Id == "4");
+            Assert.NotEmpty((await manager.GetLatestUploadedProducts()).Products);
+
+            var banners = await manager.UpdateBannerContent("Mobile");
+            Assert.All(banners, b => Assert.Equal("Mobile", b.Device));
+            Assert.Equal(banners.Count, manager.Database.Table<Banners>().Count());
+        }
+
+        [Fact]
+        public async Task PromotionPopUpIsShownUntilSeen()
+        {
+            var shown = await manager.GetPromotionDialogueData();
+            Assert.NotEmpty(shown);
+            await manager.MarkPromotionAsSeen(shown[0]);
+            Assert.DoesNotContain(await manager.GetPromotionDialogueData(), p => p.ID == shown[0].ID);
+        }
+
+        [Fact]
+        public async Task CatalogueIsListedByCategoryWithSuggestions()
+        {
+            var page = await manager.FetchOnlineProducts(0, 3, "d", new PostProducts { Categories = new List<string> { "books" } });
+            var products = Assert.Single(page).Products;
+            Assert.InRange(products.Count, 1, 3);
+            Assert.All(products, p => Assert.Equal("152", p.Category));
+
+            await manager.GetAllSuggestionsData();
+            Assert.NotEmpty(manager.GetSuggestionForSearch());
+        }
+
+        [Fact]
+        public async Task ProductDetailsBackNumbersAndRank()
+        {
+            Assert.Equal("2001", (await manager.GetPDPDataForBannerItem("2001")).ID);
+            Assert.NotEmpty(await manager.GetBackNumbers("2001"));
+            Assert.NotNull(await manager.GetProductRank("117", "0", "2001"));
+        }
+
+        [Fact]
+        public async Task StartUpLoadsThePacksAndTheUsersBooks()
+        {
+            await SignIn();
+            await manager.BuyFreeProduct("1002");
+            await manager.SyncEssentials();
+            Assert.Equal("501", StaticProperties.BookPackId);
+            Assert.Equal("502", StaticProperties.JournalPackId);
+            Assert.Equal("503", (await manager.GetMagazinePackData()).Id);
+            Assert.Contains(await manager.UpdateMyProducts(), p => p.productID == 1002);
+        }
+
+        [Fact]
+        public async Task FreeProductGoesIntoMyBooksWithItsDownloadUrl()
+        {
+            await SignIn();
+            Assert.Equal(0, (await manager.BuyFreeProduct("1005")).error);
+            await manager.UpdateMyProducts();
+            Assert.True(await manager.IsProductPresentInMyBooks("1005"));
+            Assert.Equal(1, (await manager.GetReadAccessForProduct("1005")).Content_Access);
+
+            var book = await manager.GetBookDownloadObject("1005");
+            Assert.StartsWith(server.BaseAddress.ToString(), book.Downloadurl);
+            Assert.Equal("pdf", await manager.GetBookExtension("1005"));
+        }
+
+        [Fact]
+        public async Task WishlistItemIsAddedAndRemoved()
+        {
+            await SignIn();
+            await manager.WishlistPostDeleteFunction("0", "1001");
+            Assert.Contains(await manager.GetWishlist("2"), p => p.ID == "1001");
+            await manager.WishlistPostDeleteFunction("1", "1001");
+            Assert.DoesNotContain(await manager.GetWishlist("2"), p => p.ID == "1001");
+        }
+
+        [Fact]
+        public async Task BookmarkIsSavedAndReadBackFromTheServer()
+        {
+            await SignIn();
+            var userId = int.Parse(manager.UserId);
+            Assert.True(await manager.AddBookmark(new List<Bookmark> { new Bookmark { bookId = 1001, custId = userId, location = "chapter2#4" } }));
+
+            manager.Database.DeleteAll<Bookmark>();
+            var marks = await manager.GetBookmarks("1001");
+            Assert.Equal("chapter2#4", Assert.Single(marks).location);
+        }
+
+        [Fact]
+        public async Task HighlightWithANoteIsPushedAndFetchedBack()
+        {
+            await SignIn();
+            var note = new Note { details = "remember this" };
+            await manager.SaveHighlights(new List<HighlightModel> { new HighlightModel { bookId = 1001, pageNo = 3, highlights = new List<Highlight> { new Highlight { id = 1, text = "a line", note = note } } } });
+
+            var fetched = await manager.UpdateHighlights("1001");
+            Assert.Equal("remember this", fetched.Single().highlights.Single().note.details);
+            Assert.Equal("remember this", (await manager.GetHighlights("1001")).Single().highlights.Single().note.details);
+        }
+
+        [Fact]
+        public async Task PaymentIsAnsweredUnpaidUnlessTheTestAllowsIt()
+        {
+            await SignIn();
+            var form = "lang_product=en&product_id=1001&price={0}&mobile_number=" + Mobile + "&purchase_type=1&subscription_type=&product_thumbnail=";
+            var price = (await manager.GetPDPDataForBannerItem("1001")).SalePrice;
+            var order = await manager.SendOTPForPayment(string.Format(form, price));
+            Assert.NotEqual(0, order.error_code);
+            Assert.NotEqual(0, (await manager.VerifyOTPForPayment(order.transId ?? "1", "1234")).error_code);
+
+            server.Options.PaymentsSucceed = true;
+            order = await manager.SendOTPForPayment(string.Format(form, price));
+            Assert.Equal(0, (await manager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
+            Assert.Contains(await manager.UpdateMyProducts(), p => p.productID == 1001);
+        }
+
+        [Fact]
+        public async Task UnsubscribeAnswersWhetherAPackWasRunning()
+        {
+            await SignIn();
+            Assert.NotEqual(0, (await manager.UnsubscribePack("503", "100", Mobile, "0", "magazine", "d")).error_code);
+        }
+
+        [Fact]
+        public async Task EventsAreLoggedForTheUser()
+        {
+            await SignIn();
+            manager.LogEvent("5", "Searched for poems", "152", null, "1001", "3");
+            await Task.Delay(300);
+            Assert.Contains(server.Store.EventsOf(Mobile), e => e.Contains("Searched for poems"));
+        }
+    }
+}
