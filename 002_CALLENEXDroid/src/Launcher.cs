@@ -50,7 +50,7 @@ namespace CALLENEX.Droid
 
             BranchAndroid.Init(this, Resources.GetString(Resource.String.google_analytics_tracking_id), this); 
 
-            AppCenter.Start("YOUR_APPCENTER_APP_SECRET", typeof(Analytics), typeof(Crashes));
+            AppCenter.Start("YOUR_APPCENTER_APP_SECRET", typeof(Microsoft.AppCenter.Analytics.Analytics), typeof(Crashes));
             Crashes.SetEnabledAsync(true);
          
 

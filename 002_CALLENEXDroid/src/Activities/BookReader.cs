@@ -104,7 +104,7 @@ namespace CALLENEX.Droid.Activities
             // fixed books are rendered by SiloMain in the ViewPager.
             if (bookType == "Fixed")
             {
-                this.silo = new SiloMain(this, bookId.ToString(), FindViewById<ViewPager>(Resource.Id.bookView), BookType.Audio, SiloAnimationType.Fade);
+                this.silo = new SiloMain(this, bookId.ToString(), FindViewById<ViewPager>(Resource.Id.bookView), BookType.ePubFixed, SiloAnimationType.Fade);
             }
             else if (bookType == "PDF")
             {

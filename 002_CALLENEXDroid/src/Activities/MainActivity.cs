@@ -35,10 +35,9 @@ using CALLENEX.Droid.Adapters;
 using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Fragments;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.Interfaces;
 using CALLENEX.Droid.SupportingClasses;
-using CALLENEX.DataLib;
 using CALLENEX.DataLib.Models;
 using Xamarin.Facebook;
 using HtmlAgilityPack;
@@ -390,7 +389,7 @@ namespace CALLENEX.Droid.Activities
             try
             {
                 var packageInformation = this.PackageManager.GetPackageInfo(this.PackageName, 0);
-                var appVersionInformaton = await DataManager.GetLatestAppVersion();
+                var appVersionInformaton = await DataManager.FetchAppUpdateData();
                 // Key marks a mandatory update, and Value is the latest version code. An update is
                 // offered only when the installed version code is lower than Value. Any failure,
                 // including a null result, is swallowed by the empty catch, so no dialog appears.
@@ -783,7 +782,7 @@ namespace CALLENEX.Droid.Activities
         /// </summary>
         async Task ShowPromotionDialogue()
         {
-            promotionData = await DataManager.ShowPromotionDialogue();
+            promotionData = await DataManager.GetPromotionDialogueProducts();
             if (DataManager.isAppLauchedFirstTime.Equals("true"))
             {
                 if (promotionData.Count > 0)
@@ -822,7 +821,7 @@ namespace CALLENEX.Droid.Activities
 
                     if (fragmentToCompare.ToString().Contains("Home"))
                     {
-                        promotionData = await DataManager.ShowPromotionDialogue();
+                        promotionData = await DataManager.GetPromotionDialogueProducts();
                         if (DataManager.isAppLauchedFirstTime.Equals("true") && promotionData.Count > 0)
                         {
                             currentPromotion = promotionData.IndexOf(promotionData[0]);

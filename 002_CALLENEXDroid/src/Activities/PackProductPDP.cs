@@ -16,7 +16,6 @@ using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Helpers;
 using CALLENEX.DataLib;
 using CALLENEX.DataLib.Models;
-using CALLENEX.DataLib.ViewModels;
 using CALLENEX.Droid.Fragments;
 using Newtonsoft.Json;
 using Xamarin.Facebook.AppEvents;

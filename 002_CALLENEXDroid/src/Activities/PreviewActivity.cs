@@ -14,7 +14,6 @@ using CALLENEX.DataLib;
 using Android.Support.V7.Widget;
 using Android.Support.V7.Widget.Helper;
 using CALLENEX.DataLib.Models;
-using CALLENEX.DataLib.ViewModels;
 using CALLENEX.Droid.Fragments;
 using Newtonsoft.Json;
 using Xamarin.Facebook.AppEvents;

@@ -13,7 +13,7 @@ using CALLENEX.Droid.Helpers;
 using Newtonsoft.Json;
 using static Android.App.ActionBar;
 using System.Linq;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 
 namespace CALLENEX.Droid.Adapters
 {

@@ -9,7 +9,6 @@ using Android.Widget;
 using CALLENEX.DataLib.Models;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Services;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,6 @@ using CALLENEX.DataLib.Models;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Fragments;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Services;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ using Android.Content.Res;
 using CALLENEX.DataLib.Helpers;
 using CALLENEX.DataLib.Models;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.SupportingClasses;
 using Newtonsoft.Json;

@@ -11,7 +11,7 @@ using CALLENEX.DataLib.Models;
 using CALLENEX.DataLib.Helpers;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.SupportingClasses;
 using Newtonsoft.Json;
 using CALLENEX.Droid.Analytics;

@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 
 using CALLENEX.DataLib.Models;
-using CALLENEX.DataLib.Retailer.Api.Controllers;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Helpers;

@@ -5,7 +5,7 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 
-using CALLENEX.DataLib.Menu;
+using static CALLENEX.DataLib.Menu;
 using CALLENEX.Droid.Helpers;
 
 namespace CALLENEX.Droid.Adapters

@@ -11,7 +11,7 @@ using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Helpers;
 using CALLENEX.Droid.SupportingClasses;
 using CALLENEX.Droid.Activities;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.Fragments;
 using Android.Support.Design.Widget;
 using Microsoft.AppCenter.Crashes;

@@ -12,7 +12,7 @@ using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Fragments;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.SupportingClasses;
 
 namespace CALLENEX.Droid.Adapters

@@ -10,7 +10,6 @@ namespace CALLENEX.Droid.Adapters
     using Android.Support.V4.App;
     using CALLENEX.Droid.Activities;
     using CALLENEX.Droid.Helpers;
-    using CALLENEX.Droid.JavaBridging;
     using System.Linq;
     using CALLENEX.Droid.Silo;
     using CALLENEX.DataLib.Models;

@@ -11,7 +11,7 @@ using CALLENEX.Droid.Activities;
 using Microsoft.AppCenter.Crashes;
 using CALLENEX.Droid.SupportingClasses;
 using CALLENEX.Droid.Analytics;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.Helpers;
 using CALLENEX.Droid.Fragments;
 using AlertDialog = Android.Support.V7.App.AlertDialog;

@@ -6,7 +6,6 @@ namespace CALLENEX.Droid.Adapters
     using Android.Views;
     using Android.Widget;
     using CALLENEX.Droid.Helpers;
-    using CALLENEX.Droid.JavaBridging;
     using CALLENEX.DataLib.Models;
     using Newtonsoft.Json;
     using System;
@@ -15,8 +14,6 @@ namespace CALLENEX.Droid.Adapters
     using CALLENEX.Droid.Activities;
     using CALLENEX.Droid.Fragments;
     using CALLENEX.DataLib.Helpers;
-    using CALLENEX.Droid.Fragments.NotFoundPage;
-    using CALLENEX.DataLib.Interface;
     using CALLENEX.Droid.Analytics;
     using Microsoft.AppCenter.Crashes;
 

@@ -23,10 +23,7 @@ using Android.Graphics.Drawables;
 using Xamarin.Facebook;
 using Com.Bumptech.Glide;
 using CALLENEX.Droid.Analytics;
-using CALLENEX.Droid.Helpers.Enum;
 using Android.Support.V7.Widget;
-using CALLENEX.Droid.Managers;
-using CALLENEX.Droid.Helpers.App;
 
 
 namespace CALLENEX.Droid.Adapters

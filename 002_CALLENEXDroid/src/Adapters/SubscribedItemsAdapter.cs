@@ -7,7 +7,6 @@ using System.Linq;
 using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.DataLib.Models;
 using Android.Graphics;
-using CALLENEX.DataLib.APIConsommer;
 using CALLENEX.DataLib.Helpers;
 using System.IO;
 using CALLENEX.DataLib;

@@ -7,7 +7,6 @@ namespace CALLENEX.Droid.Adapters
     using Android.Widget;
     using CALLENEX.Droid.Activities;
     using CALLENEX.Droid.Helpers;
-    using CALLENEX.Droid.JavaBridging;
     using CALLENEX.Droid.Silo;
     using System;
     using System.Collections.Generic;

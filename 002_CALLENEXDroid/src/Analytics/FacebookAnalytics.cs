@@ -48,9 +48,9 @@ namespace CALLENEX.Droid.Analytics
             }
             using (Bundle paymentBundle = new Bundle())
             {
-                paymentBundle.PutString(AppEventsConstants.EventParamContentType, contentType);
-                paymentBundle.PutString(AppEventsConstants.EventNamePurchaseType, itemCategory);
-                paymentBundle.PutString(AppEventsConstants.EventParamContentId, id);
+                paymentBundle.PutString(AppEventsConstants.EVENT_PARAM_CONTENT_TYPE, contentType);
+                paymentBundle.PutString(AppEventsConstants.EVENT_NAME_PURCHASE_TYPE, itemCategory);
+                paymentBundle.PutString(AppEventsConstants.EVENT_PARAM_CONTENT_ID, id);
 
                 // BigDecimal parses the amount string, so a non-numeric amount such as "1,000"
                 // throws and stops the purchase log.
@@ -76,9 +76,9 @@ namespace CALLENEX.Droid.Analytics
             }
             using (Bundle paymentBundle = new Bundle())
             {
-                paymentBundle.PutString(AppEventsConstants.EventParamContentType, contentType);
-                paymentBundle.PutString(AppEventsConstants.EventNamePurchaseType, duration.ToString());
-                paymentBundle.PutString(AppEventsConstants.EventParamContentId, id);
+                paymentBundle.PutString(AppEventsConstants.EVENT_PARAM_CONTENT_TYPE, contentType);
+                paymentBundle.PutString(AppEventsConstants.EVENT_NAME_PURCHASE_TYPE, duration.ToString());
+                paymentBundle.PutString(AppEventsConstants.EVENT_PARAM_CONTENT_ID, id);
 				// The amount is still parsed here, so a bad amount throws even though the value is
 				// not sent with the "Subscription" event.
 				BigDecimal total = new BigDecimal(amount);

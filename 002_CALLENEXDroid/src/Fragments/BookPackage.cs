@@ -12,7 +12,7 @@ using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Adapters;
 using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.Droid.SupportingClasses;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using CALLENEX.Droid.Helpers;
 using SQLite.Net;
-using SQLite.Net.Platform.XamarinAndroid;
 using CALLENEX.DataLib.Helpers;
 using CALLENEX.DataLib.Models;
 using Newtonsoft.Json;

@@ -14,7 +14,7 @@ using Android.Graphics.Drawables;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Adapters;
 using CALLENEX.DataLib.Models;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.DataLib.Helpers;
 using CALLENEX.Droid.SupportingClasses;
 using CALLENEX.Droid.Helpers;

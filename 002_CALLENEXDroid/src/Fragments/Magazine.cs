@@ -20,7 +20,7 @@ using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Adapters;
 using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.DataLib.Helpers;
 using CALLENEX.DataLib.Models;
 using CALLENEX.Droid.SupportingClasses;

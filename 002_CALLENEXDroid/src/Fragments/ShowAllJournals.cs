@@ -17,10 +17,9 @@ using CALLENEX.DataLib.Models;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Adapters;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using Plugin.GoogleAnalytics.Abstractions;
 using Plugin.GoogleAnalytics;
-using SQLite.Net.Platform.XamarinAndroid;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -742,11 +741,11 @@ namespace CALLENEX.Droid.Fragments
             List<ProductBookHolder> productBookHolder;
             if (take > 0)
             {
-                productBookHolder = await DataManager.GeAllProductData(bookObject, selectedSortOrder, 0, take);
+                productBookHolder = await DataManager.FetchOnlineProducts(0, take, selectedSortOrder, bookObject);
             }
             else
             {
-                productBookHolder = await DataManager.GeAllProductData(bookObject, selectedSortOrder, 0, 10);
+                productBookHolder = await DataManager.FetchOnlineProducts(0, 10, selectedSortOrder, bookObject);
 
             }
 
@@ -887,7 +886,7 @@ namespace CALLENEX.Droid.Fragments
                     var result = new List<ProductBook>();
                     // Uses the bookRequest field, which LoadData last assigned. That keeps later
                     // pages under the same search, filter and genre as the first page.
-                    var productBookHolder = await DataManager.GeAllProductData(bookRequest, sortSelected, count, 10);
+                    var productBookHolder = await DataManager.FetchOnlineProducts(count, 10, sortSelected, bookRequest);
                     if (productBookHolder != null && productBookHolder.Count > 0)
                     {
                         result = productBookHolder[0]?.Products;

@@ -12,7 +12,7 @@ using CALLENEX.DataLib.Models;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Adapters;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -697,11 +697,11 @@ namespace CALLENEX.Droid.Fragments
             var productBook = new List<ProductBook>();
             if (getProducts > 0)
             {
-                productBookHolder = await DataManager.GeAllProductData(bookObject, selectedSortOrder, 0, getProducts);
+                productBookHolder = await DataManager.FetchOnlineProducts(0, getProducts, selectedSortOrder, bookObject);
             }
             else
             {
-                productBookHolder = await DataManager.GeAllProductData(bookObject, selectedSortOrder, 0, 10);
+                productBookHolder = await DataManager.FetchOnlineProducts(0, 10, selectedSortOrder, bookObject);
             }
 
             // Only the first holder's products are used.
@@ -823,7 +823,7 @@ namespace CALLENEX.Droid.Fragments
                     }
                     // The offset is the current adapter count, so pages follow on with no gap or
                     // overlap, provided the server order stays stable.
-                    var dataHolder = await DataManager.GeAllProductData(bookRequest, sortSelected, itemCount, 10);
+                    var dataHolder = await DataManager.FetchOnlineProducts(itemCount, 10, sortSelected, bookRequest);
                     List<ProductBook> result = new List<ProductBook>();
                     if (dataHolder != null && dataHolder?.Count > 0)
                     {

@@ -17,7 +17,7 @@ using Microsoft.AppCenter.Crashes;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Adapters;
 using CALLENEX.Droid.Helpers;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using CALLENEX.DataLib.Models;
 
 namespace CALLENEX.Droid.Fragments
@@ -552,11 +552,11 @@ namespace CALLENEX.Droid.Fragments
 
             if (temo > 0)
             {
-                result = await DataManager.GeAllProductData(bookObject, selectedSortOrder, 0, temo);
+                result = await DataManager.FetchOnlineProducts(0, temo, selectedSortOrder, bookObject);
             }
             else
             {
-                result = await DataManager.GeAllProductData(bookObject, selectedSortOrder, 0, 10);
+                result = await DataManager.FetchOnlineProducts(0, 10, selectedSortOrder, bookObject);
             }
 
             List<ProductBook> allPromoBooks = new List<ProductBook>();
@@ -698,7 +698,7 @@ namespace CALLENEX.Droid.Fragments
                         sortSelected = "d";
                     }
 
-                    var result = await DataManager.GeAllProductData(bookRequest, sortSelected, targetOffset, 10);
+                    var result = await DataManager.FetchOnlineProducts(targetOffset, 10, sortSelected, bookRequest);
 
                     List<ProductBook> allPromoBooks = new List<ProductBook>();
                     if (result != null && result?.Count > 0)

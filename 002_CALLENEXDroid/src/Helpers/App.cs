@@ -8,6 +8,7 @@ using CALLENEX.DataLib.Interfaces;
 using CALLENEX.Droid.Silo;
 using CALLENEX.Droid.Silo.PreProcessors;
 using CALLENEX.Droid.SupportingClasses;
+using CALLENEX.Droid.SupportingClasses.Connectivity;
 using Application = Android.App.Application;
 using DataManager = CALLENEX.DataLib.DataManager;
 

@@ -99,7 +99,7 @@ namespace CALLENEX.Droid.Helpers
             }
         }
 
-        public static string GetLocaleString(string text)
+        public static string GetLocaleString(this string text)
         {
             try
             {                
@@ -147,7 +147,7 @@ namespace CALLENEX.Droid.Helpers
             }
         }
 
-        public static string GetOnlyEnglishText(string text)
+        public static string GetOnlyEnglishText(this string text)
         {
             var langStartsWith = "[:en]";
             var langEndsWith = "[:]";

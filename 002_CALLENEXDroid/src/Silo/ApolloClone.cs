@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SQLite.Net;
 using Newtonsoft.Json;
-using System.Diagnostics;
+using Activity = Android.App.Activity;
 using CALLENEX.Droid.Activities;
 using System.Threading;
 using System.IO;

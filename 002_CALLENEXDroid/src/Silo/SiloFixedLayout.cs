@@ -21,7 +21,7 @@ namespace CALLENEX.Droid.Silo
     /// Same flow as the reflowable renderer, but pages are placed in a ViewPager. It also raises
     /// OnConfigurationLoaded after the first page turn is requested.
     /// </summary>
-    public class SiloFixedLayout : WebViewClient, ISiloRenderer, GestureDetector.IOnGestureListener, GestureDetector.IOnDoubleTapListener, IOnTouchListener, ISilo
+    public class SiloFixedLayout : WebViewClient, ISiloRenderer, GestureDetector.IOnGestureListener, GestureDetector.IOnDoubleTapListener, View.IOnTouchListener, ISilo
     {
         #region Props
 
@@ -36,11 +36,11 @@ namespace CALLENEX.Droid.Silo
         public event Odyssey.OdysseyHandler OnConfigurationLoaded;
         public event Odyssey.OdysseyParameterHandler OnPageTurned;
 
-        public event SiloHandler OnContentLoaded;
+        public event Silo.SiloHandler OnContentLoaded;
         protected readonly Activity context;
         public WebView CurrentPage { get; protected set; }
 
-        public event SiloDualHandler BeforePageTurned;
+        public event Silo.SiloDualHandler BeforePageTurned;
         private readonly GestureDetector gestureDetector;
         public int PageCount => Engine?.GetPageCount() ?? 0;
         public int newPage { get; protected set; }

@@ -16,7 +16,6 @@ using Android.Support.V4.Graphics;
 using Microsoft.AppCenter.Crashes;
 using System.Collections.Generic;
 using CALLENEX.Droid.Activities;
-using CALLENEX.Droid.Helpers.Constants;
 using CALLENEX.Droid.Silo.Animation;
 using CALLENEX.Droid.Silo.Renderers;
 using Microsoft.AppCenter.Analytics;

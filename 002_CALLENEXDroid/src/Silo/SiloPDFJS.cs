@@ -11,12 +11,12 @@ using Android.Webkit;
 using Android.Widget;
 using CALLENEX.DataLib.Odyssey;
 using CALLENEX.Droid.Activities;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -39,7 +39,7 @@ namespace CALLENEX.Droid.Silo
         private readonly GestureDetector gestureDetector;
         private CancellationTokenSource cancellationTokenSource;
 
-        public event SiloDualHandler BeforePageTurned;
+        public event Silo.SiloDualHandler BeforePageTurned;
 
         private State State { get; set; }
         private ViewPager placeholder { get; set; }
@@ -48,7 +48,7 @@ namespace CALLENEX.Droid.Silo
 
         public int JumpPage { get; set; }
 
-        public event SiloHandler OnContentLoaded;
+        public event Silo.SiloHandler OnContentLoaded;
         public event Odyssey.OdysseyParameterHandler OnPageTurned;
         public event Odyssey.OdysseyHandler OnConfigurationLoaded;
 

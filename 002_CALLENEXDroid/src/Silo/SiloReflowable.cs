@@ -13,7 +13,7 @@ using CALLENEX.DataLib.Odyssey;
 using CALLENEX.Droid.Activities;
 using CALLENEX.DataLib.Interfaces;
 using Microsoft.AppCenter.Crashes;
-using CALLENEX.Droid.Helpers.App;
+using static CALLENEX.Droid.Helpers.App;
 
 namespace CALLENEX.Droid.Silo
 {
@@ -22,7 +22,7 @@ namespace CALLENEX.Droid.Silo
     /// arrive here. State gates turning: Ready, then ContentLoading, ContentLoaded, TurnStarted,
     /// and back to Ready only in AnimationComplete.
     /// </summary>
-    public class SiloReflowable : WebViewClient, ISiloRenderer, GestureDetector.IOnGestureListener, GestureDetector.IOnDoubleTapListener, IOnTouchListener, ISilo
+    public class SiloReflowable : WebViewClient, ISiloRenderer, GestureDetector.IOnGestureListener, GestureDetector.IOnDoubleTapListener, View.IOnTouchListener, ISilo
     {
         #region Props
 
@@ -31,7 +31,7 @@ namespace CALLENEX.Droid.Silo
         AbsoluteLayout placeholder { get; set; }
         public Odyssey Engine { get; set; }
 
-        public event SiloDualHandler BeforePageTurned;
+        public event Silo.SiloDualHandler BeforePageTurned;
         public int PageCount => Engine?.GetPageCount() ?? 0;
         public WebView NewPage { get; protected set; }
 
@@ -39,7 +39,7 @@ namespace CALLENEX.Droid.Silo
         
 
 
-        public event SiloHandler OnContentLoaded;
+        public event Silo.SiloHandler OnContentLoaded;
         public event Odyssey.OdysseyParameterHandler OnPageTurned;
 
 
