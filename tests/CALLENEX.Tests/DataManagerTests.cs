@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Android.Host;
 using CALLENEX.DataLib;
 using CALLENEX.DataLib.Models;
+using CALLENEX.Droid.Silo.PreProcessors;
+using CALLENEX.Droid.SupportingClasses;
+using CALLENEX.Droid.SupportingClasses.Connectivity;
 using SQLite.Net;
 using Xunit;
 
@@ -16,16 +20,20 @@ namespace CALLENEX.Tests
     public class DataManagerTests : IDisposable
     {
         private readonly string folder = Directory.CreateTempSubdirectory("callenex").FullName;
-        private readonly TestNetwork network = new TestNetwork();
 
         static DataManagerTests()
         {
             Environment.SetEnvironmentVariable("CALLENEX_SERVER", "http://127.0.0.1:9/");
         }
 
+        public DataManagerTests()
+        {
+            Device.Start();
+        }
+
         private SQLiteConnection Connection() => new SQLiteConnection(Path.Combine(folder, "callenex.db"));
 
-        private DataManager Open() => new DataManager(Connection(), null, network, null);
+        private DataManager Open() => new DataManager(Connection(), new FileManager(), new NetworkHelper(), new Preprocessor());
 
         [Fact]
         public async Task SettingsAndSignInStateAreReadBackFromTheirRows()
@@ -74,7 +82,7 @@ namespace CALLENEX.Tests
         [Fact]
         public async Task OfflineBookmarksComeFromTheLocalRows()
         {
-            network.Available = false;
+            AndroidHost.NetworkUp = false;
             var manager = Open();
             manager.Database.Insert(new Bookmark { bookId = 5, location = "p1" });
             manager.Database.Insert(new Bookmark { bookId = 5, location = "p2", IsDeleted = true });
@@ -88,12 +96,5 @@ namespace CALLENEX.Tests
         {
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
-    }
-
-    internal class TestNetwork : CALLENEX.DataLib.Interfaces.INetworkHelper
-    {
-        public bool Available = true;
-
-        public bool IsNetworkAvailable() => Available;
     }
 }

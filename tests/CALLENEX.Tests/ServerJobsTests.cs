@@ -5,9 +5,13 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Android.Host;
 using CALLENEX.DataLib;
 using CALLENEX.DataLib.Helpers;
 using CALLENEX.DataLib.Models;
+using CALLENEX.Droid.Silo.PreProcessors;
+using CALLENEX.Droid.SupportingClasses;
+using CALLENEX.Droid.SupportingClasses.Connectivity;
 using CALLENEX.Server;
 using SQLite.Net;
 using Xunit;
@@ -21,12 +25,12 @@ namespace CALLENEX.Tests
     {
         private const string Mobile = "959420000001";
         private readonly string folder = Directory.CreateTempSubdirectory("callenex").FullName;
-        private readonly TestNetwork network = new TestNetwork();
         private RunningServer server;
         private DataManager manager;
 
         public async Task InitializeAsync()
         {
+            Device.Start();
             server = await ReaderServer.StartAsync();
             Environment.SetEnvironmentVariable("CALLENEX_SERVER", server.BaseAddress.ToString());
             manager = Open();
@@ -38,7 +42,7 @@ namespace CALLENEX.Tests
             Environment.SetEnvironmentVariable("CALLENEX_SERVER", "http://127.0.0.1:9/");
         }
 
-        private DataManager Open() => new DataManager(new SQLiteConnection(Path.Combine(folder, "callenex.db")), null, network, null);
+        private DataManager Open() => new DataManager(new SQLiteConnection(Path.Combine(folder, "callenex.db")), new FileManager(), new NetworkHelper(), new Preprocessor());
 
         private async Task SignIn()
         {
@@ -155,6 +159,20 @@ namespace CALLENEX.Tests
             var book = await manager.GetBookDownloadObject("1005");
             Assert.StartsWith(server.BaseAddress.ToString(), book.Downloadurl);
             Assert.Equal("pdf", await manager.GetBookExtension("1005"));
+        }
+
+        [Fact]
+        public async Task OwnedBookIsDownloadedAndUnpacked()
+        {
+            await SignIn();
+            await manager.BuyFreeProduct("1005");
+            var book = (await manager.UpdateMyProducts()).Single(p => p.productID == 1005);
+
+            await manager.DownloadBook(book);
+            Assert.True(manager.IsBookDownloaded("1005"));
+            Assert.Null(manager.GetBookDownloadProgress("1005"));
+            Assert.False(File.Exists(DataManager.FileManager.GetFullPath("1005/temp.zip")));
+            Assert.True(File.Exists(DataManager.FileManager.GetFullPath("1005/thumbnails/1005-1.png")));
         }
 
         [Fact]
