@@ -27,11 +27,13 @@ namespace CALLENEX.DataLib
             await DownloadAndExtract(bookId);
         }
 
+        /// <summary>
+        /// Downloads a pack item whose download URL DownloadProduct has filled in.
+        /// </summary>
         public async Task DownloadBookForPackage(ProductBook product)
         {
-            var downloaded = await DownloadProduct(product.PackId, product.ID, product);
-            if (downloaded?.Downloadurl == null) return;
-            Database.Insert(new DownloadBook { BookId = product.ID, DownloadUrl = downloaded.Downloadurl, eBookType = downloaded.extension, filesize = product.filesize });
+            if (product?.Downloadurl == null) return;
+            Database.Insert(new DownloadBook { BookId = product.ID, DownloadUrl = product.Downloadurl, eBookType = product.extension, filesize = product.filesize });
             await DownloadAndExtract(product.ID);
         }
 

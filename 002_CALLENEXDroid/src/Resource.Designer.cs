@@ -2190,6 +2190,8 @@ namespace CALLENEX.Droid {
             public const int you_May_Like_Poster=2131559490;
             
             public const int zeroPackageDescription=2131559491;
+            
+            public const int backNumbersThumbRecycler=2131559492;
 
             static Id() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -61,6 +61,8 @@ namespace Android.App
         public string Title { get; set; }
         public View CurrentFocus { get; internal set; }
         public bool IsFinishing { get; private set; }
+        /// <summary>Whether this is the bottom activity of the host's one task.</summary>
+        public bool IsTaskRoot => AndroidHost.Stack.FirstOrDefault() == this;
         public Application Application => (Application)Application.Context;
         public LayoutInflater LayoutInflater => new LayoutInflater(this);
         public FragmentManager FragmentManager => fragmentManager ??= new FragmentManager(this);

@@ -128,6 +128,7 @@ namespace Android.Content
 
         public string GetStringExtra(string name) => extras?.Get(name) as string;
         public int GetIntExtra(string name, int defaultValue) => extras?.Get(name) is int v ? v : defaultValue;
+        public bool GetBooleanExtra(string name, bool defaultValue) => extras?.Get(name) is bool v ? v : defaultValue;
 
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }

@@ -31,13 +31,39 @@ namespace Java.Lang
         public override bool Equals(object obj) => Boxed != null && obj is Object o ? Equals(Boxed, o.Boxed) : ReferenceEquals(this, obj);
         public override int GetHashCode() => Boxed?.GetHashCode() ?? base.GetHashCode();
 
-        public static implicit operator Object(int value) => new Object(value);
+        public static implicit operator Object(int value) => new Integer(value);
         public static implicit operator Object(double value) => new Object(value);
         public static implicit operator Object(bool value) => new Object(value);
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static explicit operator int(Object value) => Convert.ToInt32(value.Boxed, CultureInfo.InvariantCulture);
         public static explicit operator double(Object value) => Convert.ToDouble(value.Boxed, CultureInfo.InvariantCulture);
         public static explicit operator string(Object value) => value?.ToString();
+    }
+
+    /// <summary>java.lang.Integer, what an int becomes as an Object; like the binding's, it converts with System.Convert.</summary>
+    public sealed class Integer : Object, IConvertible
+    {
+        public Integer(int value) : base(value) { }
+        public int IntValue() => (int)Boxed;
+
+        private IConvertible Value => (int)Boxed;
+        TypeCode IConvertible.GetTypeCode() => TypeCode.Int32;
+        bool IConvertible.ToBoolean(IFormatProvider provider) => Value.ToBoolean(provider);
+        byte IConvertible.ToByte(IFormatProvider provider) => Value.ToByte(provider);
+        char IConvertible.ToChar(IFormatProvider provider) => Value.ToChar(provider);
+        DateTime IConvertible.ToDateTime(IFormatProvider provider) => Value.ToDateTime(provider);
+        decimal IConvertible.ToDecimal(IFormatProvider provider) => Value.ToDecimal(provider);
+        double IConvertible.ToDouble(IFormatProvider provider) => Value.ToDouble(provider);
+        short IConvertible.ToInt16(IFormatProvider provider) => Value.ToInt16(provider);
+        int IConvertible.ToInt32(IFormatProvider provider) => Value.ToInt32(provider);
+        long IConvertible.ToInt64(IFormatProvider provider) => Value.ToInt64(provider);
+        sbyte IConvertible.ToSByte(IFormatProvider provider) => Value.ToSByte(provider);
+        float IConvertible.ToSingle(IFormatProvider provider) => Value.ToSingle(provider);
+        string IConvertible.ToString(IFormatProvider provider) => Value.ToString(provider);
+        object IConvertible.ToType(Type conversionType, IFormatProvider provider) => Value.ToType(conversionType, provider);
+        ushort IConvertible.ToUInt16(IFormatProvider provider) => Value.ToUInt16(provider);
+        uint IConvertible.ToUInt32(IFormatProvider provider) => Value.ToUInt32(provider);
+        ulong IConvertible.ToUInt64(IFormatProvider provider) => Value.ToUInt64(provider);
     }
 
     public sealed class String : Object, ICharSequence

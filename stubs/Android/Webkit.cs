@@ -56,6 +56,7 @@ namespace Android.Webkit
         public bool BuiltInZoomControls { get; set; }
         public bool DisplayZoomControls { get; set; } = true;
         public bool UseWideViewPort { get; set; }
+        public bool LoadWithOverviewMode { get; set; }
         public ZoomDensity DefaultZoom { get; set; } = ZoomDensity.Medium;
 
         public enum ZoomDensity { Far = 0, Medium = 1, Close = 2 }

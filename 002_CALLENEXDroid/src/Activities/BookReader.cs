@@ -102,7 +102,7 @@ namespace CALLENEX.Droid.Activities
 
             // EPUB and reflowable books are read through ApolloClone in the scroll view. PDF and
             // fixed books are rendered by SiloMain in the ViewPager.
-            if (bookType == "Fixed")
+            if (bookType == "FIXED")
             {
                 this.silo = new SiloMain(this, bookId.ToString(), FindViewById<ViewPager>(Resource.Id.bookView), BookType.ePubFixed, SiloAnimationType.Fade);
             }

@@ -681,7 +681,7 @@ namespace CALLENEX.Droid.Activities
                     }
                     else if (link.Contains("About_us"))
                     {
-                        var staticIntent = new Intent(this, typeof(Tutorial));
+                        var staticIntent = new Intent(this, typeof(StaticPageActivity));
                         staticIntent.PutExtra("StaticType", "About");
                         StartActivityForResult(staticIntent, 1);
                     }
@@ -749,7 +749,7 @@ namespace CALLENEX.Droid.Activities
                         }
                         else
                         {
-                            var intent = new Intent(this, typeof(MagazineItemPDP));
+                            var intent = new Intent(this, typeof(PackProductPDP));
                             intent.PutExtra("OBJECT", Object);
                             StartActivityForResult(intent, 1);
                         }
@@ -920,7 +920,7 @@ namespace CALLENEX.Droid.Activities
         private void OpenTutorial(object sender, EventArgs e)
         {
 
-            var staticIntent = new Intent(this, typeof(Tutorial));
+            var staticIntent = new Intent(this, typeof(StaticPageActivity));
             staticIntent.PutExtra("StaticType", "Tutorial");
             StartActivityForResult(staticIntent, 1);
             drawerLayout.CloseDrawer(drawerWrapper);
@@ -928,7 +928,7 @@ namespace CALLENEX.Droid.Activities
 
         private void OpenPrivacy(object sender, EventArgs e)
         {
-            var staticIntent = new Intent(this, typeof(Tutorial));
+            var staticIntent = new Intent(this, typeof(StaticPageActivity));
             staticIntent.PutExtra("StaticType", "Privacy");
             StartActivityForResult(staticIntent, 1);
             drawerLayout?.CloseDrawer(drawerWrapper);
@@ -936,7 +936,7 @@ namespace CALLENEX.Droid.Activities
 
         private void OpenTerms(object sender, EventArgs e)
         {
-            var staticIntent = new Intent(this, typeof(Tutorial));
+            var staticIntent = new Intent(this, typeof(StaticPageActivity));
             staticIntent.PutExtra("StaticType", "Terms");
             StartActivityForResult(staticIntent, 1);
             drawerLayout.CloseDrawer(drawerWrapper);
@@ -1081,7 +1081,7 @@ namespace CALLENEX.Droid.Activities
                     break;
                 case "About us":
                     AnalyticsHelper.HamburgerMenuAboutusTapped();
-                    var staticIntent = new Intent(this, typeof(Tutorial));
+                    var staticIntent = new Intent(this, typeof(StaticPageActivity));
                     staticIntent.PutExtra("StaticType", "About");
                     StartActivityForResult(staticIntent, 1);
                     drawerLayout.CloseDrawer(drawerWrapper);

@@ -15,7 +15,9 @@ using Java.Lang;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Helpers;
 using CALLENEX.DataLib;
+using CALLENEX.DataLib.Helpers;
 using CALLENEX.DataLib.Models;
+using CALLENEX.Droid.Analytics;
 using CALLENEX.Droid.Fragments;
 using Newtonsoft.Json;
 using Xamarin.Facebook.AppEvents;
@@ -39,6 +41,7 @@ namespace CALLENEX.Droid.Activities
         int PackageItemCount;
         private ProductBook product;
         public ProgressDialog progressDialog;
+        private PaymentOTP payment;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -51,6 +54,14 @@ namespace CALLENEX.Droid.Activities
             SetContentView(layout);
 
             SetupActionBar();
+
+            payment = new PaymentOTP(this);
+            foreach (int radioId in new[] { Resource.Id.FirstRadioButton, Resource.Id.SecondRadioButton, Resource.Id.ThirdRadioButton })
+            {
+                FindViewById<RadioButton>(radioId).Click += (s, e) => SelectRow(radioId);
+            }
+            FindViewById<Button>(Resource.Id.btnSubscribe).Click += BuyOrSubscribe;
+            FindViewById<Button>(Resource.Id.btnBuy).Click += BuyOrSubscribe;
         }
 
         private void SetupActionBar()
@@ -114,13 +125,86 @@ namespace CALLENEX.Droid.Activities
 
             txtProductTitle.Text = productTitle;
 
-            // The dialog cannot be cancelled, and nothing in this class dismisses it, so it stays
-            // over the screen once shown.
+            // The dialog cannot be cancelled; it is dismissed once LoadUI has drawn the screen.
             progressDialog = new ProgressDialog(this, Resource.Style.AppCompatDialogStyle);
             progressDialog.SetMessage("Loading...");
             progressDialog.SetCancelable(false);
             progressDialog.Show();
             LoadUI();
+            FindViewById<TextView>(Resource.Id.FirstRadioButton_Price).Text = Pack()[1] + " KS";
+            FindViewById<TextView>(Resource.Id.ThirdRadioButton_Price).Text = product.ActuaLSalePrice?.Split('.')[0] + " KS";
+            progressDialog.Dismiss();
+        }
+
+        /// <summary>
+        /// The pack an item belongs to: the journal pack, the magazine pack, else the book pack. Gives its id, daily
+        /// price and subscription type; book packs are sent as "magazine", as the pack pages do.
+        /// </summary>
+        private string[] Pack()
+        {
+            string category = product.Category?.ToLower() ?? "";
+            if (category.Contains("journal") || category.Contains("119"))
+            {
+                return new[] { StaticProperties.JournalPackId, StaticProperties.JournalPackDailyPrice, "journal" };
+            }
+            if (category.Contains("magazine") || category.Contains("117"))
+            {
+                return new[] { StaticProperties.MagazinePackId, StaticProperties.MagazinePackDailyPrice, "magazine" };
+            }
+            return new[] { StaticProperties.BookPackId, StaticProperties.BookPackDailyPrice, "magazine" };
+        }
+
+        /// <summary>
+        /// A tap on a row checks it alone: the first row chooses the daily subscription of the pack, the others buying
+        /// the item.
+        /// </summary>
+        private void SelectRow(int selectedId)
+        {
+            foreach (int radioId in new[] { Resource.Id.FirstRadioButton, Resource.Id.SecondRadioButton, Resource.Id.ThirdRadioButton, Resource.Id.FourthRadioButton, Resource.Id.FifthRadioButton })
+            {
+                FindViewById<RadioButton>(radioId).Checked = radioId == selectedId;
+            }
+            if (selectedId == Resource.Id.FirstRadioButton)
+            {
+                ChangeSelectionToDailySubscribe();
+            }
+            else
+            {
+                ChangeSelectionToBuy();
+            }
+        }
+
+        /// <summary>
+        /// Subscribes to the pack (purchase_type 3, daily) while the first row is checked, else buys the item, through
+        /// the payment code dialog; a verified payment ends the screen with Result.FirstUser, so My Books opens.
+        /// </summary>
+        private async void BuyOrSubscribe(object sender, EventArgs e)
+        {
+            string title = FontHelper.GetLocaleString(product.Title);
+            if (FindViewById<RadioButton>(Resource.Id.FirstRadioButton).Checked)
+            {
+                string[] pack = Pack();
+                AnalyticsHelper.ButtonFromPDPTapped("Subscribe", title);
+                await payment.Pay(pack[0], pack[1], 3, Resources.GetString(Resource.String.subscribeWarning), () =>
+                {
+                    AnalyticsService.LogFireBaseSubscriptionEvent(pack[0], product.Category, pack[1], "Daily");
+                    FacebookAnalytics.LogSubscriptionEvent(pack[0], product.Category, pack[1], "Daily");
+                    SetResult(Result.FirstUser);
+                    Finish();
+                }, pack[2], "d");
+            }
+            else
+            {
+                string price = product.ActuaLSalePrice?.Split('.')[0];
+                AnalyticsHelper.ButtonFromPDPTapped("Buy", title);
+                await payment.Pay(product.ID, price, 1, Resources.GetString(Resource.String.buy_confirm_message), () =>
+                {
+                    AnalyticsService.LogFireBasePurchaseEvent(product.ID, product.Category, price, false);
+                    FacebookAnalytics.LogPurchaseEvent(product.ID, product.Category, price, false);
+                    SetResult(Result.FirstUser);
+                    Finish();
+                });
+            }
         }
 
         /// <summary>

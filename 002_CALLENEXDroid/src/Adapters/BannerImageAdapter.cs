@@ -304,7 +304,7 @@ namespace CALLENEX.Droid.Adapters
                     }
                     else
                     {
-                        Intent i = new Intent(context, typeof(MagazineItemPDP));
+                        Intent i = new Intent(context, typeof(PackProductPDP));
                         i.PutExtra("OBJECT", objectString);
                         (context as MainActivity).StartActivityForResult(i, 1);
                     }

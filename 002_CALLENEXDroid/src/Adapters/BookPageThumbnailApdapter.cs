@@ -185,7 +185,7 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                    intent = new Intent(context, typeof(MagazineItemPDP));
+                    intent = new Intent(context, typeof(PackProductPDP));
                     jsonProduct = JsonConvert.SerializeObject(product);
                     intent.PutExtra("OBJECT", jsonProduct);
                     context.StartActivityForResult(intent, (int)ActivityRequest.DETAIL);
@@ -194,7 +194,7 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                intent = new Intent(context, typeof(MagazineItemPDP));
+                intent = new Intent(context, typeof(PackProductPDP));
                 jsonProduct = JsonConvert.SerializeObject(product);
                 intent.PutExtra("OBJECT", jsonProduct);
                 context.StartActivityForResult(intent, (int)ActivityRequest.DETAIL);

@@ -129,7 +129,7 @@ namespace CALLENEX.Droid.Adapters
             }
 
             // means we are in a magazine part of pack, load magazine item page.
-            Intent magazineItemIntent = new Intent(context, typeof(MagazineItemPDP));
+            Intent magazineItemIntent = new Intent(context, typeof(PackProductPDP));
             string magazineSerializedJsonProductString = JsonConvert.SerializeObject(product);
             magazineItemIntent.PutExtra("OBJECT", magazineSerializedJsonProductString);
             context.StartActivityForResult(magazineItemIntent, 1);

@@ -138,7 +138,7 @@ namespace CALLENEX.Droid.Adapters
             }
 
             // means we are in a magazine part of pack, load magazine item page.
-            Intent magazineItemIntent = new Intent(context, typeof(MagazineItemPDP));
+            Intent magazineItemIntent = new Intent(context, typeof(PackProductPDP));
             string magazineSerializedJsonProductString = JsonConvert.SerializeObject(item);
             magazineItemIntent.PutExtra("OBJECT", magazineSerializedJsonProductString);
             context.StartActivityForResult(magazineItemIntent, 1);

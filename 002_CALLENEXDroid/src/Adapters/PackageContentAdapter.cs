@@ -162,12 +162,12 @@ namespace CALLENEX.Droid.Adapters
             // local list item is used and only the extension is looked up.
             if (NetworkHelper.IsNetworkAvailable())
             {
-                book = await DataManager.GetBookDownloadObjectForPackage(productId.ToString(), packId);
+                book = await DataManager.DownloadProduct(packId, productId.ToString(), DataSource.FirstOrDefault(x => x.ID == productId.ToString()));
                 AnalyticsHelper.TappedOnReadFromMyBooks(book?.Title, "Clicked from My books page");
                 // If the product is missing from PackageContentLayout.allProducts, FirstOrDefault
                 // returns null and this line throws.
                 PackageContentLayout.allProducts.FirstOrDefault(x => x.ID == productId.ToString()).last_read = DateTime.Now.ToString();
-                DataManager.PostRecentlyReadPackagedProduct(book.ID, book.Category, packId);
+                DataManager.UpdateTimeSpentOnProduct(packId, book.ID, book.Category);
                 Extension = book.extension;
             } else {
                 book = DataSource.FirstOrDefault(x => x.ID == productId.ToString());
@@ -343,7 +343,7 @@ namespace CALLENEX.Droid.Adapters
             ProductBook book;
             var btnView = sender as Button;
             int productId = (int)((View)btnView?.Parent?.Parent?.Parent?.Parent).Tag;
-            book = await DataManager.GetBookDownloadObjectForPackage(productId.ToString(), packId);
+            book = await DataManager.DownloadProduct(packId, productId.ToString(), DataSource.FirstOrDefault(x => x.ID == productId.ToString()));
             
 
             // An empty download URL means the product cannot be fetched, so an error is shown
@@ -355,7 +355,7 @@ namespace CALLENEX.Droid.Adapters
                 DataManager.LogEvent("14", null,
                     book?.Category,
                     null, productId.ToString(), "3");
-                DataManager.PostRecentlyDownloadedPackagedProduct(book.ID, packId);
+                DataManager.GetBookContentUsingProductCode(packId, book.ID);
                 PackageContentLayout.allProducts.FirstOrDefault(x => x.ID == productId.ToString()).last_download_read =
                     DateTime.Now.ToString();
 

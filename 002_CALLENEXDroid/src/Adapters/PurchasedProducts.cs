@@ -128,7 +128,7 @@ namespace CALLENEX.Droid.Adapters
                 else
                 {
                     //magazine or journal product page
-                    Intent intent = new Intent(context, typeof(MagazineItemPDP));
+                    Intent intent = new Intent(context, typeof(PackProductPDP));
                     intent.PutExtra("OBJECT", json);
 
                     (context as MainActivity).StartActivityForResult(intent, 1);

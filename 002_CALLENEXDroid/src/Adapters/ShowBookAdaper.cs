@@ -243,7 +243,7 @@ namespace CALLENEX.Droid.Adapters
                 {
                     AnalyticsHelper.KnowMoreFromTapped(ActivityTitle, selectedItem.Title);
                 }
-                Intent intent1 = new Intent(context, typeof(MagazineItemPDP));
+                Intent intent1 = new Intent(context, typeof(PackProductPDP));
                 intent1.PutExtra("OBJECT", json);
                 context.StartActivityForResult(intent1, 1);
                 

@@ -25,7 +25,7 @@ using AlertDialog = Android.Support.V7.App.AlertDialog;
 
 namespace CALLENEX.Droid.Fragments
 {
-	public class AllBooks : Android.App.Fragment
+	public class Home : Android.App.Fragment
 	{
 		private static ViewPager imagePager;
 		private MainActivity context;
@@ -35,7 +35,7 @@ namespace CALLENEX.Droid.Fragments
 
 		/// <summary>
 		/// Static, so the chosen tab outlives this fragment instance and is reused when a new
-		/// AllBooks is built and resumed.
+		/// Home is built and resumed.
 		/// </summary>
 		private static string fragmentToLaunch;
 
@@ -50,7 +50,7 @@ namespace CALLENEX.Droid.Fragments
 		/// <summary>
 		/// An empty or whitespace tab name falls back to the Books tab.
 		/// </summary>
-		public AllBooks(MainActivity context, string fragmentToLoad)
+		public Home(MainActivity context, string fragmentToLoad)
 		{
 			if (String.IsNullOrWhiteSpace(fragmentToLoad))
 			{
@@ -81,7 +81,7 @@ namespace CALLENEX.Droid.Fragments
 		/// Static flag set when My Books is shown; SetSubFragments reads it to decide whether a
 		/// pack fragment must replace the My Books content.
 		/// </summary>
-		private static bool currentWindowIsMyBooks = false;
+		public static bool currentWindowIsMyBooks = false;
 
 		public override void OnResume()
 		{
@@ -148,6 +148,9 @@ namespace CALLENEX.Droid.Fragments
 			// on every OnResume.
 			View.FindViewById<Button>(Resource.Id.btnFragBooks).Click -= OpenBookPage;
 			View.FindViewById<Button>(Resource.Id.btnFragBooks).Click += OpenBookPage;
+
+			View.FindViewById<Button>(Resource.Id.btnFragEBookCombo).Click -= OpenBookPackPage;
+			View.FindViewById<Button>(Resource.Id.btnFragEBookCombo).Click += OpenBookPackPage;
 
 			View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Click -= OpenMagazinePackPage;
 			View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Click += OpenMagazinePackPage;
@@ -341,6 +344,17 @@ namespace CALLENEX.Droid.Fragments
 
 			ShowFragment(new Books(context), "Books");
 
+		}
+
+		void OpenBookPackPage(object sender, EventArgs e)
+		{
+			View.FindViewById<ImageView>(Resource.Id.img_fragBooks).Visibility = ViewStates.Invisible;
+			View.FindViewById<ImageView>(Resource.Id.img_fragMagazine).Visibility = ViewStates.Invisible;
+			View.FindViewById<ImageView>(Resource.Id.img_fragJournal).Visibility = ViewStates.Invisible;
+			View.FindViewById<ImageView>(Resource.Id.img_fragMyBooks).Visibility = ViewStates.Invisible;
+
+			fragmentToLaunch = "BookPackage";
+			ShowFragment(new BookPackage(context), "Book Pack");
 		}
 
 		/// <summary>
@@ -661,6 +675,10 @@ namespace CALLENEX.Droid.Fragments
 				{
 					fragmentToLaunch = "Journal";
 				}
+				else if (currentFragment.ToString().Contains("BookPackage"))
+				{
+					fragmentToLaunch = "BookPackage";
+				}
 			}
 			// On first show of a pack tab, the open handler performs the network check, disables
 			// the buttons and commits the fragment.
@@ -679,6 +697,11 @@ namespace CALLENEX.Droid.Fragments
 					currentFragment = new JournalPackage(context);
 					OpenJournalPackPage(null, null);
 				}
+				else if (fragmentToLaunch == "BookPackage")
+				{
+					currentFragment = new BookPackage(context);
+					OpenBookPackPage(null, null);
+				}
 			}
 
 			// Builds a fresh fragment for the tab each time; "MyBooksSection" matches no case here
@@ -693,6 +716,9 @@ namespace CALLENEX.Droid.Fragments
 					break;
 				case "Journal":
 					currentFragment = new JournalPackage(context);
+					break;
+				case "BookPackage":
+					currentFragment = new BookPackage(context);
 					break;
 			}
 
@@ -733,7 +759,7 @@ namespace CALLENEX.Droid.Fragments
 							View.FindViewById<ImageView>(Resource.Id.img_fragMagazine).Visibility = ViewStates.Visible;
 							View.FindViewById<ImageView>(Resource.Id.img_fragJournal).Visibility = ViewStates.Invisible;
 						}
-						else
+						else if (fragmentToLaunch == "Journal")
 						{
 							View.FindViewById<ImageView>(Resource.Id.img_fragMagazine).Visibility = ViewStates.Invisible;
 							View.FindViewById<ImageView>(Resource.Id.img_fragJournal).Visibility = ViewStates.Visible;

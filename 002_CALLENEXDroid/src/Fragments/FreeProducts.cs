@@ -145,7 +145,7 @@ namespace CALLENEX.Droid.Fragments
             if (productItem != null)
             {
                 // Category "152" goes to IndivialProductPDP, and every other category goes to
-                // MagazineItemPDP.
+                // PackProductPDP.
                 if (productItem.Category.Equals("152"))
                 {
                     Intent magazinePDP = new Intent(context, typeof(IndivialProductPDP));
@@ -154,7 +154,7 @@ namespace CALLENEX.Droid.Fragments
                 }
                 else
                 {
-                    Intent indivialPDP = new Intent(context, typeof(MagazineItemPDP));
+                    Intent indivialPDP = new Intent(context, typeof(PackProductPDP));
                     indivialPDP.PutExtra("OBJECT", selectedItem);
                     (context as MainActivity).StartActivityForResult(indivialPDP, 1);
                 }

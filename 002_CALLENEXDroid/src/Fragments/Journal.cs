@@ -1005,7 +1005,7 @@ namespace CALLENEX.Droid.Fragments
             // The row id from the click is used as an index, so it must stay inside the product
             // count.
             var product = modifiedSampleMagazines[(int)id];
-            var magazinePDPIntent = new Intent(this.Activity, typeof(MagazineItemPDP));
+            var magazinePDPIntent = new Intent(this.Activity, typeof(PackProductPDP));
             if (App.NetworkHelper.IsNetworkAvailable())
             {
                 AnalyticsHelper.ProductClickedFromMagazinePack("Click_on_thumbnail_of_Journal", product?.Title.GetLocaleString()

@@ -989,7 +989,7 @@ namespace CALLENEX.Droid.Fragments
             // reporting each row's position as its id.
             ProductBook detailBook = formattedBookList.ToList()[(int)id];
 
-            Intent intent = new Intent(Activity, typeof(MagazineItemPDP));
+            Intent intent = new Intent(Activity, typeof(PackProductPDP));
 
             if (NetworkHelper.IsNetworkAvailable())
             {

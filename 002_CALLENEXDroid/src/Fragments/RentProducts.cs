@@ -119,7 +119,7 @@ namespace CALLENEX.Droid.Fragments
                 }
                 else
                 {
-                    var intent = new Intent(context, typeof(MagazineItemPDP));
+                    var intent = new Intent(context, typeof(PackProductPDP));
                     intent.PutExtra("OBJECT", serializedData);
                     (context as MainActivity).StartActivityForResult(intent, 1);
                 }
