@@ -1,11 +1,16 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
 using Android.Host;
+using CALLENEX.Droid.Helpers;
+using CALLENEX.Server;
 
 namespace CALLENEX.Tests
 {
     /// <summary>
-    /// Points the Android stand-in at the app's resources and gives each test a fresh device state.
+    /// A fresh device for each test: the Android stand-in pointed at the app's resources, an empty
+    /// files folder, and the app's lazily made singletons dropped, as after a new process start.
     /// </summary>
     internal static class Device
     {
@@ -15,6 +20,25 @@ namespace CALLENEX.Tests
         {
             AndroidHost.Reset();
             AndroidHost.UseApp(typeof(CALLENEX.Droid.Resource), Path.Combine(RepositoryRoot, "002_CALLENEXDroid"));
+            AndroidHost.FilesDir = Directory.CreateTempSubdirectory("callenex-device").FullName;
+            foreach (var name in new[] { "dataManager", "networkHelper", "fileManager", "preProcessor" })
+                typeof(App).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>
+        /// Starts the server replacement on a free loopback port and points the app at it.
+        /// </summary>
+        public static async Task<RunningServer> StartServerAsync()
+        {
+            var server = await ReaderServer.StartAsync();
+            Environment.SetEnvironmentVariable("CALLENEX_SERVER", server.BaseAddress.ToString());
+            return server;
+        }
+
+        public static async Task StopServerAsync(RunningServer server)
+        {
+            await server.StopAsync();
+            Environment.SetEnvironmentVariable("CALLENEX_SERVER", "http://127.0.0.1:9/");
         }
 
         private static string FindRoot()

@@ -31,15 +31,13 @@ namespace CALLENEX.Tests
         public async Task InitializeAsync()
         {
             Device.Start();
-            server = await ReaderServer.StartAsync();
-            Environment.SetEnvironmentVariable("CALLENEX_SERVER", server.BaseAddress.ToString());
+            server = await Device.StartServerAsync();
             manager = Open();
         }
 
         public async Task DisposeAsync()
         {
-            await server.StopAsync();
-            Environment.SetEnvironmentVariable("CALLENEX_SERVER", "http://127.0.0.1:9/");
+            await Device.StopServerAsync(server);
         }
 
         private DataManager Open() => new DataManager(new SQLiteConnection(Path.Combine(folder, "callenex.db")), new FileManager(), new NetworkHelper(), new Preprocessor());
