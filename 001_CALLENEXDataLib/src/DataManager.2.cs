@@ -562,8 +562,9 @@ namespace CALLENEX.DataLib
         }
 
         /// <summary>
-        /// The server is asked first. bookmarks[0] is deleted locally only if that call does not
-        /// throw.
+        /// The server is asked first. The stored mark at bookmarks[0]'s location (the reader's
+        /// mark carries no row key) is deleted locally only if that call does not throw.
+        /// bookmarks[0] is read into a local first: the query cannot translate a list index.
         /// </summary>
         public async Task<bool> RemoveBookmark(List<Bookmark> bookmarks)
         {
@@ -571,9 +572,10 @@ namespace CALLENEX.DataLib
             {
                 var postResponse = await Request.PostReader<List<Bookmark>>(Type.RemoveBookmark, bookmarks);
 
-                var allBookMarkingInOrder = Database.Table<Bookmark>().Where(x => x.bookId.Equals(bookmarks[0].bookId)).OrderByDescending(x => x.location).ToList();
+                var bookmark = bookmarks[0];
+                var allBookMarkingInOrder = Database.Table<Bookmark>().Where(x => x.bookId.Equals(bookmark.bookId)).OrderByDescending(x => x.location).ToList();
 
-                Database.Delete(bookmarks[0]);
+                Database.Delete(allBookMarkingInOrder.FirstOrDefault(x => x.location == bookmark.location) ?? bookmark);
                 return true;
             }
             catch (Exception ex)

@@ -189,8 +189,11 @@ namespace Android.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnResume() { }
         public virtual void OnPause() { }
+        public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        /// <summary>The id of the container the fragment was added to.</summary>
+        public int Id => ((IHostedFragment)this).Hosted.ContainerId;
 
         HostedState IHostedFragment.Hosted { get; } = new HostedState();
         void IHostedFragment.Attach(Activity a, int containerId, string tag) { activity = a; Tag ??= tag; }
@@ -199,7 +202,7 @@ namespace Android.App
         View IHostedFragment.CreateView(LayoutInflater inflater, ViewGroup container) => View = OnCreateView(inflater, container, null);
         void IHostedFragment.Resume() => OnResume();
         void IHostedFragment.Pause() => OnPause();
-        void IHostedFragment.DestroyView() { View = null; }
+        void IHostedFragment.DestroyView() { OnDestroyView(); View = null; }
         void IHostedFragment.Destroy() => OnDestroy();
         void IResultReceiver.DeliverResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
     }
@@ -211,6 +214,8 @@ namespace Android.App
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(Store);
         public Fragment FindFragmentById(int id) => Store.FindById(id) as Fragment;
+        /// <summary>The fragments added to the activity, in the order they were added.</summary>
+        public IList<Fragment> Fragments => Store.Added.OfType<Fragment>().ToList();
     }
 
     public class FragmentTransaction : Java.Lang.Object
@@ -224,6 +229,7 @@ namespace Android.App
         public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) { core.Add(FragmentOpKind.Replace, containerViewId, fragment, tag); return this; }
         public FragmentTransaction Attach(Fragment fragment) { core.Add(FragmentOpKind.Attach, 0, fragment, null); return this; }
         public FragmentTransaction Detach(Fragment fragment) { core.Add(FragmentOpKind.Detach, 0, fragment, null); return this; }
+        public FragmentTransaction Remove(Fragment fragment) { core.Add(FragmentOpKind.Remove, 0, fragment, null); return this; }
         public FragmentTransaction AddToBackStack(string name) { core.AddToBackStack = true; return this; }
         public int Commit() => core.Commit();
     }
@@ -303,6 +309,7 @@ namespace Android.App
         }
 
         internal int BackStackCount => backStack.Count;
+        internal IReadOnlyList<IHostedFragment> Added => added;
         internal IHostedFragment FindById(int id) { ExecutePending(); return added.LastOrDefault(f => f.Hosted.ContainerId == id); }
 
         internal void Enqueue(List<FragmentOp> ops, bool addToBackStack)
@@ -446,6 +453,8 @@ namespace Android.App
         public string TitleText { get; protected set; }
 
         internal ViewGroup Content => content ??= new FrameLayout(Context);
+        /// <summary>The dialog's view tree (what SetContentView set), for a host that shows it.</summary>
+        public ViewGroup ContentView => Content;
 
         public void SetContentView(int layoutResID) { Content.RemoveAllViews(); LayoutXml.Inflate(Context, layoutResID, Content, true); }
         public void SetContentView(View view) { Content.RemoveAllViews(); Content.AddView(view); }

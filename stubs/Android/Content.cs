@@ -376,9 +376,11 @@ namespace Android.Content.Res
         {
             if (int.TryParse(name, NumberStyles.Integer, CultureInfo.InvariantCulture, out var number)) return number;
             var colon = name.IndexOf(':');
-            if (colon >= 0) name = name.Substring(colon + 1);
+            if (colon >= 0) { defPackage = name.Substring(0, colon); name = name.Substring(colon + 1); }
             var slash = name.IndexOf('/');
             if (slash >= 0) { defType = name.Substring(0, slash); name = name.Substring(slash + 1); }
+            // The framework's own ids (package "android"): only those of the views the stand-in builds itself.
+            if (defPackage == "android") return defType == "id" && name == "search_close_btn" ? Android.Widget.SearchView.CloseButtonId : 0;
             var kinds = new Dictionary<string, string> { ["id"] = "Id", ["string"] = "String", ["layout"] = "Layout", ["drawable"] = "Drawable", ["color"] = "Color", ["dimen"] = "Dimension", ["style"] = "Style", ["mipmap"] = "Mipmap", ["anim"] = "Animation" };
             return kinds.TryGetValue(defType ?? "", out var kind) ? ResourceStore.IdOf(kind, name) : 0;
         }

@@ -265,8 +265,11 @@ namespace Android.Widget
 
     public class SearchView : LinearLayout
     {
-        public SearchView(Context context) : base(context) { }
-        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        /// <summary>The framework's android:id/search_close_btn: the clear button inside every SearchView.</summary>
+        internal const int CloseButtonId = 0x01020410;
+
+        public SearchView(Context context) : base(context) { AddView(new ImageView(context) { Id = CloseButtonId }); }
+        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { AddView(new ImageView(context) { Id = CloseButtonId }); }
 
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
         public string Query { get; private set; } = "";

@@ -145,7 +145,7 @@ namespace CALLENEX.Server
             result["Genre"] = Str(Genre(product), "en");
             result["ActuaLSalePrice"] = Dec(product, "SalePrice").ToString("0.00", CultureInfo.InvariantCulture);
             result["Ranking"] = Rank(product).ToString(CultureInfo.InvariantCulture);
-            result["InPackage"] = Strings(product, "Packs").Count > 0 ? "1" : "";
+            result["InPackage"] = Strings(product, "Packs").Count > 0 ? "1" : null;
             result["extension"] = Extension(product);
             result["isRepeated"] = false;
             result["IsGroup"] = false;

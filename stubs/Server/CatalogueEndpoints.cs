@@ -261,16 +261,20 @@ namespace CALLENEX.Server
                     ["Thumbnail"] = Catalogue.Image(origin, "covers/group-" + Catalogue.Str(g, "ID") + ".png"),
                     ["IsGroup"] = true
                 }).ToArray();
-            var products = PromotionProducts(catalogue, promotion);
+            var products = catalogue.RenderAll(PromotionProducts(catalogue, promotion), origin);
+            // Each product's offer in the promotion ends with the promotion (the app drops products past their Todate).
+            foreach (var product in products) product["Todate"] = Catalogue.Str(promotion, "ToDate");
             return new JsonObject
             {
                 ["Id"] = Catalogue.Str(promotion, "Id"),
                 ["Title"] = Catalogue.Str(promotion, "Title"),
+                // The home rows show a promotion under its package_title.
+                ["package_title"] = Catalogue.Str(promotion, "Title"),
                 ["packCount"] = products.Count,
                 ["Fromdate"] = Catalogue.Str(promotion, "Fromdate"),
                 ["ToDate"] = Catalogue.Str(promotion, "ToDate"),
                 ["IsGroup"] = isGroup,
-                ["Products"] = isGroup == 1 ? null : catalogue.RenderAll(products, origin),
+                ["Products"] = isGroup == 1 ? new JsonArray() : products,
                 ["Groups"] = new JsonArray(groups)
             };
         }

@@ -113,7 +113,7 @@ namespace CALLENEX.Server
                     ["ID"] = id, ["Title"] = Catalogue.Str(pack, "package_title"), ["Category"] = Catalogue.Str(pack, "Category"),
                     ["Thumbnail"] = Catalogue.Image(origin, "covers/pack-" + id + ".png"), ["Excerpt"] = Catalogue.Str(pack, "package_description"),
                     ["RegularPrice"] = Catalogue.Str(pack, "package_amount"), ["SalePrice"] = Catalogue.Str(pack, "package_amount"),
-                    ["ActuaLSalePrice"] = Catalogue.Dec(pack, "package_amount").ToString("0.00", CultureInfo.InvariantCulture), ["InPackage"] = ""
+                    ["ActuaLSalePrice"] = Catalogue.Dec(pack, "package_amount").ToString("0.00", CultureInfo.InvariantCulture), ["InPackage"] = null
                 };
             }
             row["WishlistAddedDate"] = Store.Now(added);

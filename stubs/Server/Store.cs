@@ -358,6 +358,13 @@ namespace CALLENEX.Server
                 return transactions.TryGetValue(transId ?? "", out var t) && !t.Paid ? t.Otp : null;
         }
 
+        /// <summary>The payment code of the number's latest transaction that is not paid yet, or null (for tests).</summary>
+        public string PendingPaymentOtpOf(string mobile)
+        {
+            lock (gate)
+                return transactions.Values.LastOrDefault(t => t.Mobile == mobile && !t.Paid)?.Otp;
+        }
+
         internal Transaction NewTransaction(string mobile, string productId, string price, string purchaseType, string frequency)
         {
             lock (gate)

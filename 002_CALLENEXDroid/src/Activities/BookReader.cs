@@ -659,10 +659,10 @@ namespace CALLENEX.Droid.Activities
                     {
                         custId = Int32.Parse(App.DataManager.UserId),
                         bookId = Int32.Parse(bookId),
-                        Timestamp = DateTime.UtcNow.ToString(),
+                        Timestamp = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
                         date = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
                         bookmark_text = currentHtmlElementText,
-                        location = "OPS/" + apollo.options.pages[apollo.options.currentPage].ContentPath + "#" + currentHtmlElementId + ", " + apollo.options.pages[apollo.options.currentPage].Title
+                        location = "OPS/" + apollo.options.pages[apollo.options.currentPage].ContentPath + "#" + currentHtmlElementId + "," + apollo.options.pages[apollo.options.currentPage].Title
                     });
 
                     await App.DataManager.RemoveBookmark(bookmarksAdd);
@@ -704,8 +704,8 @@ namespace CALLENEX.Droid.Activities
                     {
                         custId = Int32.Parse(App.DataManager.UserId),
                         bookId = Int32.Parse(bookId),
-                        Timestamp = DateTime.UtcNow.ToString(),
-                        date = DateTime.UtcNow.ToString(),
+                        Timestamp = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
+                        date = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
                         location = pageNo + "," + pageNo + ".Html"
                     });
 
@@ -1055,6 +1055,9 @@ namespace CALLENEX.Droid.Activities
                 // folder.
                 string fileName = new FileManager().GetFullPath(this.bookId + "/OPS/") + toc.ContentPath;
                 var isExisting = new FileManager().ExistsAbsolute(fileName);
+                // An entry pointing into a chapter ("chapter2.xhtml#market") has no file of its
+                // own; its chapter is searched under its own entry.
+                if (!isExisting) continue;
                 doc.Load(fileName);
                 // The query is lowercased here, and translate() lowercases only ASCII A–Z in the
                 // text nodes. So the match ignores case for Latin letters only; any other script
@@ -1350,7 +1353,7 @@ namespace CALLENEX.Droid.Activities
                 {
                     // An EPUB page counts as bookmarked when any bookmark's path, the part before
                     // '#', resolves to the chapter index that ApolloClone is showing.
-                    if (bookmarks.Any(x => this.tocList.FindIndex(p => p.ContentPath.Equals(x.location.Split('#')[0])).Equals(this.apollo.options.currentPage)))
+                    if (bookmarks.Any(x => this.tocList.FindIndex(p => ("OPS/" + p.ContentPath).Equals(x.location.Split('#')[0])).Equals(this.apollo.options.currentPage)))
                     {
                         bookmarkImgView.SetImageResource(Resource.Drawable.SelectedBookmark);
                     }

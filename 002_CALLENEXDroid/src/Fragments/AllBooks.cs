@@ -126,6 +126,21 @@ namespace CALLENEX.Droid.Fragments
 			View.FindViewById<AutoCompleteTextView>(Resource.Id.ac_searchEdit).Adapter = adapater;
 		}
 
+		/// <summary>
+		/// The tab fragments sit in this fragment's mainFragment but are added to the activity's fragment manager, so
+		/// they are removed with this view; left there they would be resumed later with no views to show in.
+		/// </summary>
+		public override void OnDestroyView()
+		{
+			base.OnDestroyView();
+			FragmentTransaction ftx = this.FragmentManager.BeginTransaction();
+			foreach (Android.App.Fragment tab in this.FragmentManager.Fragments.Where(f => f.Id == Resource.Id.mainFragment))
+			{
+				ftx.Remove(tab);
+			}
+			ftx.Commit();
+		}
+
 		void OnTimedEvent(object sender, ElapsedEventArgs e)
 		{
 			// System.Timers raises Elapsed on a pool thread, so the pager is only moved from

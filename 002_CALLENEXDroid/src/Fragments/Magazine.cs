@@ -1004,7 +1004,7 @@ namespace CALLENEX.Droid.Fragments
             // it.
             int packageCount = validPackage.packCount;
             intent.PutExtra("PackageItemCount", packageCount);
-            StartActivityForResult(intent, 1);
+            Activity.StartActivityForResult(intent, 1);
 
         }
     }

@@ -407,7 +407,7 @@ namespace CALLENEX.Droid.Fragments
                     else 
                         if (isSearchCleared == true)
                     { 
-                        viewPager.SetCurrentItem(tabLayout.SelectedTabPosition, true);
+                        viewPager.SetCurrentItem(selectedPos, true);
                     }
                     else if (MyBooksSection.currentSectionWhenJumpedToReader > 0)
                     {

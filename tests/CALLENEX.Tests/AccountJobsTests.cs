@@ -1,0 +1,221 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
+using CALLENEX.Droid.Activities;
+using CALLENEX.Droid.Fragments;
+using CALLENEX.Droid.Helpers;
+using CALLENEX.Server;
+using Xunit;
+using R = CALLENEX.Droid.Resource;
+
+namespace CALLENEX.Tests
+{
+    /// <summary>
+    /// The account jobs run from the UI: sign-in, sign-out, wishlist, settings, profile and the static pages.
+    /// </summary>
+    public class AccountJobsTests : IAsyncLifetime
+    {
+        private const string Mobile = "959420000009";
+        private RunningServer server;
+
+        public async Task InitializeAsync()
+        {
+            Device.Start();
+            server = await Device.StartServerAsync();
+        }
+
+        public async Task DisposeAsync()
+        {
+            await Device.StopServerAsync(server);
+        }
+
+        private async Task SignIn()
+        {
+            await App.DataManager.LoginCall(Mobile, "device-1");
+            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+        }
+
+        private static MainActivity Launch()
+        {
+            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
+            AndroidHost.RunUntilIdle(5000);
+            return (MainActivity)AndroidHost.CurrentActivity;
+        }
+
+        private static void Drawer(MainActivity main, string label)
+        {
+            var position = CALLENEX.DataLib.Menu.MenuItems.ToList().FindIndex(x => x.Value == label);
+            Assert.True(main.FindViewById<ListView>(R.Id.drawer).PerformItemClick(position));
+            AndroidHost.RunUntilIdle(5000);
+        }
+
+        private static void Tap(View view)
+        {
+            AndroidHost.RunOnMain(() => view.PerformClick());
+            AndroidHost.RunUntilIdle(5000);
+        }
+
+        private static void Tap(Activity activity, int id) => Tap(activity.FindViewById(id));
+
+        private static void TapDialog(DialogButtonType button)
+        {
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.ShowingDialogs.OfType<AlertDialog>().Any()));
+            Tap(AndroidHost.ShowingDialogs.OfType<AlertDialog>().Last().GetButton((int)button));
+        }
+
+        private static string Shown(Activity activity, int id) => activity.FindViewById<TextView>(id).Text;
+
+        // Job 9: a guest taps My Books, the carrier finds no number, so the number and the OTP are typed.
+        [Fact]
+        public void GuestSignsInWithOtpFromMyBooksTab()
+        {
+            var main = Launch();
+            Tap(main, R.Id.my_books_layout);
+
+            var login = Assert.IsType<Login>(AndroidHost.CurrentActivity);
+            login.FindViewById<EditText>(R.Id.txtMobile).Text = Mobile;
+            Tap(login, R.Id.btnNext);
+            login.FindViewById<EditText>(R.Id.txtOTP).Text = server.Store.PendingOtp(Mobile);
+            Tap(login, R.Id.btnLogin);
+
+            Assert.Same(main, AndroidHost.CurrentActivity);
+            Assert.True(App.DataManager.IsLoggedIn);
+            Assert.Equal(Mobile, Shown(main, R.Id.login_name));
+        }
+
+        // Job 9, the HE page: the carrier's number is shown; the HE sign-in is refused, so the same number gets an OTP.
+        [Fact]
+        public void CarrierNumberSignsInWithOtpWhenHeIsRefused()
+        {
+            var main = Launch();
+            var intent = new Intent(main, typeof(UserLogin));
+            intent.PutExtra("UserMobile", Mobile);
+            AndroidHost.RunOnMain(() => main.StartActivity(intent));
+            AndroidHost.RunUntilIdle(5000);
+
+            var login = Assert.IsType<UserLogin>(AndroidHost.CurrentActivity);
+            Assert.Equal(Mobile, Shown(login, R.Id.txtMobile));
+            Tap(login, R.Id.btnLogin);
+            Assert.Equal(ViewStates.Visible, login.FindViewById(R.Id.OTPLayout).Visibility);
+            login.FindViewById<EditText>(R.Id.txtOTP).Text = server.Store.PendingOtp(Mobile);
+            Tap(login, R.Id.btnLogin);
+
+            Assert.Same(main, AndroidHost.CurrentActivity);
+            Assert.Equal(Mobile, Shown(main, R.Id.login_name));
+        }
+
+        // Job 10: the drawer's Login entry of a signed-in user asks, logs out and goes Home as a guest.
+        [Fact]
+        public async Task SignedInUserLogsOutFromDrawer()
+        {
+            await SignIn();
+            var main = Launch();
+            Drawer(main, "Login");
+            TapDialog(DialogButtonType.Negative);
+            TapDialog(DialogButtonType.Positive);
+
+            Assert.False(App.DataManager.IsLoggedIn);
+            Assert.Equal(main.Resources.GetString(R.String.guest_user), Shown(main, R.Id.login_name));
+            Assert.IsType<Home>(main.FragmentManager.FindFragmentById(R.Id.content_frame));
+        }
+
+        // Job 22: the wishlist shows what was added; a row is removed; a free item goes to My Books.
+        [Fact]
+        public async Task WishlistRemovesAnItemAndTakesAFreeOne()
+        {
+            await SignIn();
+            await App.DataManager.WishlistPostDeleteFunction("0", "1001");
+            await App.DataManager.WishlistPostDeleteFunction("0", "1002");
+            var main = Launch();
+            Drawer(main, "My Wishlist");
+
+            var list = main.FindViewById<ListView>(R.Id.mywishlist);
+            Assert.Equal(2, list.ChildCount);
+            var paid = Row(list, "The River Road");
+            Tap(paid.FindViewById(R.Id.btn_delete));
+            TapDialog(DialogButtonType.Positive);
+            Assert.Equal(1, list.ChildCount);
+            Assert.Equal(new[] { "1002" }, (await App.DataManager.GetWishlist("2")).Select(p => p.ID));
+
+            var free = Row(list, "Monsoon Letters");
+            Assert.Equal(main.Resources.GetString(R.String.free), ((Button)free.FindViewById(R.Id.btn_buyproduct)).Text);
+            Tap(free.FindViewById(R.Id.btn_buyproduct));
+            TapDialog(DialogButtonType.Positive);
+            Assert.Contains("1002", (await App.DataManager.UpdateMyProducts()).Select(p => p.Product_Pack_ID));
+        }
+
+        private static View Row(ListView list, string title)
+        {
+            return Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).Single(v => ((TextView)v.FindViewById(R.Id.txt_title)).Text == title);
+        }
+
+        // Job 22: a guest's My Wishlist goes to sign-in.
+        [Fact]
+        public void GuestWishlistGoesToSignIn()
+        {
+            var main = Launch();
+            Drawer(main, "My Wishlist");
+            Assert.IsType<Login>(AndroidHost.CurrentActivity);
+        }
+
+        // Job 25: Settings switches the language (Burmese at first start) to English, stored and marked.
+        [Fact]
+        public void SettingsSwitchesTheLanguage()
+        {
+            var main = Launch();
+            Assert.Equal("Burmese", FontHelper.selectedLanguage);
+            Drawer(main, "Settings");
+
+            var settings = Assert.IsType<Settings>(AndroidHost.CurrentActivity);
+            Tap(settings, R.Id.toggleLanguage);
+            Assert.Equal("English", App.DataManager.SelectedLanguage);
+            Assert.Equal("[:en]", FontHelper.langStartsWith);
+            Assert.Equal(settings.Resources.GetString(R.String.mmLanguage), Shown(settings, R.Id.toggleLanguage));
+            Assert.True(AndroidHost.SelectOptionsItem(Android.Resource.Id.Home));
+            AndroidHost.RunUntilIdle(5000);
+            Assert.Same(main, AndroidHost.CurrentActivity);
+        }
+
+        // Job 26: the drawer footer opens the profile; the new name is saved and shown in the drawer.
+        [Fact]
+        public async Task ProfileRenamesTheUser()
+        {
+            await SignIn();
+            var main = Launch();
+            Tap(main, R.Id.settings_text);
+
+            var profile = Assert.IsType<Profile>(AndroidHost.CurrentActivity);
+            Assert.Equal(Mobile, Shown(profile, R.Id.txtMobile));
+            profile.FindViewById<EditText>(R.Id.txtUsername).Text = "Aung Aung";
+            Tap(profile, R.Id.btnProfileSave);
+
+            Assert.Same(main, AndroidHost.CurrentActivity);
+            Assert.Equal("Aung Aung", Shown(main, R.Id.login_name));
+        }
+
+        // Job 27: About from the drawer, help, privacy and terms from the footer, each the server's page.
+        [Fact]
+        public void StaticPagesShowTheServersText()
+        {
+            var main = Launch();
+            Drawer(main, "About us");
+            Assert.Equal("About", Shown(AndroidHost.CurrentActivity, R.Id.txtTitle));
+            AndroidHost.SelectOptionsItem(Android.Resource.Id.Home);
+
+            foreach (var (id, title) in new[] { (R.Id.tutorial, "Help"), (R.Id.privacy_text, "Privacy"), (R.Id.terms_text, "Terms") })
+            {
+                Tap(main, id);
+                var page = Assert.IsType<StaticPageActivity>(AndroidHost.CurrentActivity);
+                Assert.Equal(title, Shown(page, R.Id.txtTitle));
+                AndroidHost.SelectOptionsItem(Android.Resource.Id.Home);
+                AndroidHost.RunUntilIdle(5000);
+                Assert.Same(main, AndroidHost.CurrentActivity);
+            }
+        }
+    }
+}

@@ -1,0 +1,229 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using Android.Views;
+using Android.Webkit;
+using Android.Widget;
+using CALLENEX.DataLib.Models;
+using CALLENEX.Droid.Activities;
+using CALLENEX.Droid.Helpers;
+using CALLENEX.Server;
+using Newtonsoft.Json;
+using Xunit;
+using R = CALLENEX.Droid.Resource;
+
+namespace CALLENEX.Tests
+{
+    /// <summary>
+    /// The jobs that buy, rent, preview and subscribe, and those on subscribed packs, run from the UI.
+    /// </summary>
+    public class PurchaseJobsTests : IAsyncLifetime
+    {
+        private const string Mobile = "959420000007";
+        private RunningServer server;
+
+        public async Task InitializeAsync()
+        {
+            Device.Start();
+            server = await Device.StartServerAsync();
+        }
+
+        public async Task DisposeAsync()
+        {
+            await Device.StopServerAsync(server);
+        }
+
+        private async Task SignIn()
+        {
+            await App.DataManager.LoginCall(Mobile, "device-1");
+            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+        }
+
+        /// <summary>A paid monthly subscription to a pack, made before the app starts.</summary>
+        private async Task Subscribe(string packId, string price)
+        {
+            server.Options.PaymentsSucceed = true;
+            var order = await App.DataManager.SendOTPForPayment("lang_product=en&product_id=" + packId + "&price=" + price + "&mobile_number=" + Mobile + "&purchase_type=3&subscription_type=magazine&product_thumbnail=&frequency=m");
+            Assert.Equal(0, (await App.DataManager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
+            server.Options.PaymentsSucceed = false;
+        }
+
+        private static MainActivity Home()
+        {
+            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
+            var main = (MainActivity)AndroidHost.CurrentActivity;
+            Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ListView>(R.Id.booksListview)?.ChildCount > 0, 10000));
+            AndroidHost.RunUntilIdle(5000);
+            return main;
+        }
+
+        private static IEnumerable<View> Views(View root)
+        {
+            yield return root;
+            for (int i = 0; root is ViewGroup group && i < group.ChildCount; i++)
+                foreach (var view in Views(group.GetChildAt(i)))
+                    yield return view;
+        }
+
+        private static bool Shows(View root, string text) => Views(root).OfType<TextView>().Any(t => t.Visibility == ViewStates.Visible && t.Text == text);
+
+        private static void Tap(View view)
+        {
+            Assert.True(view.PerformClick());
+            AndroidHost.RunUntilIdle(5000);
+        }
+
+        private static AlertDialog Dialog => (AlertDialog)AndroidHost.ShowingDialogs.Last();
+
+        private static void Answer(DialogButtonType button) => Tap(Dialog.GetButton((int)button));
+
+        /// <summary>Types the payment code into the code dialog, and closes the success message.</summary>
+        private void PayWithCode(int codeField)
+        {
+            Dialog.FindViewById<EditText>(codeField).Text = server.Store.PendingPaymentOtpOf(Mobile);
+            Answer(DialogButtonType.Positive);
+            Assert.Equal("Transaction Successful.", Dialog.Message);
+            Answer(DialogButtonType.Positive);
+        }
+
+        /// <summary>Opens the first book on Home that is in no pack: its own product page.</summary>
+        private static IndivialProductPDP OpenBook(MainActivity main)
+        {
+            Tap(Views(main.FindViewById(R.Id.booksListview)).First(v => v.Parent is Android.Support.V7.Widget.RecyclerView && v.FindViewById(R.Id.imgPartOfPack).Visibility == ViewStates.Gone));
+            return Assert.IsType<IndivialProductPDP>(AndroidHost.CurrentActivity);
+        }
+
+        private static ProductBook ProductOf(Activity page) => JsonConvert.DeserializeObject<ProductBook>(page.Intent.GetStringExtra("OBJECT"));
+
+        private static void OpenMyBooksTab(MainActivity main, string tab)
+        {
+            Tap(main.FindViewById(R.Id.my_books_layout));
+            TapTab(main, tab);
+        }
+
+        private static void TapTab(MainActivity main, string tab) => Tap((View)Views(main.FindViewById(R.Id.tabs)).OfType<TextView>().First(t => t.Text == tab).Parent);
+
+        [Fact]
+        public async Task BookIsAddedToMyBooksOnlyOnceItsPaymentIsVerified()
+        {
+            await SignIn();
+            var main = Home();
+            var page = OpenBook(main);
+            var title = page.FindViewById<TextView>(R.Id.activityTitle).Text;
+
+            Tap(page.FindViewById(R.Id.btnBuy));
+            Answer(DialogButtonType.Positive);
+            Assert.Equal(page.Resources.GetString(R.String.fail), Dialog.TitleText);
+            Assert.Empty(await App.DataManager.UpdateMyProducts());
+            Answer(DialogButtonType.Positive);
+
+            server.Options.PaymentsSucceed = true;
+            Tap(page.FindViewById(R.Id.btnBuy));
+            Answer(DialogButtonType.Positive);
+            PayWithCode(R.Id.txtOTP);
+
+            Assert.Same(main, AndroidHost.CurrentActivity);
+            Assert.True(AndroidHost.RunUntil(() => Shows(main.FindViewById(R.Id.purchasedListView), title), 10000));
+        }
+
+        [Fact]
+        public async Task MagazineIssueIsBoughtOnItsPageFromThePack()
+        {
+            await SignIn();
+            server.Options.PaymentsSucceed = true;
+            var main = Home();
+            Tap(main.FindViewById(R.Id.btnFragMagazinePack));
+            Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ListView>(R.Id.lvChapters)?.ChildCount > 1, 10000));
+            Assert.True(main.FindViewById<ListView>(R.Id.lvChapters).PerformItemClick(1));
+            AndroidHost.RunUntilIdle(5000);
+
+            var page = Assert.IsType<PackProductPDP>(AndroidHost.CurrentActivity);
+            Tap(page.FindViewById(R.Id.ThirdRadioButton));
+            Tap(page.FindViewById(R.Id.btnSubscribe));
+            Answer(DialogButtonType.Positive);
+            PayWithCode(R.Id.txtOTP);
+
+            Assert.Same(main, AndroidHost.CurrentActivity);
+            Assert.True(AndroidHost.RunUntil(() => Shows(main.FindViewById(R.Id.purchasedListView), ProductOf(page).Title), 10000));
+        }
+
+        [Fact]
+        public void PreviewOpensTheBookInTheWebReader()
+        {
+            var page = OpenBook(Home());
+            var product = ProductOf(page);
+
+            Tap(page.FindViewById(R.Id.btnPreview));
+
+            var preview = Assert.IsType<PreviewActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal(product.Title, preview.FindViewById<TextView>(R.Id.productTitle).Text);
+            Assert.Contains("bookId=" + product.ID + "&", preview.FindViewById<WebView>(R.Id.webView).Url);
+        }
+
+        [Theory]
+        [InlineData(R.Id.btnFragMagazinePack, R.Id.btnSubscribePack, R.Id.editValue, "Magazine Pack")]
+        [InlineData(R.Id.btnFragJournalPack, R.Id.daily_monthly_button, R.Id.otpText, "Journal Pack")]
+        [InlineData(R.Id.btnFragEBookCombo, R.Id.buy_book_package_btn, R.Id.et_OTP, "Book Pack")]
+        public async Task PackIsSubscribedFromItsHomeTab(int tab, int subscribe, int codeField, string pack)
+        {
+            await SignIn();
+            server.Options.PaymentsSucceed = true;
+            var main = Home();
+            Tap(main.FindViewById(tab));
+            Assert.True(AndroidHost.RunUntil(() => main.FindViewById(subscribe)?.Visibility == ViewStates.Visible && Shows(main.FindViewById(R.Id.mainFragment), pack), 10000));
+
+            Tap(main.FindViewById(subscribe));
+            Answer(DialogButtonType.Positive);
+            PayWithCode(codeField);
+
+            var myBooks = Assert.IsType<MainActivity>(AndroidHost.CurrentActivity);
+            Assert.NotSame(main, myBooks);
+            Assert.True(AndroidHost.RunUntil(() => Shows(myBooks.FindViewById(R.Id.tabs), "Subscribed"), 10000));
+            TapTab(myBooks, "Subscribed");
+            Assert.True(Shows(myBooks.FindViewById(R.Id.subscribedlist), pack));
+        }
+
+        [Fact]
+        public async Task SubscribedPackItemIsDownloadedAndReadInThePack()
+        {
+            await SignIn();
+            await Subscribe("503", "2000");
+            var main = Home();
+            OpenMyBooksTab(main, "Subscribed");
+            Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.norecords).Visibility);
+            Tap(main.FindViewById(R.Id.viewPackBtn));
+
+            var pack = Assert.IsType<PackageContentLayout>(AndroidHost.CurrentActivity);
+            var row = pack.FindViewById<ListView>(R.Id.listOfBookPackage).GetChildAt(0);
+            var title = row.FindViewById<TextView>(R.Id.textview_carousal_book_title).Text;
+            Tap(row.FindViewById(R.Id.btn_bookdowload));
+            Assert.True(AndroidHost.RunUntil(() => row.FindViewById(R.Id.btn_read).Visibility == ViewStates.Visible, 10000));
+            Tap(row.FindViewById(R.Id.btn_read));
+
+            var reader = Assert.IsType<BookReader>(AndroidHost.CurrentActivity);
+            Assert.Equal(title, reader.Intent.GetStringExtra("BookName"));
+            Assert.False(string.IsNullOrEmpty(reader.Intent.GetStringExtra("InPackage")));
+            Assert.True(App.DataManager.IsBookDownloaded(reader.Intent.GetStringExtra("BookId")));
+        }
+
+        [Fact]
+        public async Task RunningPackIsUnsubscribedFromMyBooks()
+        {
+            await SignIn();
+            await Subscribe("503", "2000");
+            var main = Home();
+            OpenMyBooksTab(main, "Subscribed");
+
+            Tap(main.FindViewById(R.Id.unSubscribeBtn));
+            Answer(DialogButtonType.Positive);
+
+            Assert.Equal("3", (await App.DataManager.UpdateMyProducts()).Single().Subscribe_Status);
+            Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.unSubscribeBtn).Visibility);
+            Assert.Equal(main.Resources.GetString(R.String.successText), Dialog.Message);
+        }
+    }
+}

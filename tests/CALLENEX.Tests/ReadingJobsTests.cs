@@ -1,0 +1,373 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Host;
+using Android.Support.Design.Widget;
+using Android.Support.V4.View;
+using Android.Views;
+using Android.Widget;
+using CALLENEX.Droid.Activities;
+using CALLENEX.Droid.Helpers;
+using CALLENEX.Droid.Silo;
+using CALLENEX.Server;
+using Xunit;
+using R = CALLENEX.Droid.Resource;
+
+namespace CALLENEX.Tests
+{
+    /// <summary>
+    /// The reading jobs, from My Books to the reader, run through the app's screens over the Android stand-in.
+    /// </summary>
+    public class ReadingJobsTests : IAsyncLifetime
+    {
+        private const string Mobile = "959420000011";
+        private RunningServer server;
+
+        public async Task InitializeAsync()
+        {
+            Device.Start();
+            server = await Device.StartServerAsync();
+        }
+
+        public async Task DisposeAsync()
+        {
+            await Device.StopServerAsync(server);
+        }
+
+        /// <summary>Signs in and takes the free books, as setup through the app's DataManager.</summary>
+        private async Task SignInWith(params string[] freeBooks)
+        {
+            await App.DataManager.LoginCall(Mobile, "device-1");
+            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+            foreach (var id in freeBooks) await App.DataManager.BuyFreeProduct(id);
+        }
+
+        /// <summary>Buys a book as setup: the test lets the carrier's payment succeed.</summary>
+        private async Task Buy(string id)
+        {
+            server.Options.PaymentsSucceed = true;
+            var price = (await App.DataManager.GetPDPDataForBannerItem(id)).SalePrice;
+            var order = await App.DataManager.SendOTPForPayment($"lang_product=en&product_id={id}&price={price}&mobile_number={Mobile}&purchase_type=1&subscription_type=&product_thumbnail=");
+            Assert.Equal(0, (await App.DataManager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
+        }
+
+        /// <summary>Downloads an owned book as setup (the download from the row is a job of its own).</summary>
+        private static async Task Download(string id)
+        {
+            var book = (await App.DataManager.UpdateMyProducts()).Single(p => p.Product_Pack_ID == id);
+            await App.DataManager.DownloadBook(book);
+            Assert.True(App.DataManager.IsBookDownloaded(id));
+        }
+
+        /// <summary>Starts the app from the launcher and taps the My Books tab.</summary>
+        private static MainActivity OpenMyBooks()
+        {
+            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
+            AndroidHost.RunUntilIdle();
+            var main = (MainActivity)AndroidHost.CurrentActivity;
+            Tap(main.FindViewById(R.Id.my_books_layout));
+            Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ViewPager>(R.Id.MybookViewPager)?.Adapter != null));
+            AndroidHost.RunUntilIdle();
+            return main;
+        }
+
+        /// <summary>Taps Read on a downloaded book's row of the Free tab and waits for the reader.</summary>
+        private static BookReader Read(MainActivity main, string title)
+        {
+            SelectTab(main, 3);
+            Tap(Row(main, title).FindViewById(R.Id.btnOpenMyIBooks));
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is BookReader));
+            AndroidHost.RunUntilIdle();
+            return (BookReader)AndroidHost.CurrentActivity;
+        }
+
+        private static void SelectTab(MainActivity main, int position)
+        {
+            AndroidHost.RunOnMain(() => ((ViewGroup)main.FindViewById<TabLayout>(R.Id.tabs).GetChildAt(0)).GetChildAt(position).PerformClick());
+            AndroidHost.RunUntilIdle();
+        }
+
+        private static View[] Rows(ListView list) => Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).ToArray();
+
+        private static string[] Titles(MainActivity main) =>
+            Rows(main.FindViewById<ListView>(R.Id.freeProducts)).Select(v => v.FindViewById<TextView>(R.Id.tvFreeItemName).Text).ToArray();
+
+        private static View Row(MainActivity main, string title) =>
+            Rows(main.FindViewById<ListView>(R.Id.freeProducts)).Single(v => v.FindViewById<TextView>(R.Id.tvFreeItemName).Text == title);
+
+        private static bool Shows(ImageView view, int drawable) =>
+            ((Android.Graphics.Drawables.BitmapDrawable)view.Drawable).Bitmap.SameAs(((Android.Graphics.Drawables.BitmapDrawable)view.Context.Resources.GetDrawable(drawable)).Bitmap);
+
+        private static SiloJSInterface Page(BookReader reader, int chapter, out Android.Webkit.WebView view)
+        {
+            view = (Android.Webkit.WebView)((ViewGroup)reader.FindViewById<LinearLayout>(R.Id.HtmlLayoutContainer).GetChildAt(chapter)).GetChildAt(0);
+            return (SiloJSInterface)view.JavascriptInterfaces["SiloJSInterface"];
+        }
+
+        private const string Selection = "{\"text\":\"Thiri held the rail\",\"startContainer\":[1,3],\"startOffset\":0,\"endContainer\":[1,3],\"endOffset\":19,\"commonAncestorContainer\":[1,3]}";
+
+        /// <summary>The user scrolls the EPUB to y; the page script of the chapter at the reading point is asked where it is.</summary>
+        private static SiloJSInterface ScrollTo(BookReader reader, int y, int chapter)
+        {
+            AndroidHost.RunOnMain(() => reader.FindViewById<ScrollView>(R.Id.bookViewForFixedOrEpub).ScrollTo(0, y));
+            AndroidHost.RunUntilIdle();
+            var page = Page(reader, chapter, out var view);
+            Assert.StartsWith("GetBookmarkPosition(", view.Scripts.Last());
+            return page;
+        }
+
+        /// <summary>What the page script answers: the element at the reading point.</summary>
+        private static void Reports(SiloJSInterface page, string elementId)
+        {
+            AndroidHost.RunOnMain(() => page.GetCurrentBookmarkId(elementId, "text of " + elementId));
+            AndroidHost.RunUntilIdle();
+        }
+
+        private static void Tap(View view)
+        {
+            AndroidHost.RunOnMain(() => view.PerformClick());
+            AndroidHost.RunUntilIdle();
+        }
+
+        [Fact]
+        public async Task MyBooksListsTheFreeBooksAndSortsAndSearchesThem()
+        {
+            await SignInWith("1002", "1005", "3011");
+            var main = OpenMyBooks();
+            SelectTab(main, 3);
+            Assert.Equal(new[] { "Engineering Review - Spring 2024", "Monsoon Letters", "The Little Elephant" }, Titles(main).OrderBy(t => t));
+
+            // Sort: the title option orders the tab by title (ascending, as MyBooksSection documents).
+            Tap(main.FindViewById(R.Id.filterContainerLayout));
+            var options = main.FindViewById<ListView>(R.Id.filterOptionListView);
+            var byTitle = Rows(options).Single(v => v.FindViewById<TextView>(R.Id.txt_books_tags).Text == "Title Z to A");
+            Tap(byTitle.FindViewById(R.Id.linlayout_fav));
+            Tap(main.FindViewById(R.Id.filterApplyBtn));
+            Assert.Equal(new[] { "Engineering Review - Spring 2024", "Monsoon Letters", "The Little Elephant" }, Titles(main));
+
+            main.FindViewById<EditText>(R.Id.searchBox).Text = "elephant";
+            Tap(main.FindViewById(R.Id.searchMyBooksButton));
+            Assert.Equal(new[] { "The Little Elephant" }, Titles(main));
+
+            Tap(main.FindViewById(R.Id.crossImageView));
+            Assert.Equal(3, Titles(main).Length);
+        }
+
+        [Fact]
+        public async Task DownloadFromAMyBooksRowTurnsTheRowToRead()
+        {
+            await SignInWith("1005");
+            var main = OpenMyBooks();
+            SelectTab(main, 3);
+            var download = Row(main, "The Little Elephant").FindViewById<Button>(R.Id.btnDownloadMyIBooks);
+            Assert.Equal(ViewStates.Gone, Row(main, "The Little Elephant").FindViewById(R.Id.btnOpenMyIBooks).Visibility);
+
+            Tap(download);
+            Assert.True(AndroidHost.RunUntil(() => App.DataManager.IsBookDownloaded("1005"), 20000));
+            AndroidHost.RunUntilIdle();
+
+            var row = Row(main, "The Little Elephant");
+            Assert.Equal(ViewStates.Visible, row.FindViewById(R.Id.btnOpenMyIBooks).Visibility);
+            Assert.Equal(ViewStates.Gone, row.FindViewById(R.Id.btnDownloadMyIBooks).Visibility);
+            Assert.Equal(ViewStates.Visible, row.FindViewById(R.Id.btnFreeItemDelete).Visibility);
+            Assert.True(System.IO.File.Exists(CALLENEX.DataLib.DataManager.FileManager.GetFullPath("1005/thumbnails/1005-0.png")));
+        }
+
+        [Fact]
+        public async Task PdfOpensFromMyBooksAndReopensAtTheLastViewedPage()
+        {
+            await SignInWith("1005");
+            await Download("1005");
+            var reader = Read(OpenMyBooks(), "The Little Elephant");
+            var pageNo = reader.FindViewById<TextView>(R.Id.lblPageNo);
+            Assert.True(AndroidHost.RunUntil(() => pageNo.Text == "1 / 2"), pageNo.Text);
+            Assert.Equal(2, reader.FindViewById<ViewPager>(R.Id.bookView).Adapter.Count);
+
+            Tap(pageNo);
+            var jump = (Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last();
+            ((EditText)jump.View).Text = "2";
+            Tap(jump.GetButton((int)Android.Content.DialogButtonType.Positive));
+            Assert.Equal("2 / 2", pageNo.Text);
+
+            AndroidHost.Back();
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity));
+            reader = Read((MainActivity)AndroidHost.CurrentActivity, "The Little Elephant");
+            pageNo = reader.FindViewById<TextView>(R.Id.lblPageNo);
+            Assert.True(AndroidHost.RunUntil(() => pageNo.Text == "2 / 2"), pageNo.Text);
+        }
+
+        [Fact]
+        public async Task EpubOpensEveryChapterInTheReadersScrollView()
+        {
+            await SignInWith("1002");
+            await Download("1002");
+            var reader = Read(OpenMyBooks(), "Monsoon Letters");
+
+            Assert.Equal("Monsoon Letters", reader.FindViewById<TextView>(R.Id.lblBookTitle).Text);
+            var chapters = reader.FindViewById<LinearLayout>(R.Id.HtmlLayoutContainer);
+            var pages = Enumerable.Range(0, chapters.ChildCount).Select(i => (Android.Webkit.WebView)((ViewGroup)chapters.GetChildAt(i)).GetChildAt(0)).ToList();
+            Assert.Equal(new[] { "chapter1.xhtml", "chapter2.xhtml", "chapter2.xhtml#market", "chapter3.xhtml" }, pages.Select(w => w.Url.Substring(w.Url.IndexOf("/OPS/") + 5)));
+            Assert.All(pages, w => Assert.IsType<SiloJSInterface>(w.JavascriptInterfaces["SiloJSInterface"]));
+            Assert.Empty(AndroidHost.ShowingDialogs);
+        }
+
+        [Fact]
+        public async Task FixedLayoutBookOpensFromPurchasedOnePageViewPerPage()
+        {
+            await SignInWith();
+            await Buy("1003");
+            await Download("1003");
+            var main = OpenMyBooks();
+            var row = Rows(main.FindViewById<ListView>(R.Id.purchasedListView)).Single(v => v.FindViewById<TextView>(R.Id.bookTitle).Text == "Kings of Bagan");
+            Tap(row.FindViewById(R.Id.btnReadBook));
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is BookReader));
+            var reader = (BookReader)AndroidHost.CurrentActivity;
+
+            var pageNo = reader.FindViewById<TextView>(R.Id.lblPageNo);
+            Assert.True(AndroidHost.RunUntil(() => pageNo.Text == "1 / 4"), pageNo.Text);
+            var pager = reader.FindViewById<ViewPager>(R.Id.bookView);
+            Assert.IsType<CALLENEX.Droid.Silo.Renderers.Odyssey>(pager.Adapter);
+            Assert.EndsWith("/1003/pages/page1.html", ((Android.Webkit.WebView)pager.CurrentView).Url);
+
+            AndroidHost.RunOnMain(() => pager.SetCurrentItem(2, true));
+            AndroidHost.RunUntilIdle();
+            Assert.Equal("3 / 4", pageNo.Text);
+            Assert.EndsWith("/1003/pages/page3.html", ((Android.Webkit.WebView)pager.CurrentView).Url);
+        }
+
+        [Fact]
+        public async Task TableOfContentsJumpsToTheChosenChapter()
+        {
+            await SignInWith("1002");
+            await Download("1002");
+            var reader = Read(OpenMyBooks(), "Monsoon Letters");
+
+            Tap(reader.FindViewById(R.Id.tocImgView));
+            var toc = reader.FindViewById<ListView>(R.Id.tocListView);
+            Assert.Equal(new[] { "Chapter 1: The Ferry", "Chapter 2: Upriver", "The Market at Dawn", "Chapter 3: Home" },
+                Rows(toc).Select(v => v.FindViewById<TextView>(R.Id.TitleSubChapterText).Text));
+            AndroidHost.RunOnMain(() => toc.PerformItemClick(3));
+            AndroidHost.RunUntilIdle();
+
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.tocLayout).Visibility);
+            var chapters = reader.FindViewById<LinearLayout>(R.Id.HtmlLayoutContainer);
+            Assert.Equal(chapters.GetChildAt(3).GetY(), reader.FindViewById<ScrollView>(R.Id.bookViewForFixedOrEpub).ScrollY);
+        }
+
+        [Fact]
+        public async Task BookmarkIsAddedAndRemovedInTheEpubReader()
+        {
+            await SignInWith("1002");
+            await Download("1002");
+            var reader = Read(OpenMyBooks(), "Monsoon Letters");
+            var icon = reader.FindViewById<ImageView>(R.Id.bookmarkImgView);
+
+            Reports(ScrollTo(reader, 1100, 1), "upriver-2");
+            Tap(icon);
+            Assert.True(Shows(icon, R.Drawable.SelectedBookmark));
+            ScrollTo(reader, 0, 0);
+            Assert.True(Shows(icon, R.Drawable.btn_bookmark));
+            ScrollTo(reader, 1100, 1);
+            Assert.True(Shows(icon, R.Drawable.SelectedBookmark));
+
+            Tap(reader.FindViewById(R.Id.cancelSearchBtn));
+            var list = reader.FindViewById<ListView>(R.Id.listBookmark);
+            Assert.Equal("Chapter 2: Upriver", list.GetChildAt(0).FindViewById<TextView>(R.Id.bookmarkTitleTextView).Text);
+            Assert.Equal("text of upriver-2", list.GetChildAt(0).FindViewById<TextView>(R.Id.bookmarkContentTextView).Text);
+            AndroidHost.RunOnMain(() => list.PerformItemClick(0));
+            AndroidHost.RunUntilIdle();
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.bookmarksLayout).Visibility);
+
+            Tap(icon);
+            Assert.True(Shows(icon, R.Drawable.btn_bookmark));
+            Assert.Empty(await App.DataManager.GetBookmarks("1002"));
+            AndroidHost.NetworkUp = false;
+            Assert.Empty(await App.DataManager.GetBookmarks("1002"));
+        }
+
+        [Fact]
+        public async Task HighlightIsMadeListedAndShownAgainOnTheNextReading()
+        {
+            await SignInWith("1002");
+            await Download("1002");
+            var reader = Read(OpenMyBooks(), "Monsoon Letters");
+
+            var page = Page(reader, 0, out var view);
+            AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection));
+            AndroidHost.RunUntilIdle();
+            Assert.Equal(ViewStates.Visible, reader.FindViewById(R.Id.highlightOptions).Visibility);
+            Tap(reader.FindViewById(R.Id.highlight));
+            Assert.StartsWith("HighlightNodes(false,ParseHighlight(", view.Scripts.Last());
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.highlightOptions).Visibility);
+
+            Tap(reader.FindViewById(R.Id.notesNhighlightsBtn));
+            var row = reader.FindViewById<ListView>(R.Id.listNotes).GetChildAt(0);
+            Assert.Equal("Chapter 1: The Ferry", row.FindViewById<TextView>(R.Id.txtHighlightTitle).Text);
+            Assert.Equal("Thiri held the rail", row.FindViewById<TextView>(R.Id.txtBookmarkDetail).Text);
+
+            AndroidHost.Back();
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity));
+            reader = Read((MainActivity)AndroidHost.CurrentActivity, "Monsoon Letters");
+            page = Page(reader, 0, out view);
+            AndroidHost.RunOnMain(() => page.LoadHighlightsFromCS());
+            AndroidHost.RunUntilIdle();
+            Assert.Contains(view.Scripts, js => js.StartsWith("LoadHighlight(") && js.Contains("Thiri held the rail"));
+        }
+
+        [Fact]
+        public async Task NoteOnASelectionIsWrittenInAddNotesAndListedInTheReader()
+        {
+            await SignInWith("1002");
+            await Download("1002");
+            var reader = Read(OpenMyBooks(), "Monsoon Letters");
+
+            var page = Page(reader, 1, out var view);
+            AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection));
+            Tap(reader.FindViewById(R.Id.addNote));
+            var notes = Assert.IsType<CALLENEX.Droid.Adapters.AddNotes>(AndroidHost.CurrentActivity);
+            notes.FindViewById<EditText>(R.Id.txt_note).Text = "the ferry at dawn";
+            Tap(notes.FindViewById(R.Id.btn_save));
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.ShowingDialogs.Any()));
+            Tap(((Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last()).GetButton((int)Android.Content.DialogButtonType.Positive));
+            Assert.Same(reader, AndroidHost.CurrentActivity);
+
+            Tap(reader.FindViewById(R.Id.notesNhighlightsBtn));
+            var row = reader.FindViewById<ListView>(R.Id.listNotes).GetChildAt(0);
+            Assert.Equal("Chapter 2: Upriver", row.FindViewById<TextView>(R.Id.txtHighlightTitle).Text);
+            Assert.Equal("the ferry at dawn", row.FindViewById<TextView>(R.Id.txtNoteDetail).Text);
+        }
+
+        [Fact]
+        public async Task SearchInsideTheBookListsHitsAndJumpsToOne()
+        {
+            await SignInWith("1002");
+            await Download("1002");
+            var reader = Read(OpenMyBooks(), "Monsoon Letters");
+
+            Tap(reader.FindViewById(R.Id.optionsImageView));
+            var search = reader.FindViewById<SearchView>(R.Id.searchView);
+            AndroidHost.RunOnMain(() => search.SetQuery("hills", true));
+            AndroidHost.RunUntilIdle();
+            var hits = reader.FindViewById<ListView>(R.Id.lvSearchResults);
+            var hit = Assert.Single(Rows(hits));
+            Assert.Equal("Chapter 2: Upriver", hit.FindViewById<TextView>(R.Id.titleTextView).Text);
+            Assert.Contains("the hills came closer", hit.FindViewById<TextView>(R.Id.textSnippetTextView).Text);
+            Page(reader, 3, out var lastPage);
+            Assert.Contains("HighlightAllOccurencesOfString(\"hills\")", lastPage.Scripts);
+
+            AndroidHost.RunOnMain(() => hits.PerformItemClick(0));
+            AndroidHost.RunUntilIdle();
+            var page = Page(reader, 1, out var view);
+            Assert.StartsWith("TestFunction('Reality0',1)", view.Scripts.Last());
+            AndroidHost.RunOnMain(() => page.ScrollToOffset(40, 2, 1));
+            AndroidHost.RunUntilIdle();
+            // The chapter's top plus the element's offset in device pixels.
+            Assert.Equal(reader.FindViewById<LinearLayout>(R.Id.HtmlLayoutContainer).GetChildAt(1).GetY() + 40 * 2, reader.FindViewById<ScrollView>(R.Id.bookViewForFixedOrEpub).ScrollY);
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.llSearchDetail).Visibility);
+
+            Tap(search.FindViewById(search.Context.Resources.GetIdentifier("android:id/search_close_btn", null, null)));
+            Assert.Equal("", search.Query);
+            Assert.Equal("RemoveAllHighlights()", lastPage.Scripts.Last());
+        }
+    }
+}
