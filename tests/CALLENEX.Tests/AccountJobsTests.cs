@@ -17,46 +17,12 @@ namespace CALLENEX.Tests
     /// <summary>
     /// The account jobs run from the UI: sign-in, sign-out, wishlist, settings, profile and the static pages.
     /// </summary>
-    public class AccountJobsTests : IAsyncLifetime
+    public class AccountJobsTests : JobsTest
     {
-        private const string Mobile = "959420000009";
-        private RunningServer server;
-
-        public async Task InitializeAsync()
-        {
-            Device.Start();
-            server = await Device.StartServerAsync();
-        }
-
-        public async Task DisposeAsync()
-        {
-            await Device.StopServerAsync(server);
-        }
-
-        private async Task SignIn()
-        {
-            await App.DataManager.LoginCall(Mobile, "device-1");
-            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
-        }
-
-        private static MainActivity Launch()
-        {
-            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
-            AndroidHost.RunUntilIdle(5000);
-            return (MainActivity)AndroidHost.CurrentActivity;
-        }
-
         private static void Drawer(MainActivity main, string label)
         {
             var position = CALLENEX.DataLib.Menu.MenuItems.ToList().FindIndex(x => x.Value == label);
             Assert.True(main.FindViewById<ListView>(R.Id.drawer).PerformItemClick(position));
-            AndroidHost.RunUntilIdle(5000);
-        }
-
-        private static void Tap(View view)
-        {
-            AndroidHost.RunOnMain(() => view.PerformClick());
             AndroidHost.RunUntilIdle(5000);
         }
 
@@ -74,7 +40,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void GuestSignsInWithOtpFromMyBooksTab()
         {
-            var main = Launch();
+            var main = StartApp();
             Tap(main, R.Id.my_books_layout);
 
             var login = Assert.IsType<Login>(AndroidHost.CurrentActivity);
@@ -92,7 +58,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void CarrierNumberSignsInWithOtpWhenHeIsRefused()
         {
-            var main = Launch();
+            var main = StartApp();
             var intent = new Intent(main, typeof(UserLogin));
             intent.PutExtra("UserMobile", Mobile);
             AndroidHost.RunOnMain(() => main.StartActivity(intent));
@@ -114,7 +80,7 @@ namespace CALLENEX.Tests
         public async Task SignedInUserLogsOutFromDrawer()
         {
             await SignIn();
-            var main = Launch();
+            var main = StartApp();
             Drawer(main, "Login");
             TapDialog(DialogButtonType.Negative);
             TapDialog(DialogButtonType.Positive);
@@ -131,7 +97,7 @@ namespace CALLENEX.Tests
             await SignIn();
             await App.DataManager.WishlistPostDeleteFunction("0", "1001");
             await App.DataManager.WishlistPostDeleteFunction("0", "1002");
-            var main = Launch();
+            var main = StartApp();
             Drawer(main, "My Wishlist");
 
             var list = main.FindViewById<ListView>(R.Id.mywishlist);
@@ -158,7 +124,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void GuestWishlistGoesToSignIn()
         {
-            var main = Launch();
+            var main = StartApp();
             Drawer(main, "My Wishlist");
             Assert.IsType<Login>(AndroidHost.CurrentActivity);
         }
@@ -167,7 +133,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void SettingsSwitchesTheLanguage()
         {
-            var main = Launch();
+            var main = StartApp();
             Assert.Equal("Burmese", FontHelper.selectedLanguage);
             Drawer(main, "Settings");
 
@@ -186,7 +152,7 @@ namespace CALLENEX.Tests
         public async Task ProfileRenamesTheUser()
         {
             await SignIn();
-            var main = Launch();
+            var main = StartApp();
             Tap(main, R.Id.settings_text);
 
             var profile = Assert.IsType<Profile>(AndroidHost.CurrentActivity);
@@ -202,7 +168,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void StaticPagesShowTheServersText()
         {
-            var main = Launch();
+            var main = StartApp();
             Drawer(main, "About us");
             Assert.Equal("About", Shown(AndroidHost.CurrentActivity, R.Id.txtTitle));
             AndroidHost.SelectOptionsItem(Android.Resource.Id.Home);

@@ -22,29 +22,14 @@ namespace CALLENEX.Tests
     /// The start and browsing jobs, from the launcher through Home, the catalogue lists and search, run
     /// through the app's screens over the Android stand-in against the server replacement.
     /// </summary>
-    public class BrowseJobsTests : IAsyncLifetime
+    public class BrowseJobsTests : JobsTest
     {
-        private const string Mobile = "959420000031";
-        private RunningServer server;
-
-        public async Task InitializeAsync()
-        {
-            Device.Start();
-            FreshProcess();
-            server = await Device.StartServerAsync();
-        }
-
-        public async Task DisposeAsync()
-        {
-            await Device.StopServerAsync(server);
-        }
-
         [Fact]
         public async Task AppStartsOnHomeInTheStoredLanguage()
         {
             await App.DataManager.SetSelectedLanguage("English");
 
-            var main = StartApp();
+            var main = StartHome();
 
             Assert.Equal(new[] { "MainActivity" }, AndroidHost.Activities.Select(a => a.GetType().Name));
             Assert.IsType<Home>(main.FragmentManager.FindFragmentById(R.Id.content_frame));
@@ -56,7 +41,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void HomeShowsPromotionsAndABannerOpensItsBooks()
         {
-            var main = StartApp();
+            var main = StartHome();
 
             Assert.Equal(new[] { "New", "Best Sellers", "Editor's Picks", "Collections", "Free to Read" }, Rows(main).Select(r => Text(r, R.Id.txtPromotionName)));
             Assert.Equal(4, Row(main, "Editor's Picks").FindViewById<ViewGroup>(R.Id.promotionalRecyclerView).ChildCount);
@@ -74,7 +59,7 @@ namespace CALLENEX.Tests
         {
             App.DataManager.UpdateFirstLaunch();
 
-            var main = StartApp();
+            var main = StartHome();
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById(R.Id.promotion_frame_layout).Visibility == ViewStates.Visible));
             var link = main.FindViewById<Button>(R.Id.item_link);
             Assert.Equal("More Information", link.Text);
@@ -89,7 +74,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void SeeAllOpensAPromotionsGroupsAndAGroupsBooks()
         {
-            var main = StartApp();
+            var main = StartHome();
 
             Tap(Row(main, "Collections").FindViewById(R.Id.btnPromotionalRow));
             var groups = WaitFor<ShowAllBooks>();
@@ -110,7 +95,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void DrawerOpensTheBookCatalogueAndAGenreFilterNarrowsIt()
         {
-            var main = StartApp();
+            var main = StartHome();
 
             Drawer(main, "Books");
             Assert.True(AndroidHost.RunUntil(() => Text(main, R.Id.Txt_ResultCount) == "12 results"));
@@ -129,7 +114,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void DrawerOpensMagazinesAndJournalsAndTheirFirstTickedGenreFiltersThem()
         {
-            var main = StartApp();
+            var main = StartHome();
 
             Drawer(main, "Magazines");
             Assert.True(AndroidHost.RunUntil(() => Children(main.FindViewById<ListView>(R.Id.listViewShowAll)).Count == 8));
@@ -157,7 +142,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void HomeSearchShowsTheMatchingProductsAndFiltersThemByPrice()
         {
-            var main = StartApp();
+            var main = StartHome();
 
             main.FindViewById<AutoCompleteTextView>(R.Id.ac_searchEdit).Text = "Tech Today";
             Tap(main.FindViewById(R.Id.img_find));
@@ -180,7 +165,7 @@ namespace CALLENEX.Tests
         [Fact]
         public void FirstLaunchTourWalksItsTargetsAndThenLetsThePopUpShow()
         {
-            var main = StartApp();
+            var main = StartHome();
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.Guides.Count > 0));
             Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.promotion_frame_layout).Visibility);
 
@@ -203,7 +188,7 @@ namespace CALLENEX.Tests
         {
             await PublishAppVersion("2");
 
-            StartApp();
+            StartHome();
             var update = (Android.Support.V7.App.AlertDialog)AndroidHost.ShowingDialogs.Single(d => d.TitleText == "Update Available");
             Tap(update.GetButton((int)DialogButtonType.Negative));
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.Downloads.Any()));
@@ -232,15 +217,6 @@ namespace CALLENEX.Tests
 
         // ---- steps ----
 
-        /// <summary>The app's process-wide state as a new process has it (the tour's queue and flags).</summary>
-        private static void FreshProcess()
-        {
-            OverallHelperClass.views.Clear();
-            OverallHelperClass.content.Clear();
-            foreach (var type in new[] { typeof(Home), typeof(BooksAdapter) })
-                type.GetField("showLaunchTutorial", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
-        }
-
         /// <summary>Restarts the server with its catalogue publishing another app version.</summary>
         private async Task PublishAppVersion(string version)
         {
@@ -253,11 +229,9 @@ namespace CALLENEX.Tests
         }
 
         /// <summary>Starts the app from the launcher and waits for Home's promotion rows.</summary>
-        private static MainActivity StartApp()
+        private static MainActivity StartHome()
         {
-            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
-            var main = (MainActivity)AndroidHost.CurrentActivity;
+            var main = StartApp();
             Assert.True(AndroidHost.RunUntil(() => Rows(main).Count == 5, 15000));
             AndroidHost.RunUntilIdle();
             return main;
@@ -276,12 +250,6 @@ namespace CALLENEX.Tests
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is T), string.Join(",", AndroidHost.Activities.Select(a => a.GetType().Name)));
             AndroidHost.RunUntilIdle();
             return (T)AndroidHost.CurrentActivity;
-        }
-
-        private static void Tap(View view)
-        {
-            Assert.True(view.PerformClick());
-            AndroidHost.Pump();
         }
 
         private static List<View> Rows(Activity main) => Children(main.FindViewById<ListView>(R.Id.booksListview));

@@ -10,7 +10,8 @@ namespace CALLENEX.Tests
 {
     /// <summary>
     /// A fresh device for each test: the Android stand-in pointed at the app's resources, an empty
-    /// files folder, and the app's lazily made singletons dropped, as after a new process start.
+    /// files folder, and the app's lazily made singletons and first-launch tour state as a new process
+    /// has them.
     /// </summary>
     internal static class Device
     {
@@ -23,6 +24,10 @@ namespace CALLENEX.Tests
             AndroidHost.FilesDir = Directory.CreateTempSubdirectory("callenex-device").FullName;
             foreach (var name in new[] { "dataManager", "networkHelper", "fileManager", "preProcessor" })
                 typeof(App).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            OverallHelperClass.views.Clear();
+            OverallHelperClass.content.Clear();
+            foreach (var type in new[] { typeof(CALLENEX.Droid.Fragments.Home), typeof(CALLENEX.Droid.Adapters.BooksAdapter) })
+                type.GetField("showLaunchTutorial", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
         }
 
         /// <summary>

@@ -20,28 +20,8 @@ namespace CALLENEX.Tests
     /// <summary>
     /// The jobs that buy, rent, preview and subscribe, and those on subscribed packs, run from the UI.
     /// </summary>
-    public class PurchaseJobsTests : IAsyncLifetime
+    public class PurchaseJobsTests : JobsTest
     {
-        private const string Mobile = "959420000007";
-        private RunningServer server;
-
-        public async Task InitializeAsync()
-        {
-            Device.Start();
-            server = await Device.StartServerAsync();
-        }
-
-        public async Task DisposeAsync()
-        {
-            await Device.StopServerAsync(server);
-        }
-
-        private async Task SignIn()
-        {
-            await App.DataManager.LoginCall(Mobile, "device-1");
-            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
-        }
-
         /// <summary>A paid monthly subscription to a pack, made before the app starts.</summary>
         private async Task Subscribe(string packId, string price)
         {
@@ -53,29 +33,13 @@ namespace CALLENEX.Tests
 
         private static MainActivity Home()
         {
-            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
-            var main = (MainActivity)AndroidHost.CurrentActivity;
+            var main = StartApp();
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ListView>(R.Id.booksListview)?.ChildCount > 0, 10000));
             AndroidHost.RunUntilIdle(5000);
             return main;
         }
 
-        private static IEnumerable<View> Views(View root)
-        {
-            yield return root;
-            for (int i = 0; root is ViewGroup group && i < group.ChildCount; i++)
-                foreach (var view in Views(group.GetChildAt(i)))
-                    yield return view;
-        }
-
         private static bool Shows(View root, string text) => Views(root).OfType<TextView>().Any(t => t.Visibility == ViewStates.Visible && t.Text == text);
-
-        private static void Tap(View view)
-        {
-            Assert.True(view.PerformClick());
-            AndroidHost.RunUntilIdle(5000);
-        }
 
         private static AlertDialog Dialog => (AlertDialog)AndroidHost.ShowingDialogs.Last();
 

@@ -17,27 +17,13 @@ namespace CALLENEX.Tests
     /// <summary>
     /// The reading jobs, from My Books to the reader, run through the app's screens over the Android stand-in.
     /// </summary>
-    public class ReadingJobsTests : IAsyncLifetime
+    public class ReadingJobsTests : JobsTest
     {
-        private const string Mobile = "959420000011";
-        private RunningServer server;
-
-        public async Task InitializeAsync()
-        {
-            Device.Start();
-            server = await Device.StartServerAsync();
-        }
-
-        public async Task DisposeAsync()
-        {
-            await Device.StopServerAsync(server);
-        }
 
         /// <summary>Signs in and takes the free books, as setup through the app's DataManager.</summary>
         private async Task SignInWith(params string[] freeBooks)
         {
-            await App.DataManager.LoginCall(Mobile, "device-1");
-            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+            await SignIn();
             foreach (var id in freeBooks) await App.DataManager.BuyFreeProduct(id);
         }
 
@@ -61,10 +47,7 @@ namespace CALLENEX.Tests
         /// <summary>Starts the app from the launcher and taps the My Books tab.</summary>
         private static MainActivity OpenMyBooks()
         {
-            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly);
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity, 20000));
-            AndroidHost.RunUntilIdle();
-            var main = (MainActivity)AndroidHost.CurrentActivity;
+            var main = StartApp();
             Tap(main.FindViewById(R.Id.my_books_layout));
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ViewPager>(R.Id.MybookViewPager)?.Adapter != null));
             AndroidHost.RunUntilIdle();
@@ -120,12 +103,6 @@ namespace CALLENEX.Tests
         private static void Reports(SiloJSInterface page, string elementId)
         {
             AndroidHost.RunOnMain(() => page.GetCurrentBookmarkId(elementId, "text of " + elementId));
-            AndroidHost.RunUntilIdle();
-        }
-
-        private static void Tap(View view)
-        {
-            AndroidHost.RunOnMain(() => view.PerformClick());
             AndroidHost.RunUntilIdle();
         }
 
