@@ -14,21 +14,32 @@ namespace CALLENEX.Droid.Activities
 {
     /// <summary>
     /// Non-HE sign-in: the user types the mobile number, gets an OTP and signs in with it.
+    /// UserLogin derives from this page and keeps its OTP, back and close steps.
     /// </summary>
     [Activity(Theme = "@style/Theme.CALLENEX.NoActionBar", Label = "Login", ScreenOrientation = ScreenOrientation.SensorPortrait, WindowSoftInputMode = SoftInput.AdjustPan)]
     public class Login : AppCompatActivity
     {
         // The number the last OTP went to, so a later edit of the field does not change whose OTP is checked.
-        private string mobile;
+        protected string mobile;
 
-        private string DeviceId => Android.Provider.Settings.Secure.GetString(ContentResolver, Android.Provider.Settings.Secure.AndroidId);
+        protected string DeviceId => Android.Provider.Settings.Secure.GetString(ContentResolver, Android.Provider.Settings.Secure.AndroidId);
+
+        protected virtual int Layout => Resource.Layout.login;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            SetContentView(Resource.Layout.login);
+            SetContentView(Layout);
 
             FindViewById<Button>(Resource.Id.btnCloseLogin).Click += (sender, e) => Continue();
+            SetUpViews();
+        }
+
+        /// <summary>
+        /// Wires the page's own buttons; the close button is wired for both pages in OnCreate.
+        /// </summary>
+        protected virtual void SetUpViews()
+        {
             FindViewById<Button>(Resource.Id.btnNext).Click += async (sender, e) =>
             {
                 AnalyticsHelper.SignUpOTPLog();
@@ -51,6 +62,11 @@ namespace CALLENEX.Droid.Activities
                 return;
             }
 
+            await SendOTP(number);
+        }
+
+        protected async Task SendOTP(string number)
+        {
             var response = (await App.DataManager.NoHECallForOTP(number, DeviceId))?.Result?.FirstOrDefault();
             if (response?.error == 1)
             {
@@ -64,7 +80,9 @@ namespace CALLENEX.Droid.Activities
             }
         }
 
-        private async void SubmitOTP(object sender, EventArgs e)
+        protected virtual void SubmitOTPLog() => AnalyticsHelper.SubmitOTPForSignUpLog();
+
+        protected async void SubmitOTP(object sender, EventArgs e)
         {
             var otp = FindViewById<EditText>(Resource.Id.txtOTP).Text.Trim();
             if (string.IsNullOrEmpty(otp))
@@ -73,7 +91,7 @@ namespace CALLENEX.Droid.Activities
                 return;
             }
 
-            AnalyticsHelper.SubmitOTPForSignUpLog();
+            SubmitOTPLog();
             var response = (await App.DataManager.LoginOTPCall(mobile, otp, DeviceId, ""))?.Result?.FirstOrDefault();
             if (response?.error == 1)
             {
@@ -95,7 +113,7 @@ namespace CALLENEX.Droid.Activities
         /// Started from Launcher, which has finished, this screen is the task's root and goes on to
         /// the main screen; started from the main screen it only closes.
         /// </summary>
-        private void Continue()
+        protected void Continue()
         {
             if (IsTaskRoot)
             {
