@@ -235,7 +235,8 @@ namespace CALLENEX.Tests
         {
             await SignIn();
             manager.LogEvent("5", "Searched for poems", "152", null, "1001", "3");
-            await Task.Delay(300);
+            for (var i = 0; i < 50 && !server.Store.EventsOf(Mobile).Any(e => e.Contains("Searched for poems")); i++)
+                await Task.Delay(100);
             Assert.Contains(server.Store.EventsOf(Mobile), e => e.Contains("Searched for poems"));
         }
     }
