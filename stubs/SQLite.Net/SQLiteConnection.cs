@@ -1,6 +1,8 @@
 // Stands in for SQLite.Net-PCL's SQLiteConnection and TableQuery (the library is not served here).
 // The work is handed on to sqlite-net-pcl. As in the replaced library, TableQuery<T> has no
 // predicate First, FirstOrDefault or Any: those run over the loaded rows (LINQ to objects).
+// sqlite-net's Commit resets the transaction depth of a batch insert running on another thread,
+// so batch inserts and Commit take one lock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,6 +12,8 @@ namespace SQLite.Net
 {
     public class SQLiteConnection : SQLite.SQLiteConnection
     {
+        private readonly object transactionLock = new object();
+
         public SQLiteConnection(string databasePath) : base(databasePath)
         {
         }
@@ -26,7 +30,18 @@ namespace SQLite.Net
 
         public int InsertOrIgnoreAll(IEnumerable objects)
         {
-            return objects == null ? 0 : InsertAll(objects, "OR IGNORE");
+            if (objects == null) return 0;
+            lock (transactionLock) return InsertAll(objects, "OR IGNORE");
+        }
+
+        public int InsertAll(IEnumerable objects)
+        {
+            lock (transactionLock) return base.InsertAll(objects);
+        }
+
+        public new void Commit()
+        {
+            lock (transactionLock) base.Commit();
         }
     }
 
