@@ -162,6 +162,7 @@ namespace CALLENEX.Tests
 
             Assert.Same(main, AndroidHost.CurrentActivity);
             Assert.Equal("Aung Aung", Shown(main, R.Id.login_name));
+            Assert.Equal("Aung Aung", App.DataManager.UserName);
         }
 
         // Job 27: About from the drawer, help, privacy and terms from the footer, each the server's page.

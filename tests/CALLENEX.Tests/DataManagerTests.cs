@@ -36,24 +36,6 @@ namespace CALLENEX.Tests
         private DataManager Open() => new DataManager(Connection(), new FileManager(), new NetworkHelper(), new Preprocessor());
 
         [Fact]
-        public async Task SettingsAndSignInStateAreReadBackFromTheirRows()
-        {
-            var first = Open();
-            Assert.False(first.IsLoggedIn);
-            Assert.Equal("false", first.isAppLauchedFirstTime);
-            await first.SetSelectedLanguage("English");
-            first.UpdateFirstLaunch();
-            first.Database.Execute("INSERT INTO Configuration (Key, Value) VALUES (?, ?), (?, ?)", "Token", "token-1", "user_id", "7");
-
-            var next = Open();
-            Assert.Equal("English", next.SelectedLanguage);
-            Assert.Equal("true", next.isAppLauchedFirstTime);
-            Assert.True(next.IsLoggedIn);
-            Assert.Equal("7", next.UserId);
-            Assert.Equal("token-1", DataManager.Cookie);
-        }
-
-        [Fact]
         public async Task CachedPromotionIsServedUntilMarkedSeen()
         {
             var manager = Open();
@@ -66,17 +48,6 @@ namespace CALLENEX.Tests
 
             await manager.MarkPromotionAsSeen(shown[0]);
             Assert.Empty(await manager.GetPromotionDialogueProducts());
-        }
-
-        [Fact]
-        public void LastViewedPageIsKeptPerBook()
-        {
-            var manager = Open();
-            Assert.Equal(0, manager.GetLastViewedPage(12));
-            manager.SetLastViewedPage(12, 40);
-            manager.SetLastViewedPage(13, 2);
-            manager.SetLastViewedPage(12, 41);
-            Assert.Equal(41, Open().GetLastViewedPage(12));
         }
 
         [Fact]

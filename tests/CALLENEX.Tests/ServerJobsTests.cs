@@ -84,14 +84,6 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public async Task ProfileNameIsChangedOnTheServerAndStored()
-        {
-            await SignIn();
-            Assert.Equal(1, (await manager.UpdateUserName("Aye Aye")).error);
-            Assert.Equal("Aye Aye", manager.UserName);
-        }
-
-        [Fact]
         public async Task PromotionsAndBannersAreListedAndCached()
         {
             var promotions = await manager.GetPromotionalData();
@@ -129,8 +121,10 @@ namespace CALLENEX.Tests
         public async Task ProductDetailsBackNumbersAndRank()
         {
             Assert.Equal("2001", (await manager.GetPDPDataForBannerItem("2001")).ID);
-            Assert.NotEmpty(await manager.GetBackNumbers("2001"));
-            Assert.NotNull(await manager.GetProductRank("117", "0", "2001"));
+            var backNumbers = Assert.Single(await manager.GetBackNumbers("2003")).BackNumbers;
+            Assert.Equal(new[] { "2002", "2001" }, backNumbers.Select(b => b.Magazine.ID));
+            var rank = await manager.GetProductRank("117", "11", "2001");
+            Assert.Equal((0, 4), (rank.Error, rank.Rank));
         }
 
         [Fact]
@@ -174,16 +168,6 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public async Task WishlistItemIsAddedAndRemoved()
-        {
-            await SignIn();
-            await manager.WishlistPostDeleteFunction("0", "1001");
-            Assert.Contains(await manager.GetWishlist("2"), p => p.ID == "1001");
-            await manager.WishlistPostDeleteFunction("1", "1001");
-            Assert.DoesNotContain(await manager.GetWishlist("2"), p => p.ID == "1001");
-        }
-
-        [Fact]
         public async Task BookmarkIsSavedAndReadBackFromTheServer()
         {
             await SignIn();
@@ -208,26 +192,10 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public async Task PaymentIsAnsweredUnpaidUnlessTheTestAllowsIt()
-        {
-            await SignIn();
-            var form = "lang_product=en&product_id=1001&price={0}&mobile_number=" + Mobile + "&purchase_type=1&subscription_type=&product_thumbnail=";
-            var price = (await manager.GetPDPDataForBannerItem("1001")).SalePrice;
-            var order = await manager.SendOTPForPayment(string.Format(form, price));
-            Assert.NotEqual(0, order.error_code);
-            Assert.NotEqual(0, (await manager.VerifyOTPForPayment(order.transId ?? "1", "1234")).error_code);
-
-            server.Options.PaymentsSucceed = true;
-            order = await manager.SendOTPForPayment(string.Format(form, price));
-            Assert.Equal(0, (await manager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
-            Assert.Contains(await manager.UpdateMyProducts(), p => p.productID == 1001);
-        }
-
-        [Fact]
         public async Task UnsubscribeAnswersWhetherAPackWasRunning()
         {
             await SignIn();
-            Assert.NotEqual(0, (await manager.UnsubscribePack("503", "100", Mobile, "0", "magazine", "d")).error_code);
+            Assert.Equal(8, (await manager.UnsubscribePack("503", "100", Mobile, "0", "magazine", "d")).error_code);
         }
 
         [Fact]

@@ -13,15 +13,9 @@ namespace CALLENEX.Droid.Silo
 
         int PageCount { get; }
 
-        int pageNo { get; set; }
-
         event Odyssey.OdysseyParameterHandler OnPageTurned;
 
         event Odyssey.OdysseyHandler OnConfigurationLoaded;
-
-        event Silo.SiloHandler OnContentLoaded;
-
-        event Silo.SiloDualHandler BeforePageTurned;
 
         void Initialize();
 
@@ -32,10 +26,6 @@ namespace CALLENEX.Droid.Silo
         void Pause();
 
         void TurnPage(int page, bool fastSeek = false);
-
-        void NextPage();
-
-        void PreviousPage();
 
         void SeekDone();
 
