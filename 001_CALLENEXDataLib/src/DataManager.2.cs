@@ -30,7 +30,7 @@ namespace CALLENEX.DataLib
         #region User Management
 
         /// <summary>
-        /// Both outcomes below clear every Configuration row, drop the cookie and write back only
+        /// Both outcomes below clear every Configuration and MyProduct row, drop the cookie and write back only
         /// the language. The "Token Not found." message gets the same local sign-out, so the device
         /// still ends up signed out when the server no longer knows the token.
         /// </summary>
@@ -49,6 +49,7 @@ namespace CALLENEX.DataLib
                 var recordToDelete = Database.Table<Configuration>().FirstOrDefault(x => x.Key == "Token");
 
                 Database.DeleteAll<Configuration>();
+                Database.DeleteAll<MyProduct>();
                 if (recordToDelete != null)
                 {
                     var rowDeleted = Database.Delete(recordToDelete);
@@ -68,6 +69,7 @@ namespace CALLENEX.DataLib
 
 
                 Database.DeleteAll<Configuration>();
+                Database.DeleteAll<MyProduct>();
                 if (recordToDelete != null)
                 {
                     var rowDeleted = Database.Delete(recordToDelete);

@@ -26,6 +26,12 @@ namespace CALLENEX.DataLib
             Database.CreateTable<ProductDownloadData>();
             Database.CreateTable<PromotionDialogueProducts>();
             Database.CreateTable<ProductPackage1>();
+            // The book tables DeleteBook clears, with just the column its SQL names.
+            Database.Execute("create table if not exists Item (productID)");
+            Database.Execute("create table if not exists BookContent (BookId)");
+            Database.Execute("create table if not exists ChapterModel (BookId)");
+            Database.Execute("create table if not exists ParaContent (BookId)");
+            Database.Execute("create table if not exists BookImageUrl (BookId)");
 
             // The session token survives restarts only through its Configuration row.
             Cookie = GetConfiguration("Token");

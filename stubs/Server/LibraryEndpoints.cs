@@ -19,13 +19,12 @@ namespace CALLENEX.Server
 {
     internal static class LibraryEndpoints
     {
-        /// <summary>A product the user may read: owned and not expired, free, or in a pack the user subscribes to.</summary>
+        /// <summary>A product the user may read: owned and not expired (nor suspended), free, or in a pack the user subscribes to.</summary>
         public static bool HasAccess(ServerContext server, User user, JsonObject product)
         {
             if (product == null) return false;
             if (Catalogue.IsFree(product)) return true;
-            var now = DateTime.Now;
-            var owned = server.Store.Owned(user).Where(o => o.EndDate > now).Select(o => o.ProductId).ToList();
+            var owned = server.Store.Owned(user).Where(o => o.Readable).Select(o => o.ProductId).ToList();
             return owned.Contains(Catalogue.Str(product, "ID")) || Catalogue.Strings(product, "Packs").Any(owned.Contains);
         }
 
@@ -77,7 +76,7 @@ namespace CALLENEX.Server
                 ["EndDate"] = Store.Now(item.EndDate),
                 ["LastRead"] = Time(server.Store.LastRead(user, item.ProductId)),
                 ["Product_Availability"] = "1",
-                ["Content_Access"] = item.EndDate > DateTime.Now ? "1" : "0",
+                ["Content_Access"] = item.Readable ? "1" : "0",
                 ["Downloadurl"] = "",
                 ["Extension"] = product != null ? Catalogue.Extension(product) : "",
                 ["BKYear"] = Catalogue.Str(product, "BKYear"),
@@ -238,7 +237,7 @@ namespace CALLENEX.Server
             {
                 var user = signedIn(request, userId);
                 if (user == null) return Results.Unauthorized();
-                var subscribed = store.Owned(user).Any(o => o.ProductId == packId && o.EndDate > DateTime.Now);
+                var subscribed = store.Owned(user).Any(o => o.ProductId == packId && o.Readable);
                 var origin = ServerContext.Origin(request);
                 var products = subscribed ? catalogue.PackProducts(packId).ToList() : new List<JsonObject>();
                 return Results.Json(new JsonObject

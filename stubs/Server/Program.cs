@@ -3,7 +3,7 @@
 // It answers those paths on 127.0.0.1 only, from the catalogue in Data/catalogue.json and the book folders in
 // Data/books, and keeps users, tokens and libraries in memory. Its sign-in is a plain stand-in of an OTP service
 // (the code is printed on this console) and its carrier billing answers unpaid: only code in the same process
-// can set ServerOptions.PaymentsSucceed.
+// can set ServerOptions.PaymentsSucceed, or fail a pack's daily charge (Store.FailDailyCharge).
 //
 //   dotnet run --project stubs/Server -- --urls http://127.0.0.1:5080
 //   export CALLENEX_SERVER=http://127.0.0.1:5080/

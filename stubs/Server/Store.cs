@@ -33,10 +33,13 @@ namespace CALLENEX.Server
         public string Purchasetype;          // "1" bought, "2" rented, "3" subscribed, "4" free
         public DateTime StartDate;
         public DateTime EndDate;
-        public string SubscribeStatus = "";  // "1" running, "3" unsubscribed
+        public string SubscribeStatus = "";  // "1" running, "2" suspended (a daily charge failed), "3" unsubscribed
         public string Ponid = "";
         public string Price = "0";
         public int? SubFrequency;           // 1 monthly, 2 daily
+
+        /// <summary>Its content may be read: not past its end date, nor suspended.</summary>
+        public bool Readable => EndDate > DateTime.Now && SubscribeStatus != "2";
     }
 
     internal sealed class Transaction
@@ -206,11 +209,26 @@ namespace CALLENEX.Server
         /// <summary>Ends the renewal of a running pack subscription; false when there is none.</summary>
         internal bool Unsubscribe(User user, string packId)
         {
+            return EndRunning(user, packId, "3");
+        }
+
+        /// <summary>
+        /// The carrier's daily charge for a running pack subscription failed: the pack stays in the user's books till
+        /// its end date, its content suspended until it is renewed (ordered again). Only a test's own call in this
+        /// process sets it; false when there is no running subscription.
+        /// </summary>
+        public bool FailDailyCharge(string mobile, string packId)
+        {
+            return EndRunning(UserByMobile(mobile), packId, "2");
+        }
+
+        private bool EndRunning(User user, string packId, string status)
+        {
             lock (gate)
             {
                 if (user == null || !user.Owned.TryGetValue(packId, out var item) || item.Purchasetype != "3" || item.SubscribeStatus != "1")
                     return false;
-                item.SubscribeStatus = "3";
+                item.SubscribeStatus = status;
                 return true;
             }
         }

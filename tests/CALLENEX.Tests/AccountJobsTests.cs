@@ -75,11 +75,13 @@ namespace CALLENEX.Tests
             Assert.Equal(Mobile, Shown(main, R.Id.login_name));
         }
 
-        // Job 10: the drawer's Login entry of a signed-in user asks, logs out and goes Home as a guest.
+        // Job 10: the drawer's Login entry of a signed-in user asks, logs out and goes Home as a guest, who owns none of the user's books.
         [Fact]
         public async Task SignedInUserLogsOutFromDrawer()
         {
             await SignIn();
+            await App.DataManager.BuyFreeProduct("1002");
+            await App.DataManager.UpdateMyProducts();
             var main = StartApp();
             Drawer(main, "Login");
             TapDialog(DialogButtonType.Negative);
@@ -88,6 +90,7 @@ namespace CALLENEX.Tests
             Assert.False(App.DataManager.IsLoggedIn);
             Assert.Equal(main.Resources.GetString(R.String.guest_user), Shown(main, R.Id.login_name));
             Assert.IsType<Home>(main.FragmentManager.FindFragmentById(R.Id.content_frame));
+            Assert.False(await App.DataManager.CheckUserOwnProduct("1002"));
         }
 
         // Job 22: the wishlist shows what was added; a row is removed; a free item goes to My Books.
@@ -112,7 +115,7 @@ namespace CALLENEX.Tests
             Assert.Equal(main.Resources.GetString(R.String.free), ((Button)free.FindViewById(R.Id.btn_buyproduct)).Text);
             Tap(free.FindViewById(R.Id.btn_buyproduct));
             TapDialog(DialogButtonType.Positive);
-            Assert.Contains("1002", (await App.DataManager.UpdateMyProducts()).Select(p => p.Product_Pack_ID));
+            Assert.True(await App.DataManager.IsProductPresentInMyBooks("1002"));
         }
 
         private static View Row(ListView list, string title)

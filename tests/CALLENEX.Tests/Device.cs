@@ -25,6 +25,7 @@ namespace CALLENEX.Tests
             foreach (var name in new[] { "dataManager", "networkHelper", "fileManager", "preProcessor" })
                 typeof(App).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             OverallHelperClass.views.Clear();
+            CALLENEX.Droid.Fragments.MyBooksSection.currentSectionWhenJumpedToReader = 0;
             OverallHelperClass.content.Clear();
             foreach (var type in new[] { typeof(CALLENEX.Droid.Fragments.Home), typeof(CALLENEX.Droid.Adapters.BooksAdapter) })
                 type.GetField("showLaunchTutorial", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);

@@ -189,5 +189,30 @@ namespace CALLENEX.Tests
             Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.unSubscribeBtn).Visibility);
             Assert.Equal(main.Resources.GetString(R.String.successText), Dialog.Message);
         }
+
+        [Fact]
+        public async Task SuspendedPackIsRenewedFromMyBooks()
+        {
+            await SignIn();
+            await Subscribe("502", "5000");
+            Assert.True(server.Store.FailDailyCharge(Mobile, "502"));
+            var main = Home();
+            OpenMyBooksTab(main, "Subscribed");
+
+            var renew = main.FindViewById(R.Id.subscribeBtn);
+            Assert.Equal(ViewStates.Visible, renew.Visibility);
+            Tap(renew);
+            Answer(DialogButtonType.Positive);
+            Assert.StartsWith("Not paid", Dialog.Message);
+            Answer(DialogButtonType.Positive);
+            Assert.True(renew.Enabled);
+
+            server.Options.PaymentsSucceed = true;
+            Tap(renew);
+            Answer(DialogButtonType.Positive);
+            PayWithCode(R.Id.enteredOtp);
+            var pack = (await App.DataManager.UpdateMyProducts()).Single();
+            Assert.Equal(("502", "1", "1"), (pack.Product_Pack_ID, pack.Content_Access, pack.Subscribe_Status));
+        }
     }
 }

@@ -106,6 +106,14 @@ namespace CALLENEX.Tests
             AndroidHost.RunUntilIdle();
         }
 
+        private static void SortBy(MainActivity main, string option)
+        {
+            Tap(main.FindViewById(R.Id.filterContainerLayout));
+            var options = main.FindViewById<ListView>(R.Id.filterOptionListView);
+            Tap(Rows(options).Single(v => v.FindViewById<TextView>(R.Id.txt_books_tags).Text == option).FindViewById(R.Id.linlayout_fav));
+            Tap(main.FindViewById(R.Id.filterApplyBtn));
+        }
+
         [Fact]
         public async Task MyBooksListsTheFreeBooksAndSortsAndSearchesThem()
         {
@@ -114,12 +122,10 @@ namespace CALLENEX.Tests
             SelectTab(main, 3);
             Assert.Equal(new[] { "Engineering Review - Spring 2024", "Monsoon Letters", "The Little Elephant" }, Titles(main).OrderBy(t => t));
 
-            // Sort: the title option orders the tab by title (ascending, as MyBooksSection documents).
-            Tap(main.FindViewById(R.Id.filterContainerLayout));
-            var options = main.FindViewById<ListView>(R.Id.filterOptionListView);
-            var byTitle = Rows(options).Single(v => v.FindViewById<TextView>(R.Id.txt_books_tags).Text == "Title Z to A");
-            Tap(byTitle.FindViewById(R.Id.linlayout_fav));
-            Tap(main.FindViewById(R.Id.filterApplyBtn));
+            // Sort: each title option orders the tab by title, Z to A descending and A to Z ascending.
+            SortBy(main, "Title Z to A");
+            Assert.Equal(new[] { "The Little Elephant", "Monsoon Letters", "Engineering Review - Spring 2024" }, Titles(main));
+            SortBy(main, "Title A to Z");
             Assert.Equal(new[] { "Engineering Review - Spring 2024", "Monsoon Letters", "The Little Elephant" }, Titles(main));
 
             main.FindViewById<EditText>(R.Id.searchBox).Text = "elephant";
@@ -148,6 +154,14 @@ namespace CALLENEX.Tests
             Assert.Equal(ViewStates.Gone, row.FindViewById(R.Id.btnDownloadMyIBooks).Visibility);
             Assert.Equal(ViewStates.Visible, row.FindViewById(R.Id.btnFreeItemDelete).Visibility);
             Assert.True(System.IO.File.Exists(CALLENEX.DataLib.DataManager.FileManager.GetFullPath("1005/thumbnails/1005-0.png")));
+
+            // Removing the download (the dialog's OK is its negative button) turns the row back to Download.
+            Tap(row.FindViewById(R.Id.btnFreeItemDelete));
+            Tap(((Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last()).GetButton((int)Android.Content.DialogButtonType.Negative));
+            row = Row(main, "The Little Elephant");
+            Assert.Equal(ViewStates.Visible, row.FindViewById(R.Id.btnDownloadMyIBooks).Visibility);
+            Assert.Equal(ViewStates.Gone, row.FindViewById(R.Id.btnOpenMyIBooks).Visibility);
+            Assert.False(System.IO.File.Exists(CALLENEX.DataLib.DataManager.FileManager.GetFullPath("1005/thumbnails/1005-0.png")));
         }
 
         [Fact]
@@ -168,7 +182,14 @@ namespace CALLENEX.Tests
 
             AndroidHost.Back();
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity));
-            reader = Read((MainActivity)AndroidHost.CurrentActivity, "The Little Elephant");
+            var myBooks = (MainActivity)AndroidHost.CurrentActivity;
+            Assert.True(AndroidHost.RunUntil(() => myBooks.FindViewById<ViewPager>(R.Id.MybookViewPager)?.CurrentItem == 3), "My Books opens on the Free tab the book was read from");
+            Tap(myBooks.FindViewById(R.Id.home_layout));
+            Tap(myBooks.FindViewById(R.Id.my_books_layout));
+            Assert.True(AndroidHost.RunUntil(() => myBooks.FindViewById<ViewPager>(R.Id.MybookViewPager)?.Adapter != null));
+            AndroidHost.RunUntilIdle();
+            Assert.Equal(0, myBooks.FindViewById<ViewPager>(R.Id.MybookViewPager).CurrentItem);
+            reader = Read(myBooks, "The Little Elephant");
             pageNo = reader.FindViewById<TextView>(R.Id.lblPageNo);
             Assert.True(AndroidHost.RunUntil(() => pageNo.Text == "2 / 2"), pageNo.Text);
         }

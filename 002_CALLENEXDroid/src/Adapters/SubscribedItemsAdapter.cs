@@ -419,8 +419,8 @@ namespace CALLENEX.Droid.Adapters
         {
             int position = Convert.ToInt32(view.Tag);
             Button button = sender as Button;
-            // The button stays disabled until one of the OTP dialogs' OK or Cancel buttons
-            // re-enables it through currentBuyButton.
+            // The button stays disabled until one of the OTP dialogs' OK or Cancel buttons, or
+            // the OK of a refused order, re-enables it through currentBuyButton.
             button.Enabled = false;
             currentBuyButton = button;
             var productId = (int)((View)button?.Parent?.Parent?.Parent?.Parent).Tag;
@@ -465,11 +465,10 @@ namespace CALLENEX.Droid.Adapters
                     }
                     string parameter = "";
                     string prc = "";
-                    // The request always uses the magazine pack id and price from
-                    // StaticProperties, not the clicked item's id or price.
-                    prc = DataLib.Helpers.StaticProperties.MagazinePackPrice;
+                    // The request orders the clicked row's pack at its price.
+                    prc = item.price;
                     parameter = "lang_product=" + lang;
-                    parameter = parameter + "&product_id=" + DataLib.Helpers.StaticProperties.MagazinePackId;
+                    parameter = parameter + "&product_id=" + item.Product_Pack_ID;
                     parameter = parameter + "&price=" + prc;
                     parameter = parameter + "&mobile_number=" + App.DataManager.MobileNumber;
                     parameter = parameter + "&purchase_type=" + 3;
@@ -481,6 +480,7 @@ namespace CALLENEX.Droid.Adapters
                     printDialog.SetCancelable(false);
                     printDialog.SetPositiveButton(
                 FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.okText)), (s, arg) => {
+                    currentBuyButton.Enabled = true;
                 });
 
                     if (result.error_code == 0)

@@ -1027,6 +1027,7 @@ namespace CALLENEX.Droid.Adapters
                         if (btnBuy.Text == context.Resources.GetString(Resource.String.free))
                         {
                             ResponseFormatModel responsemodel = await DataManager.BuyFreeProduct(item.ID);
+                            await DataManager.UpdateMyProducts();
                             if (responsemodel.error == 1)
                             {
                                 alertLayout.SetMessage(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.noData)));

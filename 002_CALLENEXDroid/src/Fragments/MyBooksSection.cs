@@ -38,7 +38,7 @@ namespace CALLENEX.Droid.Fragments
         List<MyProduct> searchedProducts = new List<MyProduct>();
         List<MyProduct> alreadyReadProduct = new List<MyProduct>();
 
-        public bool isSearchCleared = true;
+        public bool isSearchCleared = false;
         public static bool filterNameSort = false;
         public bool isFilterCleared = true;
         EditText txtSearch;
@@ -399,7 +399,8 @@ namespace CALLENEX.Droid.Fragments
 
                     // Tab 2 keeps its position directly. Otherwise, a cleared search restores the
                     // selected tab. Failing that, a section index above 0 that was saved before
-                    // jumping to the reader is restored on the UI thread.
+                    // jumping to the reader is restored on the UI thread, once: a later My Books
+                    // opens on its first tab.
                     if (selectedPos == 2)
                     { 
                         viewPager.SetCurrentItem(selectedPos, true);
@@ -414,6 +415,7 @@ namespace CALLENEX.Droid.Fragments
                         context.RunOnUiThread(() =>
                         {
                             viewPager.SetCurrentItem(MyBooksSection.currentSectionWhenJumpedToReader, true);
+                            MyBooksSection.currentSectionWhenJumpedToReader = 0;
                         });
                     }
                 }
@@ -669,18 +671,20 @@ namespace CALLENEX.Droid.Fragments
                 currentPurchaseType = 4;
             }
 
-            // A missing, empty or A-to-Z option falls to the else branch. That branch resets the
-            // stored option to A-to-Z and shows the default downloaded-then-last-read order rather
-            // than a title order.
-            if (!string.IsNullOrEmpty(sortByOption) && !(sortByOption?.Equals(Resources.GetString(Resource.String.Sort_AtoZ)) == true))
+            // A missing or empty option falls to the else branch. That branch resets the stored
+            // option to A-to-Z and shows the default downloaded-then-last-read order rather than a
+            // title order.
+            if (!string.IsNullOrEmpty(sortByOption))
             {
-                if (sortByOption.Equals(Resources.GetString(Resource.String.Sort_ZtoA)))
+                if (sortByOption.Equals(Resources.GetString(Resource.String.Sort_ZtoA)) || sortByOption.Equals(Resources.GetString(Resource.String.Sort_AtoZ)))
                 {
-                    // The title sort here is ascending (OrderBy). It applies only to products of
-                    // the current tab's purchase type. Products of every other type are appended
-                    // in the default downloaded-then-last-read order, so the other tabs keep their
-                    // usual ordering.
+                    // The title sort is ascending for A to Z and descending for Z to A. It applies
+                    // only to products of the current tab's purchase type. Products of every other
+                    // type are appended in the default downloaded-then-last-read order, so the
+                    // other tabs keep their usual ordering.
                     List<MyProduct> listToBeAdded = result.Where((MyProduct x) => x.Purchasetype == currentPurchaseType.ToString()).OrderBy(x => x.Product_Pack_Title).ToList();
+                    if (sortByOption.Equals(Resources.GetString(Resource.String.Sort_ZtoA)))
+                        listToBeAdded.Reverse();
                     alreadyReadProduct.AddRange(listToBeAdded);
                     alreadyReadProduct.AddRange(SortListByDownloadedAndLastRead(result.Where((MyProduct x) => x.Purchasetype != currentPurchaseType.ToString()).ToList()));
                 }
@@ -693,7 +697,7 @@ namespace CALLENEX.Droid.Fragments
                     alreadyReadProduct.AddRange(SortListByDownloadedAndLastRead(result.Where((MyProduct x) => x.Purchasetype != currentPurchaseType.ToString()).ToList()));
                 }
             } else {
-                // Resetting filters if sorting option is SortAtoZ
+                // Resetting filters if no sorting option is chosen
                 sortByOption = "";
                 filterDictionary = new Dictionary<string, List<string>>();
                 filterDictionary.Add(Resources.GetString(Resource.String.Sort_Title), new List<string>() { Resources.GetString(Resource.String.Sort_AtoZ) });

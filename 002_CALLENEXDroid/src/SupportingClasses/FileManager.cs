@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Android.App;
 using CALLENEX.DataLib.Interfaces;
 
@@ -24,12 +25,13 @@ namespace CALLENEX.Droid.SupportingClasses
         }
 
         /// <summary>
-        /// True for a file or a folder (a downloaded book is its folder).
+        /// True for a file or a folder that holds something (a downloaded book is its folder; the empty
+        /// folder DeleteBook leaves for the next download is not).
         /// </summary>
         public bool Exists(string filename)
         {
             var path = GetFullPath(filename);
-            return File.Exists(path) || Directory.Exists(path);
+            return File.Exists(path) || Directory.Exists(path) && Directory.EnumerateFileSystemEntries(path).Any();
         }
 
         public bool ExistsAbsolute(string fileWithPath)
