@@ -87,7 +87,8 @@ namespace CALLENEX.Tests
             return (SiloJSInterface)view.JavascriptInterfaces["SiloJSInterface"];
         }
 
-        private const string Selection = "{\"text\":\"Thiri held the rail\",\"startContainer\":[1,3],\"startOffset\":0,\"endContainer\":[1,3],\"endOffset\":19,\"commonAncestorContainer\":[1,3]}";
+        /// <summary>What the page script sends when the reader selects a sentence of chapter 1: its id, text, paths and offsets.</summary>
+        private static string Selection(int id) => "{\"id\":" + id + ",\"text\":\"Thiri held the rail\",\"startContainer\":[2],\"startOffset\":0,\"endContainer\":[2],\"endOffset\":19,\"commonAncestorContainer\":[2]}";
 
         /// <summary>The user scrolls the EPUB to y; the page script of the chapter at the reading point is asked where it is.</summary>
         private static SiloJSInterface ScrollTo(BookReader reader, int y, int chapter)
@@ -270,7 +271,13 @@ namespace CALLENEX.Tests
             var reader = Read(OpenMyBooks(), "Monsoon Letters");
 
             var page = Page(reader, 0, out var view);
-            AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection));
+            // The page's scripts, from the app's assets, are added to the chapter.
+            foreach (var asset in new[] { "JQueryLib.js", "SiloJSInterface.js" })
+            {
+                Assert.Contains(view.Scripts, js => js.Contains("script.src = \"file:///android_asset/" + asset + "\""));
+                reader.Assets.Open(asset).Dispose();
+            }
+            AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection(1)));
             AndroidHost.RunUntilIdle();
             Assert.Equal(ViewStates.Visible, reader.FindViewById(R.Id.highlightOptions).Visibility);
             Tap(reader.FindViewById(R.Id.highlight));
@@ -298,8 +305,14 @@ namespace CALLENEX.Tests
             await Download("1002");
             var reader = Read(OpenMyBooks(), "Monsoon Letters");
 
+            // Two highlights, then a note, on one chapter.
             var page = Page(reader, 1, out var view);
-            AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection));
+            foreach (var id in new[] { 1, 2 })
+            {
+                AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection(id)));
+                Tap(reader.FindViewById(R.Id.highlight));
+            }
+            AndroidHost.RunOnMain(() => page.OnSelectionChanged(Selection(3)));
             Tap(reader.FindViewById(R.Id.addNote));
             var notes = Assert.IsType<CALLENEX.Droid.Adapters.AddNotes>(AndroidHost.CurrentActivity);
             notes.FindViewById<EditText>(R.Id.txt_note).Text = "the ferry at dawn";
@@ -309,9 +322,15 @@ namespace CALLENEX.Tests
             Assert.Same(reader, AndroidHost.CurrentActivity);
 
             Tap(reader.FindViewById(R.Id.notesNhighlightsBtn));
-            var row = reader.FindViewById<ListView>(R.Id.listNotes).GetChildAt(0);
+            var list = reader.FindViewById<ListView>(R.Id.listNotes);
+            Assert.Equal(3, list.ChildCount);
+            var row = list.GetChildAt(2);
             Assert.Equal("Chapter 2: Upriver", row.FindViewById<TextView>(R.Id.txtHighlightTitle).Text);
             Assert.Equal("the ferry at dawn", row.FindViewById<TextView>(R.Id.txtNoteDetail).Text);
+            // Each keeps the id the page gave it: tapping the second asks the page for its mark.
+            AndroidHost.RunOnMain(() => list.PerformItemClick(1));
+            AndroidHost.RunUntilIdle();
+            Assert.Equal("TestFunction('2',1)", view.Scripts.Last());
         }
 
         [Fact]

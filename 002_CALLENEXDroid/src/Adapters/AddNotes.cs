@@ -149,6 +149,7 @@ namespace CALLENEX.Droid.Adapters
             note.details = FindViewById<EditText>(Resource.Id.txt_note).Text;
             note.url = "Test";
             Highlight newHighlight = new Highlight();
+            newHighlight.id = highlight.id;
             newHighlight.commonAncestorContainer = highlight.commonAncestorContainer;
             newHighlight.startContainer = highlight.startContainer;
             newHighlight.startOffset = highlight.startOffset;
@@ -178,7 +179,6 @@ namespace CALLENEX.Droid.Adapters
                 if(highLightBooks.FirstOrDefault(x => x.pageNo == page).highlights.Any(p => p.id == highlight.id))
                 {
                     highlightList.Remove(highlightList?.FirstOrDefault(x => x.id == highlight.id));
-                    newHighlight.id = highlight.id;
                     highlightList.Add(newHighlight);
                 }
                 else

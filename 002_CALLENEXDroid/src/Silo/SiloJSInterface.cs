@@ -181,6 +181,7 @@ namespace CALLENEX.Droid.Silo
             note.url = "Test";
 
             var highlightNew = new Highlight();
+            highlightNew.id = highlight.id;
             highlightNew.commonAncestorContainer = highlight.commonAncestorContainer;
             highlightNew.startContainer = highlight.startContainer;
             highlightNew.startOffset =  highlight.startOffset;
