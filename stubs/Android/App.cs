@@ -597,9 +597,30 @@ namespace Android.App
     {
         public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE";
 
+        /// <summary>
+        /// Records the request and, as the system does, fetches its URL to its destination in the background, then
+        /// broadcasts ACTION_DOWNLOAD_COMPLETE (on failure too, with no file written).
+        /// </summary>
         public long Enqueue(Request request)
         {
-            lock (AndroidHost.Downloads) { AndroidHost.Downloads.Add(request); return AndroidHost.Downloads.Count; }
+            long id;
+            lock (AndroidHost.Downloads) { AndroidHost.Downloads.Add(request); id = AndroidHost.Downloads.Count; }
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                try
+                {
+                    using (var client = new System.Net.Http.HttpClient())
+                    {
+                        var bytes = await client.GetByteArrayAsync(request.Uri.ToString());
+                        var path = request.Destination?.Path ?? System.IO.Path.Combine(AndroidHost.ExternalStorageDir, "Download", System.IO.Path.GetFileName(request.Uri.Path));
+                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+                        System.IO.File.WriteAllBytes(path, bytes);
+                    }
+                }
+                catch (Exception) { }
+                AndroidHost.Deliver(new Intent(ActionDownloadComplete));
+            });
+            return id;
         }
 
         public class Request : Java.Lang.Object

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Android.App;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -216,18 +217,30 @@ namespace Android.Content
         bool Commit();
     }
 
-    /// <summary>A preferences file: values kept by the host per name; an editor's changes land on Commit/Apply.</summary>
+    /// <summary>
+    /// A preferences file, shared_prefs/NAME.xml under the app's files folder (so a restart on the same folder keeps
+    /// it), read once and kept by the host; an editor's changes land on Commit and are written back.
+    /// </summary>
     internal sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
     {
         private readonly string name;
         internal SharedPreferences(string name) { this.name = name; }
+
+        private string FilePath => System.IO.Path.Combine(AndroidHost.FilesDir, "shared_prefs", name + ".xml");
 
         private Dictionary<string, object> Values
         {
             get
             {
                 lock (AndroidHost.Preferences)
-                    return AndroidHost.Preferences.TryGetValue(name, out var v) ? v : AndroidHost.Preferences[name] = new Dictionary<string, object>();
+                {
+                    var path = FilePath;
+                    if (AndroidHost.Preferences.TryGetValue(path, out var v)) return v;
+                    v = AndroidHost.Preferences[path] = new Dictionary<string, object>();
+                    if (File.Exists(path))
+                        foreach (var e in XDocument.Load(path).Root.Elements("boolean")) v[(string)e.Attribute("name")] = (bool)e.Attribute("value");
+                    return v;
+                }
             }
         }
 
@@ -258,6 +271,8 @@ namespace Android.Content
                 {
                     var values = owner.Values;
                     foreach (var c in changes) values[c.Key] = c.Value;
+                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(owner.FilePath));
+                    new XElement("map", values.Select(v => new XElement("boolean", new XAttribute("name", v.Key), new XAttribute("value", v.Value)))).Save(owner.FilePath);
                 }
                 return true;
             }

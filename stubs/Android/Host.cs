@@ -114,11 +114,11 @@ namespace Android.Host
             return intent.Launched;
         }
 
-        /// <summary>Starts the activity marked [Activity(MainLauncher = true)] in the app assembly.</summary>
-        public static Activity StartMainLauncher(Assembly app)
+        /// <summary>Starts the activity marked [Activity(MainLauncher = true)] in the app assembly (with the intent, say a link's ACTION_VIEW).</summary>
+        public static Activity StartMainLauncher(Assembly app, Intent intent = null)
         {
             var type = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            return StartActivity(type);
+            return StartActivity(type, intent);
         }
 
         /// <summary>Presses Back: a showing dialog is cancelled (if it is cancelable), else the current activity hears OnBackPressed.</summary>
@@ -133,9 +133,18 @@ namespace Android.Host
         /// <summary>Sends a broadcast (say DownloadManager.ActionDownloadComplete) to the receivers registered for its action, on the main thread.</summary>
         public static void Broadcast(Intent intent)
         {
-            foreach (var (receiver, filter) in Receivers.Where(r => r.Filter.HasAction(intent.Action)).ToList())
-                Loop.Post(_ => receiver.OnReceive(Application.Context, intent), null);
+            Deliver(intent);
             Pump();
+        }
+
+        /// <summary>Queues a broadcast for the main thread (from any thread, as the system sends one); the receivers are matched there.</summary>
+        internal static void Deliver(Intent intent)
+        {
+            Loop.Post(_ =>
+            {
+                foreach (var (receiver, filter) in Receivers.Where(r => r.Filter.HasAction(intent.Action)).ToList())
+                    Loop.Post(__ => receiver.OnReceive(Application.Context, intent), null);
+            }, null);
         }
 
         /// <summary>Taps an app bar item of the current activity (Android.Resource.Id.Home: the up or drawer button); returns whether it was handled.</summary>

@@ -274,11 +274,11 @@ namespace Android.Widget
         public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
         public string Query { get; private set; } = "";
 
-        /// <summary>Sets the query; with submit, raises QueryTextSubmit as the keyboard's search key does.</summary>
+        /// <summary>Sets the query; with submit, raises QueryTextSubmit as the keyboard's search key does (not for a blank query).</summary>
         public void SetQuery(string query, bool submit)
         {
             Query = query ?? "";
-            if (submit && QueryTextSubmit != null) AndroidHost.RunOnMain(() => QueryTextSubmit(this, new QueryTextSubmitEventArgs(false, Query)));
+            if (submit && Query.Trim().Length > 0 && QueryTextSubmit != null) AndroidHost.RunOnMain(() => QueryTextSubmit(this, new QueryTextSubmitEventArgs(false, Query)));
         }
 
         public class QueryTextSubmitEventArgs : EventArgs
@@ -445,6 +445,13 @@ namespace Android.Widget
             Scroll?.Invoke(this, new ScrollEventArgs(this, FirstVisiblePosition, ChildCount - FirstVisiblePosition, Adapter?.Count ?? 0));
         }
 
+        /// <summary>Once the items are laid out (after the work queued now), Scroll is raised, as Android's layout does.</summary>
+        internal override void Refill()
+        {
+            base.Refill();
+            AndroidHost.Loop.Post(_ => Scroll?.Invoke(this, new ScrollEventArgs(this, FirstVisiblePosition, ChildCount - FirstVisiblePosition, Adapter?.Count ?? 0)), null);
+        }
+
         public IParcelable OnSaveInstanceState() => new ListState(FirstVisiblePosition);
         public void OnRestoreInstanceState(IParcelable state) { if (state is ListState s) FirstVisiblePosition = Math.Min(s.First, Math.Max(0, (Adapter?.Count ?? 1) - 1)); }
 
@@ -490,14 +497,18 @@ namespace Android.Widget
 
         public event EventHandler<AdapterView.ItemClickEventArgs> ItemClick;
         public IListAdapter Adapter { get; set; }
+        private string completed;
 
-        /// <summary>The positions of the adapter's items whose text starts with what was typed (or has a word that does).</summary>
+        /// <summary>
+        /// The positions of the adapter's items whose text starts with what was typed (or has a word that does); none
+        /// once an entry is picked, until the text changes.
+        /// </summary>
         public IReadOnlyList<int> DropDownPositions
         {
             get
             {
                 var typed = Text.Trim();
-                if (Adapter == null || typed.Length == 0) return new int[0];
+                if (Adapter == null || typed.Length == 0 || Text == completed) return new int[0];
                 return Enumerable.Range(0, Adapter.Count).Where(i =>
                 {
                     var item = Adapter.GetItem(i)?.ToString() ?? "";
@@ -512,7 +523,7 @@ namespace Android.Widget
         {
             AndroidHost.RunOnMain(() =>
             {
-                Text = Adapter.GetItem(position)?.ToString();
+                Text = completed = Adapter.GetItem(position)?.ToString();
                 ItemClick?.Invoke(this, new AdapterView.ItemClickEventArgs(null, Adapter.GetView(position, null, null), position, Adapter.GetItemId(position)));
             });
         }

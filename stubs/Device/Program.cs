@@ -29,7 +29,7 @@ namespace CALLENEX.Device
 {
     internal static class Program
     {
-        private const string Help = "commands (a name:N picks the Nth match): tap <id-name|text> | item <list-id> <position> | type <id-name> <text> | enter <id-name> | back | up | button positive|negative|neutral | wait [seconds] | quit";
+        private const string Help = "commands (a name:N picks the Nth match): tap <id-name|text> | item <list-id> <position> | type <id-name> <text> | enter <id-name> | back | up | button positive|negative|neutral | link <url> | wait [seconds] | quit";
         private const int CommandTimeoutMs = 5000;
         private const int StartTimeoutMs = 20000;
         private const int QuietMs = 1000;
@@ -85,6 +85,7 @@ namespace CALLENEX.Device
                 case "back": return AndroidHost.Back;
                 case "up": return () => { if (!AndroidHost.SelectOptionsItem(Android.Resource.Id.Home)) Console.WriteLine("(up is not handled here)"); };
                 case "button": return () => DialogButton(rest);
+                case "link": return () => Link(rest);
                 case "wait": return () => AndroidHost.RunUntil(() => false, int.TryParse(rest, out var s) ? s * 1000 : CommandTimeoutMs);
                 default: return null;
             }
@@ -178,7 +179,13 @@ namespace CALLENEX.Device
         private static void WriteTree(IEnumerable<(View View, int Depth, string Prefix)> views, int indent = 0)
         {
             foreach (var (view, depth, prefix) in views)
+            {
                 Console.WriteLine(new string(' ', 2 * (depth + indent)) + prefix + Describe(view));
+                // An edit box's drop-down shows under it; 'item <id> N' picks its Nth entry.
+                if (view is AutoCompleteTextView box)
+                    foreach (var (position, i) in box.DropDownPositions.Select((p, i) => (p, i)))
+                        Console.WriteLine(new string(' ', 2 * (depth + indent + 1)) + "drop-down [" + i + "] " + Quote(box.Adapter.GetItem(position)?.ToString()));
+            }
         }
 
         /// <summary>The visible views under a view, in order: a pager shows its current page, a closed drawer its content only.</summary>
@@ -202,6 +209,7 @@ namespace CALLENEX.Device
             if (view is CompoundButton check) text += check.Checked ? " [x]" : " [ ]";
             if (view is TextView t) text += " " + Quote(t.Text) + (t.Text.Length == 0 && !string.IsNullOrEmpty(t.Hint) ? " (hint " + Quote(t.Hint) + ")" : "");
             if (view is Android.Widget.SearchView search) text += " " + Quote(search.Query);
+            if (view is Android.Webkit.WebView web) text += " <" + web.Url + ">";
             if (view is AdapterView || view is RecyclerView) text += " (" + ((ViewGroup)view).ChildCount + " items)";
             if (view is ViewPager pager && pager.Adapter != null) text += " (page " + (pager.CurrentItem + 1) + " of " + pager.Adapter.Count + ")";
             if (view is DrawerLayout drawer) text += drawer.IsOpen ? " (drawer open)" : " (drawer closed)";
@@ -252,17 +260,25 @@ namespace CALLENEX.Device
             return found?.ElementAtOrDefault(nth - 1) ?? throw new Usage("no visible view '" + what + "'" + (nth > 1 ? " (" + nth + "th)" : ""));
         }
 
-        /// <summary>A tap: the view or the nearest ancestor that handles it; a row of a list raises the list's ItemClick.</summary>
+        /// <summary>
+        /// A tap: the view or the nearest ancestor that handles it; a row of a list raises the list's ItemClick. A disabled
+        /// view on the way takes the touch and does nothing, as on a touch screen.
+        /// </summary>
         private static void Tap(string what)
         {
             if (DismissGuide()) return;
             for (var view = Find(what); view != null; view = view.Parent as View)
             {
+                Enabled(view, what);
                 if (view.PerformClick()) return;
                 if (view.Parent is AdapterView list && list.PerformItemClick(list.IndexOfChild(view))) return;
             }
             Console.WriteLine("(nothing handles a tap on '" + what + "')");
         }
+
+        /// <summary>A disabled view refuses a touch (PerformClick alone would not): the command is refused and says so.</summary>
+        private static View Enabled(View view, string what) =>
+            view.Enabled ? view : throw new Usage("'" + what + "' is disabled; a tap on it does nothing");
 
         /// <summary>A showcase overlay takes the touch: it goes away, and the view under it is not tapped.</summary>
         private static bool DismissGuide()
@@ -272,21 +288,29 @@ namespace CALLENEX.Device
             return guide != null;
         }
 
-        /// <summary>item &lt;list-id&gt; &lt;position&gt;: taps a list's or a recycler's item, or turns a pager to the page.</summary>
+        /// <summary>item &lt;list-id&gt; &lt;position&gt;: taps a list's or a recycler's item or an edit box's drop-down entry, or turns a pager to the page.</summary>
         private static void Item(string rest)
         {
             if (DismissGuide()) return;
             var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length != 2 || !int.TryParse(parts[1], out var position)) throw new Usage("item <list-id> <position>");
-            var view = Find(parts[0]);
+            var view = Enabled(Find(parts[0]), parts[0]);
             var handled = view switch
             {
                 AdapterView list => list.PerformItemClick(position),
                 ViewPager pager => Run(() => pager.CurrentItem = position),
-                ViewGroup group when group.GetChildAt(position) is View child => child.PerformClick(),
+                AutoCompleteTextView box when position >= 0 && position < box.DropDownPositions.Count => Run(() => box.PerformCompletion(box.DropDownPositions[position])),
+                ViewGroup group when group.GetChildAt(position) is View child => Enabled(child, parts[0] + " " + position).PerformClick(),
                 _ => throw new Usage("'" + parts[0] + "' has no item " + position)
             };
             if (!handled) Console.WriteLine("(nothing handles a tap on item " + position + ")");
+        }
+
+        /// <summary>link &lt;url&gt;: a tapped link, as a device hands it on: the launcher starts with an ACTION_VIEW intent for the URL.</summary>
+        private static void Link(string url)
+        {
+            if (url.Length == 0) throw new Usage("link <url>");
+            AndroidHost.StartMainLauncher(typeof(MainActivity).Assembly, new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)));
         }
 
         private static bool Run(Action action)
@@ -320,6 +344,7 @@ namespace CALLENEX.Device
             if (!Enum.TryParse<DialogButtonType>(which, true, out var type)) throw new Usage("button positive|negative|neutral");
             var dialog = Dialogs.LastOrDefault() ?? throw new Usage("no dialog is showing");
             var button = Buttons(dialog).FirstOrDefault(b => b.Id == (int)type) ?? throw new Usage("the dialog has no " + which + " button");
+            Enabled(button, which);
             button.PerformClick();
         }
 

@@ -1,14 +1,17 @@
 // Part of the stand-in for the app's web server (see Program.cs): the catalogue side of the main API
 // (EBooksAPI/apiV1/index.php/...): promotions and their groups, banners, listing, details, related products,
 // ranks, suggestions, master data, packs, the promotional pop-up, static pages and the app version. Every
-// answer is computed from Data/catalogue.json in the JSON shape of the DataLib model its caller reads.
+// answer is computed from Data/catalogue.json in the JSON shape of the DataLib model its caller reads. At the
+// root it also serves the app's APK (a blank placeholder) and the preview's web reader page (from Data/books).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -19,6 +22,9 @@ namespace CALLENEX.Server
     {
         // A 1x1 image served for every cover, banner and pop-up picture.
         private static readonly byte[] Cover = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+
+        // An empty zip archive: what is served for the app's APK.
+        private static readonly byte[] Apk = new byte[] { 0x50, 0x4B, 5, 6, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
 
         private static string Today => DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
@@ -123,6 +129,20 @@ namespace CALLENEX.Server
                     : new JsonObject { ["device_name"] = platform, ["device_version"] = "", ["is_mandatory"] = "0", ["msg"] = "No version is published for this platform." };
                 row["error"] = known ? 1 : 0;
                 return Results.Json(new JsonObject { ["Result"] = new JsonArray(row) });
+            });
+
+            // The published app's APK (the path of MainActivity's update address): a blank placeholder, an empty archive.
+            root.MapGet("/books-app.apk", () => Results.Bytes(Apk, "application/vnd.android.package-archive"));
+
+            // The preview's web reader (PreviewActivity's address): the product's book in its plainest form, the
+            // first chapter of its book folder as a page, or the PDF itself.
+            root.MapGet("/ereader/", (string bookId) =>
+            {
+                var product = catalogue.Product(bookId ?? "");
+                var folder = product == null || Catalogue.Extension(product) == null ? null : Path.Combine(server.BooksFolder, Catalogue.Extension(product));
+                var file = folder == null ? null : FirstChapter(folder);
+                if (file == null) return Results.NotFound();
+                return Results.File(file, file.EndsWith(".pdf", StringComparison.Ordinal) ? "application/pdf" : "text/html; charset=utf-8");
             });
 
             api.MapGet("masterdata_v2/{language}", (string language) =>
@@ -277,6 +297,30 @@ namespace CALLENEX.Server
                 ["Products"] = isGroup == 1 ? new JsonArray() : products,
                 ["Groups"] = new JsonArray(groups)
             };
+        }
+
+        /// <summary>
+        /// A book folder's first chapter: an EPUB's first spine item (through META-INF/container.xml and its
+        /// package), a fixed-layout book's first page in Configuration.xml, or a PDF book's book.pdf; null when none.
+        /// </summary>
+        private static string FirstChapter(string folder)
+        {
+            var container = Path.Combine(folder, "META-INF", "container.xml");
+            var configuration = Path.Combine(folder, "Configuration.xml");
+            string file = null;
+            if (File.Exists(container))
+            {
+                var package = Path.Combine(folder, XDocument.Load(container).Descendants().First(e => e.Name.LocalName == "rootfile").Attribute("full-path").Value);
+                var opf = XDocument.Load(package);
+                var first = opf.Descendants().First(e => e.Name.LocalName == "itemref").Attribute("idref").Value;
+                var item = opf.Descendants().First(e => e.Name.LocalName == "item" && (string)e.Attribute("id") == first);
+                file = Path.Combine(Path.GetDirectoryName(package), item.Attribute("href").Value);
+            }
+            else if (File.Exists(configuration))
+                file = Path.Combine(folder, XDocument.Load(configuration).Descendants("FileName").First().Value);
+            else
+                file = Path.Combine(folder, "book.pdf");
+            return File.Exists(file) ? file : null;
         }
 
         private static JsonObject Feature(Catalogue catalogue, string id, string title, List<JsonObject> products, string origin)

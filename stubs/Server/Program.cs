@@ -1,5 +1,6 @@
 // Stands in for the app's web server, which is not reachable here: the main API (EBooksAPI/apiV1/index.php/),
-// the reader API (API/) and the e-commerce API (ecomapi/) that 001_CALLENEXDataLib/src/API/Config.cs names.
+// the reader API (API/) and the e-commerce API (ecomapi/) that 001_CALLENEXDataLib/src/API/Config.cs names, and the
+// app's other addresses that follow the same setting (Config.OnServer): the update's APK and the preview's web reader.
 // It answers those paths on 127.0.0.1 only, from the catalogue in Data/catalogue.json and the book folders in
 // Data/books, and keeps users, tokens and libraries in memory. Its sign-in is a plain stand-in of an OTP service
 // (the code is printed on this console) and its carrier billing answers unpaid: only code in the same process

@@ -99,7 +99,8 @@ namespace CALLENEX.Tests
 
             Drawer(main, "Books");
             Assert.True(AndroidHost.RunUntil(() => Text(main, R.Id.Txt_ResultCount) == "12 results"));
-            Assert.Equal(10, Titles(main, R.Id.list_view_list_books).Count);
+            Assert.True(AndroidHost.RunUntil(() => Titles(main, R.Id.list_view_list_books).Count == 12));
+            Assert.Empty(AndroidHost.ShowingDialogs);
 
             Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.layoutFilter).Visibility);
             Tap(main.FindViewById(R.Id.filterLayout));
@@ -191,11 +192,11 @@ namespace CALLENEX.Tests
             StartHome();
             var update = (Android.Support.V7.App.AlertDialog)AndroidHost.ShowingDialogs.Single(d => d.TitleText == "Update Available");
             Tap(update.GetButton((int)DialogButtonType.Negative));
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.Downloads.Any()));
-            Assert.Equal("https://downloads.example/books-app.apk", AndroidHost.Downloads.Single().Uri.ToString());
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.ExternalIntents.Any(), 10000));
+            Assert.Equal(server.BaseAddress + "books-app.apk", AndroidHost.Downloads.Single().Uri.ToString());
 
-            AndroidHost.Broadcast(new Intent(DownloadManager.ActionDownloadComplete));
             Assert.Equal("application/vnd.android.package-archive", AndroidHost.ExternalIntents.Single().Type);
+            Assert.True(File.Exists(Path.Combine(AndroidHost.ExternalStorageDir, Application.Context.PackageName + ".apk")));
         }
 
         [Fact]

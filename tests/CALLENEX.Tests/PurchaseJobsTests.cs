@@ -116,7 +116,7 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public void PreviewOpensTheBookInTheWebReader()
+        public async Task PreviewOpensTheBookInTheWebReader()
         {
             var page = OpenBook(Home());
             var product = ProductOf(page);
@@ -125,7 +125,10 @@ namespace CALLENEX.Tests
 
             var preview = Assert.IsType<PreviewActivity>(AndroidHost.CurrentActivity);
             Assert.Equal(product.Title, preview.FindViewById<TextView>(R.Id.productTitle).Text);
-            Assert.Contains("bookId=" + product.ID + "&", preview.FindViewById<WebView>(R.Id.webView).Url);
+            var url = preview.FindViewById<WebView>(R.Id.webView).Url;
+            Assert.StartsWith(server.BaseAddress + "ereader/?bookId=" + product.ID + "&", url);
+            using (var client = new System.Net.Http.HttpClient())
+                Assert.NotEmpty(await client.GetByteArrayAsync(url));
         }
 
         [Theory]

@@ -5,12 +5,23 @@ namespace CALLENEX.DataLib.API
     /// <summary>
     /// Table of server endpoints, plus the bases used to build full request addresses.
     /// </summary>
-    internal static class Config
+    public static class Config
     {
         /// <summary>
         /// The server's address, from the CALLENEX_SERVER setting (for example http://127.0.0.1:5080/).
         /// </summary>
-        private static string Server { get => System.Environment.GetEnvironmentVariable("CALLENEX_SERVER") ?? "https://reader-portal.example/"; }
+        private static string Server { get => OnServer("https://reader-portal.example/"); }
+
+        /// <summary>
+        /// A fixed address on the server of the CALLENEX_SERVER setting when it is set (its path and query kept),
+        /// as given otherwise: the bases below and the app's own fixed addresses (the update's APK, the preview's web
+        /// reader) follow it.
+        /// </summary>
+        public static string OnServer(string address)
+        {
+            var server = System.Environment.GetEnvironmentVariable("CALLENEX_SERVER");
+            return server == null ? address : server + new System.Uri(address).PathAndQuery.TrimStart('/');
+        }
 
         internal static string BaseUrl { get => Server + "EBooksAPI/apiV1/index.php/"; }
 

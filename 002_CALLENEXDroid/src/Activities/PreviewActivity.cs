@@ -108,7 +108,7 @@ namespace CALLENEX.Droid.Activities
                 // value. productId is concatenated without URL encoding, so a null id produces
                 // "bookId=" with an empty value.
                 var basePath = "http://books.example/ereader/?bookId=" + productId + "&lang=" + (FontHelper.selectedLanguage == "English" ? "en" : "my") + "&embedded=true";
-                web.LoadUrl(basePath);
+                web.LoadUrl(CALLENEX.DataLib.API.Config.OnServer(basePath));
             }
         }
 

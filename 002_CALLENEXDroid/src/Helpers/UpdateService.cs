@@ -28,7 +28,7 @@ namespace CALLENEX.Droid.Helpers
 
                 var appname = Application.Context.GetString(Resource.String.app_name);
 
-                var request = new DownloadManager.Request(Uri.Parse(apkurl));
+                var request = new DownloadManager.Request(Uri.Parse(CALLENEX.DataLib.API.Config.OnServer(apkurl)));
                 request.SetDestinationUri(uri);
                 request.SetTitle("Downloading CALLENEX Update");
                 request.AllowScanningByMediaScanner();
