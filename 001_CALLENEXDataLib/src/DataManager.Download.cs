@@ -20,11 +20,29 @@ namespace CALLENEX.DataLib
         public async Task DownloadBook(MyProduct product)
         {
             var bookId = product.productID.ToString();
-            await GetBookDownloadObject(bookId);
+            // The download is recorded before the server is asked, so a second tap finds it in progress.
+            if (IsBookDownloading(bookId)) return;
+            var pending = new DownloadBook { BookId = bookId, filesize = product.filesize };
+            Database.Insert(pending);
+            try
+            {
+                await GetBookDownloadObject(bookId);
+            }
+            catch (Exception)
+            {
+                Database.Delete<DownloadBook>(pending.Id);
+                throw;
+            }
             var data = Database.Table<ProductDownloadData>().FirstOrDefault(x => x.Id == product.productID);
-            if (data?.DownloadUrl == null) return;
-            Database.Insert(new DownloadBook { BookId = bookId, DownloadUrl = data.DownloadUrl, eBookType = data.Extension, filesize = product.filesize });
-            await DownloadAndExtract(bookId);
+            if (data?.DownloadUrl == null)
+            {
+                Database.Delete<DownloadBook>(pending.Id);
+                return;
+            }
+            pending.DownloadUrl = data.DownloadUrl;
+            pending.eBookType = data.Extension;
+            Database.Update(pending);
+            await DownloadAndExtract(pending);
         }
 
         /// <summary>
@@ -32,9 +50,10 @@ namespace CALLENEX.DataLib
         /// </summary>
         public async Task DownloadBookForPackage(ProductBook product)
         {
-            if (product?.Downloadurl == null) return;
-            Database.Insert(new DownloadBook { BookId = product.ID, DownloadUrl = product.Downloadurl, eBookType = product.extension, filesize = product.filesize });
-            await DownloadAndExtract(product.ID);
+            if (product?.Downloadurl == null || IsBookDownloading(product.ID)) return;
+            var pending = new DownloadBook { BookId = product.ID, DownloadUrl = product.Downloadurl, eBookType = product.extension, filesize = product.filesize };
+            Database.Insert(pending);
+            await DownloadAndExtract(pending);
         }
 
         /// <summary>
@@ -44,7 +63,7 @@ namespace CALLENEX.DataLib
         {
             foreach (var pending in Database.Table<DownloadBook>().ToList())
             {
-                await DownloadAndExtract(pending.BookId);
+                await DownloadAndExtract(pending);
             }
         }
 
@@ -58,9 +77,9 @@ namespace CALLENEX.DataLib
             return GetDownloadedObjectData(bookId)?.Progress;
         }
 
-        private async Task DownloadAndExtract(string bookId)
+        private async Task DownloadAndExtract(DownloadBook pending)
         {
-            var pending = GetDownloadedObjectData(bookId);
+            var bookId = pending.BookId;
             try
             {
                 var zipPath = FileManager.GetFullPath(Path.Combine(bookId, "temp.zip"));
@@ -87,6 +106,9 @@ namespace CALLENEX.DataLib
             catch (Exception ex)
             {
                 Database.Delete<DownloadBook>(pending.Id);
+                // What was written of the book goes too, and its rows hear of it: it is left to be downloaded again.
+                FileManager.DeleteFile(bookId);
+                OnDownloadProgressChanged?.Invoke(int.Parse(bookId), 0);
                 FailureMessage?.Invoke(ex.Message);
             }
         }

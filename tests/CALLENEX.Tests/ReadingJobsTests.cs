@@ -64,6 +64,15 @@ namespace CALLENEX.Tests
             return (BookReader)AndroidHost.CurrentActivity;
         }
 
+        /// <summary>Taps Read on the purchased fixed-layout book's row and waits for the reader.</summary>
+        private static BookReader ReadPurchased(MainActivity main)
+        {
+            var row = Rows(main.FindViewById<ListView>(R.Id.purchasedListView)).Single(v => v.FindViewById<TextView>(R.Id.bookTitle).Text == "Kings of Bagan");
+            Tap(row.FindViewById(R.Id.btnReadBook));
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is BookReader));
+            return (BookReader)AndroidHost.CurrentActivity;
+        }
+
         private static void SelectTab(MainActivity main, int position)
         {
             AndroidHost.RunOnMain(() => ((ViewGroup)main.FindViewById<TabLayout>(R.Id.tabs).GetChildAt(0)).GetChildAt(position).PerformClick());
@@ -139,7 +148,8 @@ namespace CALLENEX.Tests
             var download = Row(main, "The Little Elephant").FindViewById<Button>(R.Id.btnDownloadMyIBooks);
             Assert.Equal(ViewStates.Gone, Row(main, "The Little Elephant").FindViewById(R.Id.btnOpenMyIBooks).Visibility);
 
-            Tap(download);
+            // A second tap before the server answers starts no second download.
+            AndroidHost.RunOnMain(() => { download.PerformClick(); download.PerformClick(); });
             Assert.True(AndroidHost.RunUntil(() => App.DataManager.IsBookDownloaded("1005"), 20000));
             AndroidHost.RunUntilIdle();
 
@@ -148,6 +158,24 @@ namespace CALLENEX.Tests
             Assert.Equal(ViewStates.Gone, row.FindViewById(R.Id.btnDownloadMyIBooks).Visibility);
             Assert.Equal(ViewStates.Visible, row.FindViewById(R.Id.btnFreeItemDelete).Visibility);
             Assert.True(System.IO.File.Exists(CALLENEX.DataLib.DataManager.FileManager.GetFullPath("1005/thumbnails/1005-0.png")));
+        }
+
+        [Fact]
+        public async Task AFailedDownloadLeavesTheBookToBeDownloadedAgain()
+        {
+            await SignInWith("1005");
+            var main = OpenMyBooks();
+            SelectTab(main, 3);
+            // The file cannot be written where the download puts it, after the book's folder is made.
+            System.IO.Directory.CreateDirectory(CALLENEX.DataLib.DataManager.FileManager.GetFullPath("1005/temp.zip"));
+
+            Tap(Row(main, "The Little Elephant").FindViewById(R.Id.btnDownloadMyIBooks));
+            Assert.True(AndroidHost.RunUntil(() => !App.DataManager.IsBookDownloading("1005"), 20000));
+            AndroidHost.RunUntilIdle();
+            Assert.False(App.DataManager.IsBookDownloaded("1005"));
+            var download = Row(main, "The Little Elephant").FindViewById<Button>(R.Id.btnDownloadMyIBooks);
+            Assert.Equal(ViewStates.Visible, download.Visibility);
+            Assert.True(download.Enabled);
         }
 
         [Fact]
@@ -183,7 +211,7 @@ namespace CALLENEX.Tests
             Assert.Equal("Monsoon Letters", reader.FindViewById<TextView>(R.Id.lblBookTitle).Text);
             var chapters = reader.FindViewById<LinearLayout>(R.Id.HtmlLayoutContainer);
             var pages = Enumerable.Range(0, chapters.ChildCount).Select(i => (Android.Webkit.WebView)((ViewGroup)chapters.GetChildAt(i)).GetChildAt(0)).ToList();
-            Assert.Equal(new[] { "chapter1.xhtml", "chapter2.xhtml", "chapter2.xhtml#market", "chapter3.xhtml" }, pages.Select(w => w.Url.Substring(w.Url.IndexOf("/OPS/") + 5)));
+            Assert.Equal(new[] { "chapter1.xhtml", "chapter2.xhtml", "chapter3.xhtml" }, pages.Select(w => w.Url.Substring(w.Url.IndexOf("/OPS/") + 5)));
             Assert.All(pages, w => Assert.IsType<SiloJSInterface>(w.JavascriptInterfaces["SiloJSInterface"]));
             Assert.Empty(AndroidHost.ShowingDialogs);
         }
@@ -194,11 +222,9 @@ namespace CALLENEX.Tests
             await SignInWith();
             await Buy("1003");
             await Download("1003");
-            var main = OpenMyBooks();
-            var row = Rows(main.FindViewById<ListView>(R.Id.purchasedListView)).Single(v => v.FindViewById<TextView>(R.Id.bookTitle).Text == "Kings of Bagan");
-            Tap(row.FindViewById(R.Id.btnReadBook));
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is BookReader));
-            var reader = (BookReader)AndroidHost.CurrentActivity;
+            var reader = ReadPurchased(OpenMyBooks());
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.tocImgView).Visibility);
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.optionsImageView).Visibility);
 
             var pageNo = reader.FindViewById<TextView>(R.Id.lblPageNo);
             Assert.True(AndroidHost.RunUntil(() => pageNo.Text == "1 / 4"), pageNo.Text);
@@ -210,6 +236,16 @@ namespace CALLENEX.Tests
             AndroidHost.RunUntilIdle();
             Assert.Equal("3 / 4", pageNo.Text);
             Assert.EndsWith("/1003/pages/page3.html", ((Android.Webkit.WebView)pager.CurrentView).Url);
+
+            Tap(reader.FindViewById(R.Id.cancelSearchBtn));
+            Tap(reader.FindViewById(R.Id.closeButton));
+            Assert.Equal(ViewStates.Visible, pager.Visibility);
+
+            AndroidHost.Back();
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is MainActivity));
+            AndroidHost.RunUntilIdle();
+            pageNo = ReadPurchased((MainActivity)AndroidHost.CurrentActivity).FindViewById<TextView>(R.Id.lblPageNo);
+            Assert.True(AndroidHost.RunUntil(() => pageNo.Text == "3 / 4"), pageNo.Text);
         }
 
         [Fact]
@@ -221,14 +257,15 @@ namespace CALLENEX.Tests
 
             Tap(reader.FindViewById(R.Id.tocImgView));
             var toc = reader.FindViewById<ListView>(R.Id.tocListView);
-            Assert.Equal(new[] { "Chapter 1: The Ferry", "Chapter 2: Upriver", "The Market at Dawn", "Chapter 3: Home" },
+            Assert.Equal(new[] { "Chapter 1: The Ferry", "Chapter 2: Upriver", "Chapter 3: Home" },
                 Rows(toc).Select(v => v.FindViewById<TextView>(R.Id.TitleSubChapterText).Text));
-            AndroidHost.RunOnMain(() => toc.PerformItemClick(3));
+            AndroidHost.RunOnMain(() => toc.PerformItemClick(2));
             AndroidHost.RunUntilIdle();
 
             Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.tocLayout).Visibility);
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.bookView).Visibility);
             var chapters = reader.FindViewById<LinearLayout>(R.Id.HtmlLayoutContainer);
-            Assert.Equal(chapters.GetChildAt(3).GetY(), reader.FindViewById<ScrollView>(R.Id.bookViewForFixedOrEpub).ScrollY);
+            Assert.Equal(chapters.GetChildAt(2).GetY(), reader.FindViewById<ScrollView>(R.Id.bookViewForFixedOrEpub).ScrollY);
         }
 
         [Fact]
@@ -251,6 +288,11 @@ namespace CALLENEX.Tests
             var list = reader.FindViewById<ListView>(R.Id.listBookmark);
             Assert.Equal("Chapter 2: Upriver", list.GetChildAt(0).FindViewById<TextView>(R.Id.bookmarkTitleTextView).Text);
             Assert.Equal("text of upriver-2", list.GetChildAt(0).FindViewById<TextView>(R.Id.bookmarkContentTextView).Text);
+            Tap(list.GetChildAt(0).FindViewById(R.Id.delete_bookmark));
+            var delete = (Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last();
+            Assert.Equal("Delete", delete.TitleText);
+            Tap(delete.GetButton((int)Android.Content.DialogButtonType.Negative));
+            Assert.Single(await App.DataManager.GetBookmarks("1002"));
             AndroidHost.RunOnMain(() => list.PerformItemClick(0));
             AndroidHost.RunUntilIdle();
             Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.bookmarksLayout).Visibility);
@@ -289,6 +331,13 @@ namespace CALLENEX.Tests
             AndroidHost.RunOnMain(() => page.LoadHighlightsFromCS());
             AndroidHost.RunUntilIdle();
             Assert.Contains(view.Scripts, js => js.StartsWith("LoadHighlight(") && js.Contains("Thiri held the rail"));
+
+            Tap(reader.FindViewById(R.Id.notesNhighlightsBtn));
+            Tap(reader.FindViewById<ListView>(R.Id.listNotes).GetChildAt(0).FindViewById(R.Id.imgDeleteBookmark));
+            var delete = (Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last();
+            Assert.Equal("Delete", delete.TitleText);
+            Tap(delete.GetButton((int)Android.Content.DialogButtonType.Positive));
+            Assert.Equal(0, reader.FindViewById<ListView>(R.Id.listNotes).ChildCount);
         }
 
         [Fact]
@@ -329,7 +378,7 @@ namespace CALLENEX.Tests
             var hit = Assert.Single(Rows(hits));
             Assert.Equal("Chapter 2: Upriver", hit.FindViewById<TextView>(R.Id.titleTextView).Text);
             Assert.Contains("the hills came closer", hit.FindViewById<TextView>(R.Id.textSnippetTextView).Text);
-            Page(reader, 3, out var lastPage);
+            Page(reader, 2, out var lastPage);
             Assert.Contains("HighlightAllOccurencesOfString(\"hills\")", lastPage.Scripts);
 
             AndroidHost.RunOnMain(() => hits.PerformItemClick(0));

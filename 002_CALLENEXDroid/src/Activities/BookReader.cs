@@ -102,23 +102,19 @@ namespace CALLENEX.Droid.Activities
 
             // EPUB and reflowable books are read through ApolloClone in the scroll view. PDF and
             // fixed books are rendered by SiloMain in the ViewPager.
-            if (bookType == "FIXED")
+            if (bookType == "FIXED" || bookType == "PDF")
             {
-                this.silo = new SiloMain(this, bookId.ToString(), FindViewById<ViewPager>(Resource.Id.bookView), BookType.ePubFixed, SiloAnimationType.Fade);
-            }
-            else if (bookType == "PDF")
-            {
-                this.silo = new SiloMain(this, bookId.ToString(), FindViewById<ViewPager>(Resource.Id.bookView), BookType.PDF, SiloAnimationType.Fade);
+                this.silo = new SiloMain(this, bookId.ToString(), FindViewById<ViewPager>(Resource.Id.bookView), bookType == "FIXED" ? BookType.ePubFixed : BookType.PDF, SiloAnimationType.Fade);
 
-                // PDF reading has no search, font size, notes or table of contents, so those
-                // buttons are hidden.
+                // Search, font size, notes and the table of contents read an EPUB's chapters, so
+                // PDF and fixed-layout reading hide those buttons.
                 FindViewById<ImageView>(Resource.Id.optionsImageView).Visibility = ViewStates.Gone;
                 FindViewById<ImageView>(Resource.Id.addTextImgView).Visibility = ViewStates.Gone;
                 FindViewById<ImageView>(Resource.Id.addNoteImgView).Visibility = ViewStates.Gone;
                 FindViewById<ImageView>(Resource.Id.tocImgView).Visibility = ViewStates.Gone;
                 FindViewById<Button>(Resource.Id.notesNhighlightsBtn).Visibility = ViewStates.Gone;
 
-                // Reopens a PDF at its last stored page. This expects bookId to be numeric.
+                // Reopens the book at its last stored page. This expects bookId to be numeric.
                 silo.JumpPage = App.DataManager.GetLastViewedPage(int.Parse(bookId));
             }
             else if (bookType == "Reflowable" || bookType.ToUpper() == "epub".ToUpper())
@@ -732,9 +728,9 @@ namespace CALLENEX.Droid.Activities
         {
             FindViewById<ImageView>(Resource.Id.bookmarkImgView).Visibility = ViewStates.Visible;
 
-            // PDF returns to the page view and refreshes the bookmark icon for the page shown.
-            // Other formats return to the scroll view.
-            if (bookType.ToUpper() == "pdf".ToUpper())
+            // PDF and fixed layout return to the page view and refresh the bookmark icon for the
+            // page shown. Other formats return to the scroll view.
+            if (bookType.ToUpper() == "pdf".ToUpper() || bookType == "FIXED")
             {
                 FindViewById<RelativeLayout>(Resource.Id.imageRuler).Visibility = ViewStates.Visible;
                 var pageNo = FindViewById<TextView>(Resource.Id.lblPageNo).Text?.Split('/')[0]?.Replace(" ", "");
@@ -765,7 +761,6 @@ namespace CALLENEX.Droid.Activities
             {
                 FindViewById<ImageView>(Resource.Id.tocImgView).SetImageResource(Resource.Drawable.btntoc);
                 isTOCVisible = false;
-                FindViewById<ViewPager>(Resource.Id.bookView).Visibility = ViewStates.Visible;
                 FindViewById<LinearLayout>(Resource.Id.bookmarksLayout).Visibility = ViewStates.Gone;
                 FindViewById<LinearLayout>(Resource.Id.notesNhighlightsLayout).Visibility = ViewStates.Gone;
                 FindViewById<LinearLayout>(Resource.Id.tocLayout).Visibility = ViewStates.Gone;
@@ -823,7 +818,6 @@ namespace CALLENEX.Droid.Activities
         {
             FindViewById<ImageView>(Resource.Id.tocImgView).SetImageResource(Resource.Drawable.btntoc);
             isTOCVisible = false;
-            FindViewById<ViewPager>(Resource.Id.bookView).Visibility = ViewStates.Visible;
             FindViewById<LinearLayout>(Resource.Id.bookmarksLayout).Visibility = ViewStates.Gone;
             FindViewById<LinearLayout>(Resource.Id.notesNhighlightsLayout).Visibility = ViewStates.Gone;
             FindViewById<LinearLayout>(Resource.Id.tocLayout).Visibility = ViewStates.Gone;
@@ -1055,9 +1049,6 @@ namespace CALLENEX.Droid.Activities
                 // folder.
                 string fileName = new FileManager().GetFullPath(this.bookId + "/OPS/") + toc.ContentPath;
                 var isExisting = new FileManager().ExistsAbsolute(fileName);
-                // An entry pointing into a chapter ("chapter2.xhtml#market") has no file of its
-                // own; its chapter is searched under its own entry.
-                if (!isExisting) continue;
                 doc.Load(fileName);
                 // The query is lowercased here, and translate() lowercases only ASCII A–Z in the
                 // text nodes. So the match ignores case for Latin letters only; any other script

@@ -194,16 +194,16 @@ namespace CALLENEX.Droid.Adapters
             }
             AlertDialog.Builder alert = new AlertDialog.Builder(context);
             alert.SetCancelable(false);
-            alert.SetTitle(FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.Download_alert_Title)));
+            alert.SetTitle(FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.delete_product_alert_title)));
             alert.SetMessage(FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.delete_bookmark)));
-            alert.SetPositiveButton(FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.ok)),
+            alert.SetNegativeButton(FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.cancel)),
                 (senderAlert, args) =>
                 {
 
                 });
 
-            alert.SetNegativeButton(
-        FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.cancel)), async delegate
+            alert.SetPositiveButton(
+        FontHelper.TypefaceMethod(typeface, context.Resources.GetString(Resource.String.ok)), async delegate
         {
             try
             {

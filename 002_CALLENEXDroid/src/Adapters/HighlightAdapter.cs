@@ -72,10 +72,10 @@ namespace CALLENEX.Droid.Adapters
 
             var alert = new Android.App.AlertDialog.Builder(context);
             alert.SetCancelable(false);
-            alert.SetTitle(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.emptyConfirm)));
-            alert.SetMessage(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.clearAllBookmarks)));
-            alert.SetPositiveButton(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.ok_btn)), (senderAlert, args) => { });
-            alert.SetNegativeButton(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.cancel_btn)), async (senderAlert, args) =>
+            alert.SetTitle(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.delete_product_alert_title)));
+            alert.SetMessage(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.deleteTitle)));
+            alert.SetNegativeButton(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.cancel_btn)), (senderAlert, args) => { });
+            alert.SetPositiveButton(FontHelper.TypefaceMethod(font, context.Resources.GetString(Resource.String.ok_btn)), async (senderAlert, args) =>
             {
                 try {
                     int id = (int)view.Tag;

@@ -159,7 +159,7 @@ namespace CALLENEX.Droid.Silo
 
         /// <summary>
         /// Flattens the NCX into one reading-order list of pages. A parent that has content is
-        /// added before its first child, and each child follows as its own entry.
+        /// added before its first child, and each child in a file not yet listed follows as its own entry.
         /// </summary>
         public static List<AllChaptersWithFiles> ReadNCXFileForSingleFile(string package)
         {
@@ -200,7 +200,12 @@ namespace CALLENEX.Droid.Silo
                                             subChapter.ContentPath = subChild.Attributes[0].Value;
                                         }
                                     }
-                                    chapters.Add(subChapter);
+                                    // An entry pointing into a file already listed ("chapter2.xhtml#market") gets
+                                    // no page of its own, so each chapter file is shown once.
+                                    if (!chapters.Any(c => c.ContentPath == subChapter.ContentPath?.Split('#')[0]))
+                                    {
+                                        chapters.Add(subChapter);
+                                    }
                                 }
                                 else
                                 {
