@@ -401,6 +401,8 @@ namespace CALLENEX.Tests
             AndroidHost.RunOnMain(() => list.PerformItemClick(1));
             AndroidHost.RunUntilIdle();
             Assert.Equal("TestFunction('2',1)", view.Scripts.Last());
+            Tap(reader.FindViewById(R.Id.closeNotesNHighlightsButton));
+            Assert.Equal(ViewStates.Gone, reader.FindViewById(R.Id.bookView).Visibility);
         }
 
         [Fact]

@@ -713,7 +713,6 @@ namespace CALLENEX.Droid.Activities
         private void CloseNotesAndHighlights(object sender, EventArgs e)
         {
             FindViewById<LinearLayout>(Resource.Id.bookViewLinearLayout).Visibility = ViewStates.Visible;
-            FindViewById<ViewPager>(Resource.Id.bookView).Visibility = ViewStates.Visible;
             FindViewById<LinearLayout>(Resource.Id.bookmarksLayout).Visibility = ViewStates.Gone;
             FindViewById<LinearLayout>(Resource.Id.notesNhighlightsLayout).Visibility = ViewStates.Gone;
             FindViewById<LinearLayout>(Resource.Id.tocLayout).Visibility = ViewStates.Gone;
