@@ -205,6 +205,9 @@ namespace CALLENEX.Tests
             var renew = main.FindViewById(R.Id.subscribeBtn);
             Assert.Equal(ViewStates.Visible, renew.Visibility);
             Tap(renew);
+            Answer(DialogButtonType.Negative);
+            Assert.True(renew.Enabled);
+            Tap(renew);
             Answer(DialogButtonType.Positive);
             Assert.StartsWith("Not paid", Dialog.Message);
             Answer(DialogButtonType.Positive);

@@ -419,8 +419,8 @@ namespace CALLENEX.Droid.Adapters
         {
             int position = Convert.ToInt32(view.Tag);
             Button button = sender as Button;
-            // The button stays disabled until one of the OTP dialogs' OK or Cancel buttons, or
-            // the OK of a refused order, re-enables it through currentBuyButton.
+            // The button stays disabled until the confirmation's Cancel, one of the OTP dialogs' OK
+            // or Cancel buttons, or the OK of a refused order, re-enables it.
             button.Enabled = false;
             currentBuyButton = button;
             var productId = (int)((View)button?.Parent?.Parent?.Parent?.Parent).Tag;
@@ -452,7 +452,7 @@ namespace CALLENEX.Droid.Adapters
             context.RunOnUiThread(() =>
             {
                 alert.SetMessage(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.subscribeWarning)));
-                alert.SetNegativeButton(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.cancelText)), (senderAlert, args) => { });
+                alert.SetNegativeButton(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.cancelText)), (senderAlert, args) => { button.Enabled = true; });
                 alert.SetPositiveButton(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.okText)), async (senderAlert, args) => {
                     string lang = "";
                     if (FontHelper.selectedLanguage.Equals("English"))
