@@ -141,6 +141,8 @@ namespace CALLENEX.DataLib
                     StaticProperties.BookPackItemCount = package?.packCount;
                     StaticProperties.BookPackTitle = package?.package_title;
                 }
+                // The magazine pack's id and prices, which a magazine item's page orders with.
+                await GetMagazinePackage(MobileNumber ?? "0");
 
                 if (IsLoggedIn)
                 {

@@ -189,8 +189,9 @@ namespace CALLENEX.Server
         }
 
         /// <summary>
-        /// The products that pass every filter given (a filter left null or empty passes all), sorted by
-        /// publication date: "a" oldest first, anything else newest first.
+        /// The products that pass every filter given (a filter left null or empty passes all), sorted as the
+        /// app's sort labels say: a listing of books alone by price ("a" low to high, anything else high to
+        /// low), any other by publication date ("a" oldest first, anything else newest first); ties by date.
         /// </summary>
         public List<JsonObject> Query(ProductQuery query, string sort)
         {
@@ -224,9 +225,12 @@ namespace CALLENEX.Server
             if (!string.IsNullOrWhiteSpace(query.package) && PackKinds.ContainsKey(query.package))
                 list = list.Where(p => InPackOfKind(p, PackKinds[query.package]));
 
+            var byPrice = query.Categories != null && query.Categories.Count > 0
+                && query.Categories.All(c => c != null && CategoryNames.TryGetValue(c, out var id) && id == "152");
+            Func<JsonObject, decimal> priceKey = p => byPrice ? Dec(p, "SalePrice") : 0;
             var ordered = sort == "a"
-                ? list.OrderBy(p => Str(p, "Fromdate"), StringComparer.Ordinal).ThenBy(p => Str(p, "ID"), StringComparer.Ordinal)
-                : list.OrderByDescending(p => Str(p, "Fromdate"), StringComparer.Ordinal).ThenByDescending(p => Str(p, "ID"), StringComparer.Ordinal);
+                ? list.OrderBy(priceKey).ThenBy(p => Str(p, "Fromdate"), StringComparer.Ordinal).ThenBy(p => Str(p, "ID"), StringComparer.Ordinal)
+                : list.OrderByDescending(priceKey).ThenByDescending(p => Str(p, "Fromdate"), StringComparer.Ordinal).ThenByDescending(p => Str(p, "ID"), StringComparer.Ordinal);
             return ordered.ToList();
         }
 

@@ -128,8 +128,9 @@ namespace CALLENEX.Server
             api.MapGet("masterdata_v2/{language}", (string language) =>
                 language == "en" || language == "my" ? Results.Json(catalogue.MasterData(language)) : Results.NotFound());
 
-            // The listing: filters of the PostProducts body, then sort ("a" oldest first, "d" newest
-            // first), then offset and limit. Answers List<ProductBookHolder> with one holder.
+            // The listing: filters of the PostProducts body, then sort (books alone by price, "a" low to
+            // high; others by date, "a" oldest first), then offset and limit. Answers
+            // List<ProductBookHolder> with one holder.
             api.MapPost("products_v2/{offset}/{limit}/{sort}", async (string offset, string limit, string sort, HttpRequest request) =>
             {
                 ProductQuery query;

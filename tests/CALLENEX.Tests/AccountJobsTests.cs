@@ -103,6 +103,10 @@ namespace CALLENEX.Tests
             var list = main.FindViewById<ListView>(R.Id.mywishlist);
             Assert.Equal(2, list.ChildCount);
             var paid = Row(list, "The River Road");
+            Tap(paid.FindViewById(R.Id.btn_buyproduct));
+            TapDialog(DialogButtonType.Positive);
+            TapDialog(DialogButtonType.Positive);
+            Assert.True(paid.FindViewById(R.Id.btn_buyproduct).Enabled);
             Tap(paid.FindViewById(R.Id.btn_delete));
             TapDialog(DialogButtonType.Positive);
             Assert.Equal(1, list.ChildCount);

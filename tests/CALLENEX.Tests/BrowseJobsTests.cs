@@ -52,6 +52,10 @@ namespace CALLENEX.Tests
             var list = WaitFor<ShowAllBooks>();
             Assert.Equal("The Bagan Series", Text(list, R.Id.activityTitle));
             Assert.Equal(new[] { "Kings of Bagan", "Kings of Bagan II" }, Titles(list, R.Id.list_view_list_books));
+
+            AndroidHost.Back();
+            AndroidHost.RunUntilIdle();
+            Assert.Single(Views(main.FindViewById(R.Id.mainFragment)), v => v.Id == R.Id.booksListview);
         }
 
         [Fact]
@@ -104,11 +108,18 @@ namespace CALLENEX.Tests
             Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.layoutFilter).Visibility);
             Tap(main.FindViewById(R.Id.filterLayout));
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById(R.Id.layoutFilter).Visibility == ViewStates.Visible));
+            Tap(main.FindViewById(R.Id.Btn_Latest));
+            Tap(Children(main.FindViewById<ListView>(R.Id.Listview_Sub_FilterList)).Single(r => Text(r, R.Id.itemName) == "Price: low to high").FindViewById(R.Id.itemGroup));
+            Tap(main.FindViewById(R.Id.BtnApply));
+            Assert.True(AndroidHost.RunUntil(() => Titles(main, R.Id.list_view_list_books).FirstOrDefault() == "The Little Elephant"));
+            Assert.Equal(new[] { "The Little Elephant", "Monsoon Letters", "Counting with Cats", "Old Roads of Shan State", "Tea Shop Stories" }, Titles(main, R.Id.list_view_list_books).Take(5));
+
+            Tap(main.FindViewById(R.Id.filterLayout));
             Tap(main.FindViewById(R.Id.Btn_Genre));
             Tap(Children(main.FindViewById<ListView>(R.Id.Listview_Sub_FilterList)).Single(r => Text(r, R.Id.itemName) == "သမိုင်း").FindViewById(R.Id.itemGroup));
             Tap(main.FindViewById(R.Id.BtnApply));
             Assert.True(AndroidHost.RunUntil(() => Text(main, R.Id.Txt_ResultCount) == "4 results"));
-            Assert.Equal(new[] { "Kings of Bagan II", "Kings of Bagan", "A Short History of Rice", "Old Roads of Shan State" }, Titles(main, R.Id.list_view_list_books));
+            Assert.Equal(new[] { "Old Roads of Shan State", "A Short History of Rice", "Kings of Bagan", "Kings of Bagan II" }, Titles(main, R.Id.list_view_list_books));
         }
 
         [Fact]
@@ -125,9 +136,24 @@ namespace CALLENEX.Tests
             Tap(Children(main.FindViewById<ListView>(R.Id.lvMagazineFilter)).Single(r => Text(r, R.Id.catLabel) == "နည်းပညာ").FindViewById(R.Id.subItemOuterLayout));
             Tap(main.FindViewById(R.Id.btnApplyFilter));
             Assert.True(AndroidHost.RunUntil(() => Titles(main, R.Id.listViewShowAll).All(t => t.StartsWith("Tech Today")) && Titles(main, R.Id.listViewShowAll).Count == 4));
+            Tap(main.FindViewById(R.Id.lyFilter));
+            Tap(main.FindViewById(R.Id.btnSortOrder));
+            Tap(Children(main.FindViewById<ListView>(R.Id.lvMagazineFilter)).Single(r => Text(r, R.Id.catLabel) == "Oldest first").FindViewById(R.Id.subItemOuterLayout));
+            Tap(main.FindViewById(R.Id.btnApplyFilter));
+            Assert.True(AndroidHost.RunUntil(() => Titles(main, R.Id.listViewShowAll).SequenceEqual(new[] { "Tech Today - Issue 21", "Tech Today - Issue 22", "Tech Today - Issue 23", "Tech Today - Issue 24" })));
+
+            Tap(Children(main.FindViewById<ListView>(R.Id.listViewShowAll))[3].FindViewById(R.Id.knowMore));
+            var page = WaitFor<PackProductPDP>();
+            Assert.Equal("80 KS", Text(page, R.Id.FirstRadioButton_Price));
+            Assert.True(AndroidHost.RunUntil(() => page.FindViewById<ViewGroup>(R.Id.backNumbersThumbRecycler).ChildCount == 3));
+            Assert.Equal("2nd နည်းပညာ", Text(page, R.Id.txtRank));
+            Assert.Equal(new[] { "Tech Today - Issue 23", "Tech Today - Issue 22", "Tech Today - Issue 21" }, Children(page.FindViewById<ViewGroup>(R.Id.backNumbersThumbRecycler)).Select(r => Text(r, R.Id.tvName)));
+            AndroidHost.Back();
+            AndroidHost.RunUntilIdle();
 
             Drawer(main, "Journals");
             Assert.True(AndroidHost.RunUntil(() => Children(main.FindViewById<ListView>(R.Id.listview_books)).Count == 6));
+            Assert.Equal("6 Journals", Text(main, R.Id.txtResultCount));
             Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.toplayout).Visibility);
             Tap(main.FindViewById(R.Id.btnShowFilter));
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById(R.Id.toplayout).Visibility == ViewStates.Visible));

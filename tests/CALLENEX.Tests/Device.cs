@@ -10,8 +10,8 @@ namespace CALLENEX.Tests
 {
     /// <summary>
     /// A fresh device for each test: the Android stand-in pointed at the app's resources, an empty
-    /// files folder, and the app's lazily made singletons and first-launch tour state as a new process
-    /// has them.
+    /// files folder, and the app's lazily made singletons, StaticProperties and first-launch tour state as
+    /// a new process has them.
     /// </summary>
     internal static class Device
     {
@@ -24,6 +24,8 @@ namespace CALLENEX.Tests
             AndroidHost.FilesDir = Directory.CreateTempSubdirectory("callenex-device").FullName;
             foreach (var name in new[] { "dataManager", "networkHelper", "fileManager", "preProcessor" })
                 typeof(App).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            foreach (var field in typeof(CALLENEX.DataLib.Helpers.StaticProperties).GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             OverallHelperClass.views.Clear();
             OverallHelperClass.content.Clear();
             foreach (var type in new[] { typeof(CALLENEX.Droid.Fragments.Home), typeof(CALLENEX.Droid.Adapters.BooksAdapter) })

@@ -116,6 +116,23 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
+        public async Task FreeMagazineIssueIsTakenOnItsPageWithoutBilling()
+        {
+            await SignIn();
+            var main = Home();
+            main.FindViewById<AutoCompleteTextView>(R.Id.ac_searchEdit).Text = "Tech Today - Issue 21";
+            Tap(main.FindViewById(R.Id.img_find));
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity.FindViewById<ListView>(R.Id.searchListView)?.ChildCount == 1, 10000));
+            Tap(AndroidHost.CurrentActivity.FindViewById<ListView>(R.Id.searchListView).GetChildAt(0).FindViewById(R.Id.knowMore));
+
+            var page = Assert.IsType<PackProductPDP>(AndroidHost.CurrentActivity);
+            Tap(page.FindViewById(R.Id.ThirdRadioButton));
+            Tap(page.FindViewById(R.Id.btnSubscribe));
+
+            Assert.Contains("2011", (await App.DataManager.UpdateMyProducts()).Select(p => p.Product_Pack_ID));
+        }
+
+        [Fact]
         public void PreviewOpensTheBookInTheWebReader()
         {
             var page = OpenBook(Home());
@@ -134,11 +151,16 @@ namespace CALLENEX.Tests
         [InlineData(R.Id.btnFragEBookCombo, R.Id.buy_book_package_btn, R.Id.et_OTP, "Book Pack")]
         public async Task PackIsSubscribedFromItsHomeTab(int tab, int subscribe, int codeField, string pack)
         {
-            await SignIn();
-            server.Options.PaymentsSucceed = true;
             var main = Home();
             Tap(main.FindViewById(tab));
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById(subscribe)?.Visibility == ViewStates.Visible && Shows(main.FindViewById(R.Id.mainFragment), pack), 10000));
+            Tap(main.FindViewById(subscribe));
+            Assert.IsType<Login>(AndroidHost.CurrentActivity);
+            AndroidHost.Back();
+            AndroidHost.RunUntilIdle(5000);
+            Assert.True(main.FindViewById(subscribe).Enabled);
+            await SignIn();
+            server.Options.PaymentsSucceed = true;
 
             Tap(main.FindViewById(subscribe));
             Answer(DialogButtonType.Positive);

@@ -69,7 +69,7 @@ namespace CALLENEX.Droid.Activities
             FindViewById<Button>(Resource.Id.btnBuy).Click += Buy;
             FindViewById<Button>(Resource.Id.btnDownload).Click += Download;
             FindViewById<Button>(Resource.Id.btnRead).Click += Read;
-            LoadRankAndSliders();
+            LoadRankAndSliders(this, product);
         }
 
         /// <summary>
@@ -133,9 +133,12 @@ namespace CALLENEX.Droid.Activities
             FindViewById<RadioButton>(Resource.Id.radioRent).Visibility = !owned && !IsFree && IsRentable ? ViewStates.Visible : ViewStates.Gone;
         }
 
-        private async void LoadRankAndSliders()
+        /// <summary>
+        /// The rank and the sliders of a product page, shared by the book and the periodical item pages.
+        /// </summary>
+        internal static async void LoadRankAndSliders(Activity page, ProductBook product)
         {
-            TextView txtRank = FindViewById<TextView>(Resource.Id.txtRank);
+            TextView txtRank = page.FindViewById<TextView>(Resource.Id.txtRank);
             // The rank is asked for only when the product names its genre.
             RankResponse rank = product.GenreID == null ? null : await CALLENEX.DataLib.DataManager.GetRankData(product.Category, product.GenreID, product.ID);
             if (rank?.Error == 0)
@@ -148,15 +151,15 @@ namespace CALLENEX.Droid.Activities
             }
 
             PDPSliders sliders = (await DataManager.GetBackNumbers(product.ID))?.FirstOrDefault();
-            ShowSlider(Resource.Id.youMayLikeThumbRecycler, new PDPThumbnailAdapter(this, sliders?.Related ?? new List<ProductBook>(), product.Title, "YouMayAlsoLike"));
-            ShowSlider(Resource.Id.seriesThumbRecycler, new PDPThumbnailAdapter(this, sliders?.Series ?? new List<ProductBook>(), product.Title, "Series"));
-            ShowSlider(Resource.Id.backNumbersThumbRecycler, new PDPSliderForBackNumbers(this, sliders?.BackNumbers ?? new List<BackNumbers>(), product.Title));
+            ShowSlider(page, Resource.Id.youMayLikeThumbRecycler, new PDPThumbnailAdapter(page, sliders?.Related ?? new List<ProductBook>(), product.Title, "YouMayAlsoLike"));
+            ShowSlider(page, Resource.Id.seriesThumbRecycler, new PDPThumbnailAdapter(page, sliders?.Series ?? new List<ProductBook>(), product.Title, "Series"));
+            ShowSlider(page, Resource.Id.backNumbersThumbRecycler, new PDPSliderForBackNumbers(page, sliders?.BackNumbers ?? new List<BackNumbers>(), product.Title));
         }
 
-        private void ShowSlider(int recyclerId, RecyclerView.Adapter adapter)
+        private static void ShowSlider(Activity page, int recyclerId, RecyclerView.Adapter adapter)
         {
-            RecyclerView recycler = FindViewById<RecyclerView>(recyclerId);
-            recycler.SetLayoutManager(new LinearLayoutManager(this, LinearLayoutManager.Horizontal, false));
+            RecyclerView recycler = page.FindViewById<RecyclerView>(recyclerId);
+            recycler.SetLayoutManager(new LinearLayoutManager(page, LinearLayoutManager.Horizontal, false));
             recycler.SetAdapter(adapter);
         }
 

@@ -124,6 +124,7 @@ namespace CALLENEX.Droid.Activities
             }
 
             txtProductTitle.Text = productTitle;
+            IndivialProductPDP.LoadRankAndSliders(this, product);
 
             // The dialog cannot be cancelled; it is dismissed once LoadUI has drawn the screen.
             progressDialog = new ProgressDialog(this, Resource.Style.AppCompatDialogStyle);
@@ -196,6 +197,19 @@ namespace CALLENEX.Droid.Activities
             else
             {
                 string price = product.ActuaLSalePrice?.Split('.')[0];
+                // A free issue is added to My Books at once, as on the book page.
+                if (price == "0")
+                {
+                    if (!await PaymentOTP.SignedIn(this))
+                    {
+                        return;
+                    }
+                    AnalyticsHelper.ButtonFromPDPTapped("Free", title);
+                    ResponseFormatModel response = await App.DataManager.BuyFreeProduct(product.ID);
+                    await App.DataManager.UpdateMyProducts();
+                    payment.Alert(null, response.error == 1 ? Resources.GetString(Resource.String.noData) : response.msg, null);
+                    return;
+                }
                 AnalyticsHelper.ButtonFromPDPTapped("Buy", title);
                 await payment.Pay(product.ID, price, 1, Resources.GetString(Resource.String.buy_confirm_message), () =>
                 {

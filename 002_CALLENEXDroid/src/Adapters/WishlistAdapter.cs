@@ -1217,7 +1217,7 @@ namespace CALLENEX.Droid.Adapters
                                         builder.SetCancelable(false);
                                         builder.SetPositiveButton(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.ok)), async (s, arg) =>
                                         {
-
+                                            btnBuy.Enabled = true;
                                         });
 
                                         // Error code 506 is treated like success, and the code

@@ -753,10 +753,10 @@ namespace CALLENEX.Droid.Fragments
 			{
 				if (fragmentToLaunch == "Books")
 				{
-					// Books is added, not replaced, under the tag "Library", so this runs on every
-					// resume while Books is the chosen tab.
+					// Books replaces what mainFragment holds, under the tag "Library", so the fresh
+					// fragment made on each resume shows alone.
 					FragmentTransaction ftx = this.FragmentManager.BeginTransaction();
-					ftx.Add(Resource.Id.mainFragment, currentFragment, "Library");
+					ftx.Replace(Resource.Id.mainFragment, currentFragment, "Library");
 					ftx.Commit();
 				}
 				else

@@ -427,9 +427,10 @@ namespace CALLENEX.Droid.Fragments
             }
 
             // A reader who is not logged in is sent to a login screen and the subscription stops
-            // here. The buy button stays disabled on this path until the view is built again.
+            // here. The buy button is enabled again for the return from sign-in.
             if (!DataManager.IsLoggedIn)
             {
+                buyButton.Enabled = true;
                 #region Checking MSISDN
                 var msisdnModel = await DataManager.GetMSISDN();
 

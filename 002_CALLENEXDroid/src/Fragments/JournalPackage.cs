@@ -625,8 +625,8 @@ namespace CALLENEX.Droid.Fragments
         {
             var buttonClicked = sender as Button;
             // The button stays disabled for the whole flow. Each end path, such as cancel, error
-            // or OK, re-enables it through currentBuyButton, and the early returns for no network
-            // and not logged in leave it disabled.
+            // or OK, re-enables it through currentBuyButton, as does the sign-in detour; the early
+            // return for no network leaves it disabled.
             buttonClicked.Enabled = false;
             currentBuyButton = buttonClicked;
 
@@ -660,6 +660,7 @@ namespace CALLENEX.Droid.Fragments
             // is purchased on this path.
             if (DataManager.IsLoggedIn == false)
             {
+                buttonClicked.Enabled = true;
                 LoginResponse response = await DataManager.GetMSISDN();
 
                 if (response.MSISDN_found == 1)

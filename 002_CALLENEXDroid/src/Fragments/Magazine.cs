@@ -892,6 +892,8 @@ namespace CALLENEX.Droid.Fragments
                 // to enter a code, otherwise they start the full login.
                 if (!DataManager.IsLoggedIn)
                 {
+                    // The button is enabled again for the return from sign-in.
+                    btn.Enabled = true;
                     // IF user is not logged in, check if we already have his/her msisdn
                     LoginResponse response = await DataManager.GetMSISDN();
                     if (response.MSISDN_found == 1)

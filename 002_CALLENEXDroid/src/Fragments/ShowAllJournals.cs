@@ -785,7 +785,7 @@ namespace CALLENEX.Droid.Fragments
 
                 // The count label shows total_records from the server, not the number of rows
                 // after Premium filtering.
-                txtResultCount.Text = productBookHolder[0]?.total_records?.ToString() + " " + Resources.GetString(Resource.String.Magazine);
+                txtResultCount.Text = productBookHolder[0]?.total_records?.ToString() + " " + Resources.GetString(Resource.String.Journals);
 
                 var ListView = View.FindViewById(Resource.Id.listview_books) as ListView;
                 // Removing before adding keeps a single Scroll handler, because LoadData runs
@@ -806,7 +806,7 @@ namespace CALLENEX.Droid.Fragments
                 View.FindViewById<RelativeLayout>(Resource.Id.errorHideCartLayout).Visibility = ViewStates.Visible;
                 View.FindViewById<LinearLayout>(Resource.Id.loadingItemsLayout).Visibility = ViewStates.Gone;
                 progressDialog.Dismiss();
-                txtResultCount.Text = 0 + " " + Resources.GetString(Resource.String.Magazine);
+                txtResultCount.Text = 0 + " " + Resources.GetString(Resource.String.Journals);
             }
 
             // Fewer than 10 rows means there is no further page to fetch, so the dialog is closed
