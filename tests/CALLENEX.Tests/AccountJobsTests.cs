@@ -19,20 +19,7 @@ namespace CALLENEX.Tests
     /// </summary>
     public class AccountJobsTests : JobsTest
     {
-        private static void Drawer(MainActivity main, string label)
-        {
-            var position = CALLENEX.DataLib.Menu.MenuItems.ToList().FindIndex(x => x.Value == label);
-            Assert.True(main.FindViewById<ListView>(R.Id.drawer).PerformItemClick(position));
-            AndroidHost.RunUntilIdle(5000);
-        }
-
         private static void Tap(Activity activity, int id) => Tap(activity.FindViewById(id));
-
-        private static void TapDialog(DialogButtonType button)
-        {
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.ShowingDialogs.OfType<AlertDialog>().Any()));
-            Tap(AndroidHost.ShowingDialogs.OfType<AlertDialog>().Last().GetButton((int)button));
-        }
 
         private static string Shown(Activity activity, int id) => activity.FindViewById<TextView>(id).Text;
 
@@ -84,8 +71,8 @@ namespace CALLENEX.Tests
             await App.DataManager.UpdateMyProducts();
             var main = StartApp();
             Drawer(main, "Login");
-            TapDialog(DialogButtonType.Negative);
-            TapDialog(DialogButtonType.Positive);
+            Answer(DialogButtonType.Negative);
+            Answer(DialogButtonType.Positive);
 
             Assert.False(App.DataManager.IsLoggedIn);
             Assert.Equal(main.Resources.GetString(R.String.guest_user), Shown(main, R.Id.login_name));
@@ -107,24 +94,24 @@ namespace CALLENEX.Tests
             Assert.Equal(2, list.ChildCount);
             var paid = Row(list, "The River Road");
             Tap(paid.FindViewById(R.Id.btn_buyproduct));
-            TapDialog(DialogButtonType.Positive);
-            TapDialog(DialogButtonType.Positive);
+            Answer(DialogButtonType.Positive);
+            Answer(DialogButtonType.Positive);
             Assert.True(paid.FindViewById(R.Id.btn_buyproduct).Enabled);
             Tap(paid.FindViewById(R.Id.btn_delete));
-            TapDialog(DialogButtonType.Positive);
+            Answer(DialogButtonType.Positive);
             Assert.Equal(1, list.ChildCount);
             Assert.Equal(new[] { "1002" }, (await App.DataManager.GetWishlist("2")).Select(p => p.ID));
 
             var free = Row(list, "Monsoon Letters");
             Assert.Equal(main.Resources.GetString(R.String.free), ((Button)free.FindViewById(R.Id.btn_buyproduct)).Text);
             Tap(free.FindViewById(R.Id.btn_buyproduct));
-            TapDialog(DialogButtonType.Positive);
+            Answer(DialogButtonType.Positive);
             Assert.True(await App.DataManager.IsProductPresentInMyBooks("1002"));
         }
 
         private static View Row(ListView list, string title)
         {
-            return Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).Single(v => ((TextView)v.FindViewById(R.Id.txt_title)).Text == title);
+            return Children(list).Single(v => ((TextView)v.FindViewById(R.Id.txt_title)).Text == title);
         }
 
         // Job 22: a guest's My Wishlist goes to sign-in.

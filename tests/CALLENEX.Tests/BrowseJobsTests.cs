@@ -228,8 +228,7 @@ namespace CALLENEX.Tests
         [Fact]
         public async Task LinkToAFreeBookOpensItInMyBooks()
         {
-            await App.DataManager.LoginCall(Mobile, "device-1");
-            await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+            await SignIn();
             await App.DataManager.BuyFreeProduct("1002");
 
             var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("mptbooks://open?item=books/1002/4"));
@@ -255,23 +254,6 @@ namespace CALLENEX.Tests
             System.Environment.SetEnvironmentVariable("CALLENEX_SERVER", server.BaseAddress.ToString());
         }
 
-        /// <summary>Starts the app from the launcher and waits for Home's promotion rows.</summary>
-        private static MainActivity StartHome()
-        {
-            var main = StartApp();
-            Assert.True(AndroidHost.RunUntil(() => Rows(main).Count == 5, 15000));
-            AndroidHost.RunUntilIdle();
-            return main;
-        }
-
-        private static void Drawer(MainActivity main, string entry)
-        {
-            var drawer = main.FindViewById<ListView>(R.Id.drawer);
-            var position = Children(drawer).FindIndex(r => Text(r, R.Id.ItemBody) == entry);
-            Assert.True(drawer.PerformItemClick(position));
-            AndroidHost.RunUntilIdle();
-        }
-
         private static T WaitFor<T>() where T : Activity
         {
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is T), string.Join(",", AndroidHost.Activities.Select(a => a.GetType().Name)));
@@ -284,9 +266,6 @@ namespace CALLENEX.Tests
         private static View Row(Activity main, string title) => Rows(main).Single(r => Text(r, R.Id.txtPromotionName) == title);
 
         private static List<string> Titles(Activity screen, int listId) => Children(screen.FindViewById<ListView>(listId)).Select(r => Text(r, R.Id.bookName)).ToList();
-
-        private static List<View> Children(ViewGroup group) =>
-            group == null ? new List<View>() : Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt).ToList();
 
         private static IEnumerable<View> Descendants(ViewGroup group) =>
             Children(group).SelectMany(c => new[] { c }.Concat(c is ViewGroup g ? Descendants(g) : Enumerable.Empty<View>()));

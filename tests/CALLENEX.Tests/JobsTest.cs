@@ -1,11 +1,16 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
 using Android.Host;
 using Android.Views;
+using Android.Widget;
 using CALLENEX.Droid.Activities;
 using CALLENEX.Droid.Helpers;
 using CALLENEX.Server;
 using Xunit;
+using R = CALLENEX.Droid.Resource;
 
 namespace CALLENEX.Tests
 {
@@ -36,6 +41,15 @@ namespace CALLENEX.Tests
             await App.DataManager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
         }
 
+        /// <summary>A paid order (the form of SendOTPForPayment, less the number) made as setup: the test lets the carrier's payment succeed for it.</summary>
+        protected async Task Order(string form)
+        {
+            server.Options.PaymentsSucceed = true;
+            var order = await App.DataManager.SendOTPForPayment(form + "&mobile_number=" + Mobile);
+            Assert.Equal(0, (await App.DataManager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
+            server.Options.PaymentsSucceed = false;
+        }
+
         /// <summary>Starts the app from its launcher and waits for the main screen.</summary>
         protected static MainActivity StartApp()
         {
@@ -44,6 +58,36 @@ namespace CALLENEX.Tests
             AndroidHost.RunUntilIdle(5000);
             return (MainActivity)AndroidHost.CurrentActivity;
         }
+
+        /// <summary>Starts the app from the launcher and waits for Home's promotion rows.</summary>
+        protected static MainActivity StartHome()
+        {
+            var main = StartApp();
+            Assert.True(AndroidHost.RunUntil(() => Children(main.FindViewById<ListView>(R.Id.booksListview)).Count == 5, 15000));
+            AndroidHost.RunUntilIdle(5000);
+            return main;
+        }
+
+        /// <summary>Taps the drawer's entry of that label.</summary>
+        protected static void Drawer(MainActivity main, string label)
+        {
+            var position = CALLENEX.DataLib.Menu.MenuItems.ToList().FindIndex(x => x.Value == label);
+            Assert.True(main.FindViewById<ListView>(R.Id.drawer).PerformItemClick(position));
+            AndroidHost.RunUntilIdle(5000);
+        }
+
+        protected static AlertDialog Dialog => AndroidHost.ShowingDialogs.OfType<AlertDialog>().Last();
+
+        /// <summary>Waits for a dialog and taps its button.</summary>
+        protected static void Answer(DialogButtonType button)
+        {
+            Assert.True(AndroidHost.RunUntil(() => AndroidHost.ShowingDialogs.OfType<AlertDialog>().Any()));
+            Tap(Dialog.GetButton((int)button));
+        }
+
+        /// <summary>A list's rows as laid out.</summary>
+        protected static List<View> Children(ViewGroup group) =>
+            group == null ? new List<View>() : Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt).ToList();
 
         protected static void Tap(View view)
         {

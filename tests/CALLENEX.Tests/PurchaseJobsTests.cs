@@ -23,27 +23,10 @@ namespace CALLENEX.Tests
     public class PurchaseJobsTests : JobsTest
     {
         /// <summary>A paid monthly subscription to a pack, made before the app starts.</summary>
-        private async Task Subscribe(string packId, string price)
-        {
-            server.Options.PaymentsSucceed = true;
-            var order = await App.DataManager.SendOTPForPayment("lang_product=en&product_id=" + packId + "&price=" + price + "&mobile_number=" + Mobile + "&purchase_type=3&subscription_type=magazine&product_thumbnail=&frequency=m");
-            Assert.Equal(0, (await App.DataManager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
-            server.Options.PaymentsSucceed = false;
-        }
-
-        private static MainActivity Home()
-        {
-            var main = StartApp();
-            Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ListView>(R.Id.booksListview)?.ChildCount > 0, 10000));
-            AndroidHost.RunUntilIdle(5000);
-            return main;
-        }
+        private Task Subscribe(string packId, string price) =>
+            Order("lang_product=en&product_id=" + packId + "&price=" + price + "&purchase_type=3&subscription_type=magazine&product_thumbnail=&frequency=m");
 
         private static bool Shows(View root, string text) => Views(root).OfType<TextView>().Any(t => t.Visibility == ViewStates.Visible && t.Text == text);
-
-        private static AlertDialog Dialog => (AlertDialog)AndroidHost.ShowingDialogs.Last();
-
-        private static void Answer(DialogButtonType button) => Tap(Dialog.GetButton((int)button));
 
         /// <summary>Types the payment code into the code dialog, and closes the success message.</summary>
         private void PayWithCode(int codeField)
@@ -75,7 +58,7 @@ namespace CALLENEX.Tests
         public async Task BookIsAddedToMyBooksOnlyOnceItsPaymentIsVerified()
         {
             await SignIn();
-            var main = Home();
+            var main = StartHome();
             var page = OpenBook(main);
             var title = page.FindViewById<TextView>(R.Id.activityTitle).Text;
 
@@ -99,7 +82,7 @@ namespace CALLENEX.Tests
         {
             await SignIn();
             server.Options.PaymentsSucceed = true;
-            var main = Home();
+            var main = StartHome();
             Tap(main.FindViewById(R.Id.btnFragMagazinePack));
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById<ListView>(R.Id.lvChapters)?.ChildCount > 1, 10000));
             Assert.True(main.FindViewById<ListView>(R.Id.lvChapters).PerformItemClick(1));
@@ -119,7 +102,7 @@ namespace CALLENEX.Tests
         public async Task FreeMagazineIssueIsTakenOnItsPageWithoutBilling()
         {
             await SignIn();
-            var main = Home();
+            var main = StartHome();
             main.FindViewById<AutoCompleteTextView>(R.Id.ac_searchEdit).Text = "Tech Today - Issue 21";
             Tap(main.FindViewById(R.Id.img_find));
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity.FindViewById<ListView>(R.Id.searchListView)?.ChildCount == 1, 10000));
@@ -135,7 +118,7 @@ namespace CALLENEX.Tests
         [Fact]
         public async Task PreviewOpensTheBookInTheWebReader()
         {
-            var page = OpenBook(Home());
+            var page = OpenBook(StartHome());
             var product = ProductOf(page);
 
             Tap(page.FindViewById(R.Id.btnPreview));
@@ -154,7 +137,7 @@ namespace CALLENEX.Tests
         [InlineData(R.Id.btnFragEBookCombo, R.Id.buy_book_package_btn, R.Id.et_OTP, "Book Pack")]
         public async Task PackIsSubscribedFromItsHomeTab(int tab, int subscribe, int codeField, string pack)
         {
-            var main = Home();
+            var main = StartHome();
             Tap(main.FindViewById(tab));
             Assert.True(AndroidHost.RunUntil(() => main.FindViewById(subscribe)?.Visibility == ViewStates.Visible && Shows(main.FindViewById(R.Id.mainFragment), pack), 10000));
             Tap(main.FindViewById(subscribe));
@@ -181,7 +164,7 @@ namespace CALLENEX.Tests
         {
             await SignIn();
             await Subscribe("503", "2000");
-            var main = Home();
+            var main = StartHome();
             OpenMyBooksTab(main, "Subscribed");
             Assert.Equal(ViewStates.Gone, main.FindViewById(R.Id.norecords).Visibility);
             Tap(main.FindViewById(R.Id.viewPackBtn));
@@ -204,7 +187,7 @@ namespace CALLENEX.Tests
         {
             await SignIn();
             await Subscribe("503", "2000");
-            var main = Home();
+            var main = StartHome();
             OpenMyBooksTab(main, "Subscribed");
 
             Tap(main.FindViewById(R.Id.unSubscribeBtn));
@@ -221,7 +204,7 @@ namespace CALLENEX.Tests
             await SignIn();
             await Subscribe("502", "5000");
             Assert.True(server.Store.FailDailyCharge(Mobile, "502"));
-            var main = Home();
+            var main = StartHome();
             OpenMyBooksTab(main, "Subscribed");
 
             var renew = main.FindViewById(R.Id.subscribeBtn);

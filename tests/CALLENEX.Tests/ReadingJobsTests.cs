@@ -27,13 +27,11 @@ namespace CALLENEX.Tests
             foreach (var id in freeBooks) await App.DataManager.BuyFreeProduct(id);
         }
 
-        /// <summary>Buys a book as setup: the test lets the carrier's payment succeed.</summary>
+        /// <summary>Buys a book as setup.</summary>
         private async Task Buy(string id)
         {
-            server.Options.PaymentsSucceed = true;
             var price = (await App.DataManager.GetPDPDataForBannerItem(id)).SalePrice;
-            var order = await App.DataManager.SendOTPForPayment($"lang_product=en&product_id={id}&price={price}&mobile_number={Mobile}&purchase_type=1&subscription_type=&product_thumbnail=");
-            Assert.Equal(0, (await App.DataManager.VerifyOTPForPayment(order.transId, server.Store.PendingPaymentOtp(order.transId))).error_code);
+            await Order($"lang_product=en&product_id={id}&price={price}&purchase_type=1&subscription_type=&product_thumbnail=");
         }
 
         /// <summary>Downloads an owned book as setup (the download from the row is a job of its own).</summary>
@@ -67,7 +65,7 @@ namespace CALLENEX.Tests
         /// <summary>Taps Read on the purchased fixed-layout book's row and waits for the reader.</summary>
         private static BookReader ReadPurchased(MainActivity main)
         {
-            var row = Rows(main.FindViewById<ListView>(R.Id.purchasedListView)).Single(v => v.FindViewById<TextView>(R.Id.bookTitle).Text == "Kings of Bagan");
+            var row = Children(main.FindViewById<ListView>(R.Id.purchasedListView)).Single(v => v.FindViewById<TextView>(R.Id.bookTitle).Text == "Kings of Bagan");
             Tap(row.FindViewById(R.Id.btnReadBook));
             Assert.True(AndroidHost.RunUntil(() => AndroidHost.CurrentActivity is BookReader));
             return (BookReader)AndroidHost.CurrentActivity;
@@ -79,13 +77,11 @@ namespace CALLENEX.Tests
             AndroidHost.RunUntilIdle();
         }
 
-        private static View[] Rows(ListView list) => Enumerable.Range(0, list.ChildCount).Select(list.GetChildAt).ToArray();
-
         private static string[] Titles(MainActivity main) =>
-            Rows(main.FindViewById<ListView>(R.Id.freeProducts)).Select(v => v.FindViewById<TextView>(R.Id.tvFreeItemName).Text).ToArray();
+            Children(main.FindViewById<ListView>(R.Id.freeProducts)).Select(v => v.FindViewById<TextView>(R.Id.tvFreeItemName).Text).ToArray();
 
         private static View Row(MainActivity main, string title) =>
-            Rows(main.FindViewById<ListView>(R.Id.freeProducts)).Single(v => v.FindViewById<TextView>(R.Id.tvFreeItemName).Text == title);
+            Children(main.FindViewById<ListView>(R.Id.freeProducts)).Single(v => v.FindViewById<TextView>(R.Id.tvFreeItemName).Text == title);
 
         private static bool Shows(ImageView view, int drawable) =>
             ((Android.Graphics.Drawables.BitmapDrawable)view.Drawable).Bitmap.SameAs(((Android.Graphics.Drawables.BitmapDrawable)view.Context.Resources.GetDrawable(drawable)).Bitmap);
@@ -120,7 +116,7 @@ namespace CALLENEX.Tests
         {
             Tap(main.FindViewById(R.Id.filterContainerLayout));
             var options = main.FindViewById<ListView>(R.Id.filterOptionListView);
-            Tap(Rows(options).Single(v => v.FindViewById<TextView>(R.Id.txt_books_tags).Text == option).FindViewById(R.Id.linlayout_fav));
+            Tap(Children(options).Single(v => v.FindViewById<TextView>(R.Id.txt_books_tags).Text == option).FindViewById(R.Id.linlayout_fav));
             Tap(main.FindViewById(R.Id.filterApplyBtn));
         }
 
@@ -168,7 +164,7 @@ namespace CALLENEX.Tests
 
             // Removing the download (the dialog's OK is its negative button) turns the row back to Download.
             Tap(row.FindViewById(R.Id.btnFreeItemDelete));
-            Tap(((Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last()).GetButton((int)Android.Content.DialogButtonType.Negative));
+            Answer(Android.Content.DialogButtonType.Negative);
             row = Row(main, "The Little Elephant");
             Assert.Equal(ViewStates.Visible, row.FindViewById(R.Id.btnDownloadMyIBooks).Visibility);
             Assert.Equal(ViewStates.Gone, row.FindViewById(R.Id.btnOpenMyIBooks).Visibility);
@@ -204,7 +200,7 @@ namespace CALLENEX.Tests
             Assert.Equal(2, reader.FindViewById<ViewPager>(R.Id.bookView).Adapter.Count);
 
             Tap(pageNo);
-            var jump = (Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last();
+            var jump = Dialog;
             ((EditText)jump.View).Text = "2";
             Tap(jump.GetButton((int)Android.Content.DialogButtonType.Positive));
             Assert.Equal("2 / 2", pageNo.Text);
@@ -280,7 +276,7 @@ namespace CALLENEX.Tests
             Tap(reader.FindViewById(R.Id.tocImgView));
             var toc = reader.FindViewById<ListView>(R.Id.tocListView);
             Assert.Equal(new[] { "Chapter 1: The Ferry", "Chapter 2: Upriver", "Chapter 3: Home" },
-                Rows(toc).Select(v => v.FindViewById<TextView>(R.Id.TitleSubChapterText).Text));
+                Children(toc).Select(v => v.FindViewById<TextView>(R.Id.TitleSubChapterText).Text));
             AndroidHost.RunOnMain(() => toc.PerformItemClick(2));
             AndroidHost.RunUntilIdle();
 
@@ -311,7 +307,7 @@ namespace CALLENEX.Tests
             Assert.Equal("Chapter 2: Upriver", list.GetChildAt(0).FindViewById<TextView>(R.Id.bookmarkTitleTextView).Text);
             Assert.Equal("text of upriver-2", list.GetChildAt(0).FindViewById<TextView>(R.Id.bookmarkContentTextView).Text);
             Tap(list.GetChildAt(0).FindViewById(R.Id.delete_bookmark));
-            var delete = (Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last();
+            var delete = Dialog;
             Assert.Equal("Delete", delete.TitleText);
             Tap(delete.GetButton((int)Android.Content.DialogButtonType.Negative));
             Assert.Single(await App.DataManager.GetBookmarks("1002"));
@@ -362,7 +358,7 @@ namespace CALLENEX.Tests
 
             Tap(reader.FindViewById(R.Id.notesNhighlightsBtn));
             Tap(reader.FindViewById<ListView>(R.Id.listNotes).GetChildAt(0).FindViewById(R.Id.imgDeleteBookmark));
-            var delete = (Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last();
+            var delete = Dialog;
             Assert.Equal("Delete", delete.TitleText);
             Tap(delete.GetButton((int)Android.Content.DialogButtonType.Positive));
             Assert.Equal(0, reader.FindViewById<ListView>(R.Id.listNotes).ChildCount);
@@ -387,8 +383,7 @@ namespace CALLENEX.Tests
             var notes = Assert.IsType<CALLENEX.Droid.Adapters.AddNotes>(AndroidHost.CurrentActivity);
             notes.FindViewById<EditText>(R.Id.txt_note).Text = "the ferry at dawn";
             Tap(notes.FindViewById(R.Id.btn_save));
-            Assert.True(AndroidHost.RunUntil(() => AndroidHost.ShowingDialogs.Any()));
-            Tap(((Android.App.AlertDialog)AndroidHost.ShowingDialogs.Last()).GetButton((int)Android.Content.DialogButtonType.Positive));
+            Answer(Android.Content.DialogButtonType.Positive);
             Assert.Same(reader, AndroidHost.CurrentActivity);
 
             Tap(reader.FindViewById(R.Id.notesNhighlightsBtn));
@@ -417,7 +412,7 @@ namespace CALLENEX.Tests
             AndroidHost.RunOnMain(() => search.SetQuery("hills", true));
             AndroidHost.RunUntilIdle();
             var hits = reader.FindViewById<ListView>(R.Id.lvSearchResults);
-            var hit = Assert.Single(Rows(hits));
+            var hit = Assert.Single(Children(hits));
             Assert.Equal("Chapter 2: Upriver", hit.FindViewById<TextView>(R.Id.titleTextView).Text);
             Assert.Contains("the hills came closer", hit.FindViewById<TextView>(R.Id.textSnippetTextView).Text);
             Page(reader, 2, out var lastPage);
