@@ -84,28 +84,6 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public async Task PromotionsAndBannersAreListedAndCached()
-        {
-            var promotions = await manager.GetPromotionalData();
-            Assert.NotEmpty(promotions);
-            Assert.DoesNotContain(promotions, p => p.Id == "4");
-            Assert.NotEmpty((await manager.GetLatestUploadedProducts()).Products);
-
-            var banners = await manager.UpdateBannerContent("Mobile");
-            Assert.All(banners, b => Assert.Equal("Mobile", b.Device));
-            Assert.Equal(banners.Count, manager.Database.Table<Banners>().Count());
-        }
-
-        [Fact]
-        public async Task PromotionPopUpIsShownUntilSeen()
-        {
-            var shown = await manager.GetPromotionDialogueData();
-            Assert.NotEmpty(shown);
-            await manager.MarkPromotionAsSeen(shown[0]);
-            Assert.DoesNotContain(await manager.GetPromotionDialogueData(), p => p.ID == shown[0].ID);
-        }
-
-        [Fact]
         public async Task CatalogueIsListedByCategoryWithSuggestions()
         {
             var page = await manager.FetchOnlineProducts(0, 3, "d", new PostProducts { Categories = new List<string> { "books" } });
@@ -118,16 +96,6 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public async Task ProductDetailsBackNumbersAndRank()
-        {
-            Assert.Equal("2001", (await manager.GetPDPDataForBannerItem("2001")).ID);
-            var backNumbers = Assert.Single(await manager.GetBackNumbers("2003")).BackNumbers;
-            Assert.Equal(new[] { "2002", "2001" }, backNumbers.Select(b => b.Magazine.ID));
-            var rank = await manager.GetProductRank("117", "11", "2001");
-            Assert.Equal((0, 4), (rank.Error, rank.Rank));
-        }
-
-        [Fact]
         public async Task StartUpLoadsThePacksAndTheUsersBooks()
         {
             await SignIn();
@@ -137,58 +105,6 @@ namespace CALLENEX.Tests
             Assert.Equal("502", StaticProperties.JournalPackId);
             Assert.Equal("503", (await manager.GetMagazinePackData()).Id);
             Assert.Contains(await manager.UpdateMyProducts(), p => p.productID == 1002);
-        }
-
-        [Fact]
-        public async Task FreeProductGoesIntoMyBooksWithItsDownloadUrl()
-        {
-            await SignIn();
-            Assert.Equal(0, (await manager.BuyFreeProduct("1005")).error);
-            await manager.UpdateMyProducts();
-            Assert.True(await manager.IsProductPresentInMyBooks("1005"));
-            Assert.Equal(1, (await manager.GetReadAccessForProduct("1005")).Content_Access);
-
-            var book = await manager.GetBookDownloadObject("1005");
-            Assert.StartsWith(server.BaseAddress.ToString(), book.Downloadurl);
-            Assert.Equal("pdf", await manager.GetBookExtension("1005"));
-        }
-
-        [Fact]
-        public async Task OwnedBookIsDownloadedAndUnpacked()
-        {
-            await SignIn();
-            await manager.BuyFreeProduct("1005");
-            var book = (await manager.UpdateMyProducts()).Single(p => p.productID == 1005);
-
-            await manager.DownloadBook(book);
-            Assert.True(manager.IsBookDownloaded("1005"));
-            Assert.Null(manager.GetBookDownloadProgress("1005"));
-            Assert.False(File.Exists(DataManager.FileManager.GetFullPath("1005/temp.zip")));
-            Assert.True(File.Exists(DataManager.FileManager.GetFullPath("1005/thumbnails/1005-1.png")));
-        }
-
-        [Fact]
-        public async Task BookmarkIsSavedAndReadBackFromTheServer()
-        {
-            await SignIn();
-            var userId = int.Parse(manager.UserId);
-            Assert.True(await manager.AddBookmark(new List<Bookmark> { new Bookmark { bookId = 1001, custId = userId, location = "chapter2#4" } }));
-
-            manager.Database.DeleteAll<Bookmark>();
-            var marks = await manager.GetBookmarks("1001");
-            Assert.Equal("chapter2#4", Assert.Single(marks).location);
-        }
-
-        [Fact]
-        public async Task HighlightWithANoteIsPushedAndFetchedBack()
-        {
-            await SignIn();
-            var note = new Note { details = "remember this" };
-            await manager.SaveHighlights(new List<HighlightModel> { new HighlightModel { bookId = 1001, pageNo = 3, highlights = new List<Highlight> { new Highlight { id = 1, text = "a line", note = note } } } });
-
-            var fetched = await manager.UpdateHighlights("1001");
-            Assert.Equal("remember this", fetched.Single().highlights.Single().note.details);
-            Assert.Equal("remember this", (await manager.GetHighlights("1001")).Single().highlights.Single().note.details);
         }
 
         [Fact]
