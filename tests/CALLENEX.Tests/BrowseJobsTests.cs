@@ -56,6 +56,7 @@ namespace CALLENEX.Tests
             AndroidHost.Back();
             AndroidHost.RunUntilIdle();
             Assert.Single(Views(main.FindViewById(R.Id.mainFragment)), v => v.Id == R.Id.booksListview);
+            Assert.Empty(AndroidHost.ShowingDialogs);
         }
 
         [Fact]

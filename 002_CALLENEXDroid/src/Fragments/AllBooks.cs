@@ -753,8 +753,10 @@ namespace CALLENEX.Droid.Fragments
 			{
 				if (fragmentToLaunch == "Books")
 				{
-					// Books replaces what mainFragment holds, under the tag "Library", so the fresh
-					// fragment made on each resume shows alone.
+					// A Books fragment that mainFragment already holds is kept, and its own OnResume
+					// reloads it; else the fresh one replaces what mainFragment holds, under the tag "Library".
+					if (this.FragmentManager.FindFragmentById(Resource.Id.mainFragment) is Books)
+						return;
 					FragmentTransaction ftx = this.FragmentManager.BeginTransaction();
 					ftx.Replace(Resource.Id.mainFragment, currentFragment, "Library");
 					ftx.Commit();
