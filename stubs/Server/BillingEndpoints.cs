@@ -86,6 +86,8 @@ namespace CALLENEX.Server
                 var productId = form["product_id"].ToString();
                 var purchaseType = form["purchase_type"].ToString();
                 var frequency = form["frequency"].ToString();
+                // A pack order with no frequency (a renewal) takes the plan whose price it carries.
+                if (purchaseType == "3" && frequency == "" && SamePrice(PriceOf(server.Catalogue, productId, purchaseType, "d"), form["price"].ToString())) frequency = "d";
                 var price = PriceOf(server.Catalogue, productId, purchaseType, frequency);
                 if (price == null) return Payment(4, "This product cannot be bought this way.");
                 if (!SamePrice(price, form["price"].ToString())) return Payment(5, "The price does not match the catalogue (" + price + ").");

@@ -150,12 +150,15 @@ namespace CALLENEX.Server
                 return Results.Json(new JsonArray(store.Owned(user).OrderByDescending(o => o.StartDate).Select(o => (JsonNode)MyProduct(server, user, o, origin)).ToArray()));
             });
 
+            // The caller (a pack's contents) reads code 1 as removed.
             api.MapGet("remove_product_from_my_books/{userId}/{productId}", (string userId, string productId, HttpRequest request) =>
             {
                 var user = signedIn(request, userId);
                 if (user == null) return AccountEndpoints.TokenNotFound();
-                return store.RemoveOwned(user, productId)
-                    ? AccountEndpoints.Response(1, 200, "The product was removed from My Books.")
+                // An item of a pack the user holds is in the user's books through the pack, as the pack's contents list it.
+                var inHeldPack = Catalogue.Strings(catalogue.Product(productId), "Packs").Any(packId => store.FindOwned(user, packId)?.Readable == true);
+                return store.RemoveOwned(user, productId) || inHeldPack
+                    ? AccountEndpoints.Response(1, 1, "The product was removed from My Books.")
                     : AccountEndpoints.Response(0, 404, "The product is not in My Books.");
             });
 

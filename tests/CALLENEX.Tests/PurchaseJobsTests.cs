@@ -22,9 +22,9 @@ namespace CALLENEX.Tests
     /// </summary>
     public class PurchaseJobsTests : JobsTest
     {
-        /// <summary>A paid monthly subscription to a pack, made before the app starts.</summary>
-        private Task Subscribe(string packId, string price) =>
-            Order("lang_product=en&product_id=" + packId + "&price=" + price + "&purchase_type=3&subscription_type=magazine&product_thumbnail=&frequency=m");
+        /// <summary>A paid subscription to a pack, monthly ("m") unless told daily ("d"), made before the app starts.</summary>
+        private Task Subscribe(string packId, string price, string frequency = "m") =>
+            Order("lang_product=en&product_id=" + packId + "&price=" + price + "&purchase_type=3&subscription_type=magazine&product_thumbnail=&frequency=" + frequency);
 
         private static bool Shows(View root, string text) => Views(root).OfType<TextView>().Any(t => t.Visibility == ViewStates.Visible && t.Text == text);
 
@@ -160,7 +160,7 @@ namespace CALLENEX.Tests
         }
 
         [Fact]
-        public async Task SubscribedPackItemIsDownloadedAndReadInThePack()
+        public async Task SubscribedPackItemIsDownloadedReadAndRemovedInThePack()
         {
             await SignIn();
             await Subscribe("503", "2000");
@@ -180,6 +180,18 @@ namespace CALLENEX.Tests
             Assert.Equal(title, reader.Intent.GetStringExtra("BookName"));
             Assert.False(string.IsNullOrEmpty(reader.Intent.GetStringExtra("InPackage")));
             Assert.True(App.DataManager.IsBookDownloaded(reader.Intent.GetStringExtra("BookId")));
+
+            AndroidHost.Back();
+            AndroidHost.RunUntilIdle();
+            Tap(pack.FindViewById<ListView>(R.Id.listOfBookPackage).GetChildAt(0).FindViewById(R.Id.btn_delete_product));
+            Answer(DialogButtonType.Negative);
+            Assert.True(AndroidHost.RunUntil(() => !AndroidHost.ShowingDialogs.Any()));
+            Assert.False(Shows(pack.FindViewById(R.Id.listOfBookPackage), title));
+            AndroidHost.Back();
+            AndroidHost.RunUntilIdle();
+            Tap(main.FindViewById(R.Id.viewPackBtn));
+            row = Children(AndroidHost.CurrentActivity.FindViewById<ListView>(R.Id.listOfBookPackage)).Single(r => Shows(r, title));
+            Assert.Equal((ViewStates.Visible, ViewStates.Gone), (row.FindViewById(R.Id.btn_bookdowload).Visibility, row.FindViewById(R.Id.btn_read).Visibility));
         }
 
         [Fact]
@@ -202,7 +214,7 @@ namespace CALLENEX.Tests
         public async Task SuspendedPackIsRenewedFromMyBooks()
         {
             await SignIn();
-            await Subscribe("502", "5000");
+            await Subscribe("502", "200", "d");
             Assert.True(server.Store.FailDailyCharge(Mobile, "502"));
             var main = StartHome();
             OpenMyBooksTab(main, "Subscribed");
@@ -223,7 +235,7 @@ namespace CALLENEX.Tests
             Answer(DialogButtonType.Positive);
             PayWithCode(R.Id.enteredOtp);
             var pack = (await App.DataManager.UpdateMyProducts()).Single();
-            Assert.Equal(("502", "1", "1"), (pack.Product_Pack_ID, pack.Content_Access, pack.Subscribe_Status));
+            Assert.Equal(("502", "1", "1", 2), (pack.Product_Pack_ID, pack.Content_Access, pack.Subscribe_Status, pack.sub_frequency));
         }
     }
 }
