@@ -297,7 +297,7 @@ namespace CALLENEX.Device
             var view = Enabled(Find(parts[0]), parts[0]);
             var handled = view switch
             {
-                AdapterView list => list.PerformItemClick(position),
+                AdapterView list when list.GetChildAt(position - list.FirstVisiblePosition) != null => list.PerformItemClick(position),
                 ViewPager pager => Run(() => pager.CurrentItem = position),
                 AutoCompleteTextView box when position >= 0 && position < box.DropDownPositions.Count => Run(() => box.PerformCompletion(box.DropDownPositions[position])),
                 ViewGroup group when group.GetChildAt(position) is View child => Enabled(child, parts[0] + " " + position).PerformClick(),
