@@ -104,7 +104,10 @@ namespace CALLENEX.Tests
             Assert.Equal("501", StaticProperties.BookPackId);
             Assert.Equal("502", StaticProperties.JournalPackId);
             Assert.Equal("503", (await manager.GetMagazinePackData()).Id);
-            Assert.Contains(await manager.UpdateMyProducts(), p => p.productID == 1002);
+            // Start-up refreshes the user's books without awaiting it; a second refresh run here would race it.
+            for (var i = 0; i < 50 && !manager.Database.Table<MyProduct>().Any(p => p.productID == 1002); i++)
+                await Task.Delay(100);
+            Assert.Contains(manager.Database.Table<MyProduct>().ToList(), p => p.productID == 1002);
         }
 
         [Fact]
