@@ -127,7 +127,7 @@ namespace CALLENEX.DataLib.API
                 var response = await client.GetStreamAsync(url);
 				return response;
 			}  
-			catch (WebException)
+			catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
 			{
                 var handler = OnNetworkFailure;
                 if (handler != null) handler();
@@ -372,7 +372,7 @@ namespace CALLENEX.DataLib.API
 						return JsonConvert.DeserializeObject<T>(content);
 					}
 				}
-				catch (WebException)
+				catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
 				{
                     var handler = OnNetworkFailure;
                     if (handler != null) handler();
@@ -473,7 +473,7 @@ namespace CALLENEX.DataLib.API
 						return false;
 					}
 				}
-				catch (WebException)
+				catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
 				{
 					
 				}
@@ -515,7 +515,7 @@ namespace CALLENEX.DataLib.API
 						return false;
 					}
 				}
-				catch (WebException)
+				catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
 				{
                     
 				}
@@ -574,7 +574,7 @@ namespace CALLENEX.DataLib.API
 						}
 					}
 				}
-				catch (WebException)
+				catch (Exception ex) when (ex is WebException || ex is HttpRequestException)
 				{
 					
 				}
