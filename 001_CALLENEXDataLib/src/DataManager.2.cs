@@ -662,7 +662,7 @@ namespace CALLENEX.DataLib
                         var currList = new List<Bookmark>();
                         for (int i = 0; i < bookmarks.Count; i++)
                         {
-                            currList.Add(postResponse.First(x => x.location.Contains(bookmarks[i].location) || x.PendingDeleted == true));
+                            currList.Add(postResponse.First(x => x.location == bookmarks[i].location || x.PendingDeleted == true));
                         }
 
                         if (currList != null)
