@@ -89,10 +89,22 @@ namespace CALLENEX.DataLib
             }
             else
             {
-                // With no cached highlights there is nothing to push, so nothing is fetched from
-                // the server either. This also ends the call chain started by GetHighlights on a
-                // first visit.
-                return new List<HighlightModel>();
+                // With no cached highlights there is nothing to push, so the server copy is
+                // fetched and cached directly. This also ends the call chain started by
+                // GetHighlights on a first visit.
+                var getResult = await Request.PostReader<List<HighlightModel>>(Type.GetHighlights, UserId, bookId);
+                if (getResult == null)
+                {
+                    return new List<HighlightModel>();
+                }
+                Database.InsertOrReplace(new ItemHashTable
+                {
+                    Id = key,
+                    Data = JsonConvert.SerializeObject(getResult),
+                    Updated = DateTime.Now,
+                    CacheFrequencyMinutes = 30
+                });
+                return getResult;
             }
         }
         #endregion
@@ -119,11 +131,10 @@ namespace CALLENEX.DataLib
                     return null;
                 }
                 Bookpack toReturnData = JsonConvert.DeserializeObject<Bookpack>(result.Data);
-                // Updated is written with DateTime.Now but compared here against DateTime.UtcNow,
-                // so how early the entry counts as stale depends on the device's UTC offset. With
-                // CacheFrequencyMinutes of 30, a stored 10:00 local time expires when UtcNow
-                // passes 10:30.
-                if (result.Updated.AddMinutes(result.CacheFrequencyMinutes) < DateTime.UtcNow)
+                // Updated is written with DateTime.Now and compared here against DateTime.Now.
+                // With CacheFrequencyMinutes of 30, a stored 10:00 local time expires when local
+                // time passes 10:30.
+                if (result.Updated.AddMinutes(result.CacheFrequencyMinutes) < DateTime.Now)
                 {
                     // The refresh is started but not awaited: the caller gets the cached pack at
                     // once and the refreshed copy is only seen on a later call. Any exception from
@@ -323,7 +334,7 @@ namespace CALLENEX.DataLib
                 Database.InsertOrReplace(new ItemHashTable
                 {
                     Id = "Suggestions",
-                    Data = Newtonsoft.Json.JsonConvert.SerializeObject(suggestions.Result.FirstOrDefault()),
+                    Data = Newtonsoft.Json.JsonConvert.SerializeObject(suggestions?.Result?.FirstOrDefault()),
                     Updated = DateTime.Now,
                     CacheFrequencyMinutes = 30
                 });
@@ -347,9 +358,9 @@ namespace CALLENEX.DataLib
                     return null;
                 }
                 Bookpack toReturnData = JsonConvert.DeserializeObject<Bookpack>(result.Data);
-                // Same expiry rule as the book pack: Updated holds local time while the comparison
-                // uses UTC, and the refresh is started without awaiting it.
-                if (result.Updated.AddMinutes(result.CacheFrequencyMinutes) < DateTime.UtcNow)
+                // Same expiry rule as the book pack: Updated holds local time and the comparison
+                // uses local time, and the refresh is started without awaiting it.
+                if (result.Updated.AddMinutes(result.CacheFrequencyMinutes) < DateTime.Now)
                 {
                     var mytask = UpdateNewJournalPackProducts();
                 }
