@@ -130,7 +130,7 @@ namespace CALLENEX.DataLib
 
             // Only the package with the requested Id is used. Its Products are the only books
             // cached.
-            var magazinePackage = packageList.FirstOrDefault(x => x.Id.Equals(PackageId));
+            var magazinePackage = packageList?.FirstOrDefault(x => x.Id.Equals(PackageId));
 
 
             var magazineResult = magazinePackage?.Products;
@@ -249,7 +249,7 @@ namespace CALLENEX.DataLib
 
             var packageList = await Request.GetData<List<MagazinePackageHolder>>(Type.GetMagazinePack, number);
 
-            var magazinePackage = packageList.FirstOrDefault(x => x.Id.Equals(PackageId));
+            var magazinePackage = packageList?.FirstOrDefault(x => x.Id.Equals(PackageId));
 
 
             var magazineResult = magazinePackage?.Products;
