@@ -64,9 +64,13 @@ namespace CALLENEX.DataLib
                 if (result != null)
                 {
                     var db = Database.Table<Bookmark>().Where((Bookmark x) => x.bookId.Equals(bookId)).ToList();
-                    // The local copy is rewritten only when the counts differ; equal counts with
-                    // different contents leave the table as it is.
-                    if (result.Count != db.Count)
+                    // The local copy is rewritten from the server rows; local rows the server no
+                    // longer holds are removed unless they still wait to be added.
+                    foreach (var stale in db.Where(x => !x.IsAdded && !result.Any(r => r.Id.Equals(x.Id))).ToList())
+                    {
+                        Database.Delete(stale);
+                    }
+                    if (result.Count > 0)
                     {
                         for (int i = 0; i < result.Count; i++)
                         {
