@@ -39,6 +39,7 @@ namespace CALLENEX.DataLib.Models
         public string date { get; set; }
         public string ChapterName { get; set; }
 
+        [ForeignKey(typeof(HighlightModel))]
         public int PageNo { get; set; }
     }
 
