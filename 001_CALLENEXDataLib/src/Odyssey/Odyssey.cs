@@ -96,7 +96,8 @@ namespace CALLENEX.DataLib.Odyssey
                 if(Configuration != null && preview && previewCount.HasValue)
                 {
                     Configuration.Pages = Configuration.Pages.Take(previewCount.Value).ToList();
-                    Configuration.Chapters = Configuration.Chapters.Where(x => x.PageNo <= previewCount.Value).ToList();
+                    if (Configuration.Chapters != null)
+                        Configuration.Chapters = Configuration.Chapters.Where(x => x.PageNo <= previewCount.Value).ToList();
                 }
 
                 // The search index is loaded second; if it fails, BookError is raised even though
