@@ -198,7 +198,7 @@ namespace CALLENEX.Droid.Activities
             base.OnResume();
 
             // Webview scrolled
-            if ((int)Build.VERSION.SdkInt <= 21)
+            if ((int)Build.VERSION.SdkInt <= 22)
             {
                 FindViewById<ScrollView>(Resource.Id.bookViewForFixedOrEpub).ViewTreeObserver.AddOnScrollChangedListener(this);
                 OnScrollChanged();
@@ -1106,7 +1106,8 @@ namespace CALLENEX.Droid.Activities
                                     // at index 100 and a 5-char query, this gives start 70 and
                                     // length 5 + 55 = 60. If the line is not longer than query
                                     // length + 50, the length is just the query length.
-                                    var snippet = text.Substring(indexOfQueryText - 30 < 0 ? indexOfQueryText : indexOfQueryText - 30, e.Query.Length + (text.Length > e.Query.Length + 50 ? e.Query.Length + 50 : 0));
+                                    var snippetStart = indexOfQueryText - 30 < 0 ? indexOfQueryText : indexOfQueryText - 30;
+                                    var snippet = text.Substring(snippetStart, Math.Min(e.Query.Length + (text.Length > e.Query.Length + 50 ? e.Query.Length + 50 : 0), text.Length - snippetStart));
                                     query = query + "..." + snippet + "...";
                                 }
 
@@ -1218,27 +1219,28 @@ namespace CALLENEX.Droid.Activities
                 FindViewById<ImageView>(Resource.Id.bookmarkImgView).Enabled = true;
             });
 
-            layoutManager = new LinearLayoutManager(this, LinearLayoutManager.Horizontal, false);
-            recyclerView = FindViewById<RecyclerView>(Resource.Id.recyclerView);
-            this.RunOnUiThread(() => { 
-                recyclerView.SetLayoutManager(layoutManager);
-            });
-            adapter = new PageThumbnailAdapter(this, silo);
-            adapter.ItemClick += AdapterOnItemClick;
-            recyclerView.SetAdapter(adapter);
-            recyclerView.RequestLayout();
-
-            isConfigurationLoaded = true;
-
-            var lblPageNo = FindViewById<TextView>(Resource.Id.lblPageNo);
-
-            if (lblPageNo is null)
+            this.RunOnUiThread(() =>
             {
-                return;
-            }
+                layoutManager = new LinearLayoutManager(this, LinearLayoutManager.Horizontal, false);
+                recyclerView = FindViewById<RecyclerView>(Resource.Id.recyclerView);
+                recyclerView.SetLayoutManager(layoutManager);
+                adapter = new PageThumbnailAdapter(this, silo);
+                adapter.ItemClick += AdapterOnItemClick;
+                recyclerView.SetAdapter(adapter);
+                recyclerView.RequestLayout();
 
-            // JumpPage is 0-based, so the label shows it plus one.
-            lblPageNo.Text = string.Format("{0} / {1}", silo.JumpPage + 1, silo?.PageCount ?? 0);
+                isConfigurationLoaded = true;
+
+                var lblPageNo = FindViewById<TextView>(Resource.Id.lblPageNo);
+
+                if (lblPageNo is null)
+                {
+                    return;
+                }
+
+                // JumpPage is 0-based, so the label shows it plus one.
+                lblPageNo.Text = string.Format("{0} / {1}", silo.JumpPage + 1, silo?.PageCount ?? 0);
+            });
         }
 
         protected override async void OnPause()
