@@ -71,7 +71,7 @@ namespace CALLENEX.Droid.Adapters
             if (heading != null) heading.Text = FontHelper.GetLocaleString(item.Genre);
 
             // Recycled rows can have a hidden heading, so both branches set visibility every time.
-            if (position > 0 && previousItem.Equals(item.Genre))
+            if (position > 0 && string.Equals(previousItem, item.Genre))
             {
                 heading.Visibility = ViewStates.Gone;
             }
@@ -108,14 +108,21 @@ namespace CALLENEX.Droid.Adapters
             // Shown as month/year, for example 5/2019.
             if (txtPublishedDate != null) txtPublishedDate.Text = item.BKMonth + "/" + item.BKYear;
 
-            // Volume and issue are written only when both are present; otherwise a recycled row
-            // keeps the text it had before.
+            // Volume and issue are written only when both are present; otherwise both are cleared so
+            // a recycled row does not keep the text it had before.
             if (!string.IsNullOrEmpty(item.BKVolume) && !string.IsNullOrEmpty(item.BKIssue))
             {
                 TextView txtVol = view.FindViewById<TextView>(Resource.Id.tv_vol);
                 if (txtVol != null) txtVol.Text = " | " + context.Resources.GetString(Resource.String.volume) + ": " + item.BKVolume + " | ";
                 TextView txtIssue = view.FindViewById<TextView>(Resource.Id.tv_issue);
                 if (txtIssue != null) txtIssue.Text = context.Resources.GetString(Resource.String.issue) + ": " + item.BKIssue;
+            }
+            else
+            {
+                TextView txtVol = view.FindViewById<TextView>(Resource.Id.tv_vol);
+                if (txtVol != null) txtVol.Text = string.Empty;
+                TextView txtIssue = view.FindViewById<TextView>(Resource.Id.tv_issue);
+                if (txtIssue != null) txtIssue.Text = string.Empty;
             }
 
             return view;
