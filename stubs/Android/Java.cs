@@ -119,6 +119,11 @@ namespace Java.IO
 
         public override string ToString() => Path;
     }
+
+    public class IOException : System.Exception
+    {
+        public IOException(string message) : base(message) { }
+    }
 }
 
 namespace Java.Net

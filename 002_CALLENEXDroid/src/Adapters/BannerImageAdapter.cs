@@ -123,6 +123,10 @@ namespace CALLENEX.Droid.Adapters
             if (link.Contains("bit.ly"))
             {
                 var getFinalURL = ConnectURL(link);
+                if (getFinalURL == null)
+                {
+                    return;
+                }
 
                 var finalURL = getFinalURL.GetHeaderField(1);
                 url = getFinalURL.URL.ToString();
@@ -154,7 +158,7 @@ namespace CALLENEX.Droid.Adapters
                 {
                     // The category id is the text after the first '='; ids other than the three
                     // below do nothing.
-                    string catId = url.Split('=')?[1];
+                    string catId = url.Contains('=') ? url.Split('=')[1] : "";
                    
                     if (catId.Equals("152"))
                     {
@@ -340,14 +344,19 @@ namespace CALLENEX.Droid.Adapters
             {
                 System.Console.WriteLine("Can not connect to the URL");
             }
+            catch (Java.IO.IOException)
+            {
+                System.Console.WriteLine("Can not connect to the URL");
+            }
             return request;
         }
 
         /// <summary>
-        /// Left empty, so pages stay attached to the container after they scroll away.
+        /// Removes the page view from the container once it scrolls away.
         /// </summary>
         public override void DestroyItem(Android.Views.ViewGroup container, int position, Java.Lang.Object obj)
         {
+            container.RemoveView((View)obj);
         }
 
     }
