@@ -142,7 +142,7 @@ namespace CALLENEX.Droid.Adapters
                 return;
             }
             // The cover is disabled so repeated taps during the await cannot start more fetches;
-            // it is not enabled again here.
+            // it is enabled again once the fetch returns.
             view.Enabled = false;
             GroupItem product = Groups.ElementAt(position);
 
@@ -150,7 +150,8 @@ namespace CALLENEX.Droid.Adapters
             AnalyticsHelper.ProductFromGroupPromotion(currentPromotionName, product.Title, true);
 
             GroupItem groupData = await App.DataManager.GetGroupsOfMasterGroupInBookPack(product.ID);
-            // A null result leaves the tap with no visible effect and the cover still disabled.
+            view.Enabled = true;
+            // A null result leaves the tap with no visible effect.
             if (groupData != null)
             {
                 var intent = new Intent(context, typeof(ShowAllBooks));
