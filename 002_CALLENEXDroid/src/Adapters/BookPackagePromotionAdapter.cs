@@ -125,6 +125,7 @@ namespace CALLENEX.Droid.Adapters
             // The row position is stored on the button so the shared handler knows which section
             // was tapped.
             btnShowAllBooksPack.Tag = position;
+            btnShowAllBooksPack.Enabled = true;
 
             return view;
         }
