@@ -126,6 +126,7 @@ namespace CALLENEX.Droid.Adapters
 
             }
             thumbnailViewHolder.ItemView.Tag = "Page " + position;
+            thumbnailViewHolder.ItemView.Enabled = true;
 
 
             ImageHelper.SetImage(thumbnailViewHolder.ThumbnailImage, product.Thumbnail, product.ID, context);
