@@ -61,6 +61,7 @@ namespace Android.App
         public string Title { get; set; }
         public View CurrentFocus { get; internal set; }
         public bool IsFinishing { get; private set; }
+        public bool IsDestroyed => State == ActivityState.Destroyed;
         /// <summary>Whether this is the bottom activity of the host's one task.</summary>
         public bool IsTaskRoot => AndroidHost.Stack.FirstOrDefault() == this;
         public Application Application => (Application)Application.Context;

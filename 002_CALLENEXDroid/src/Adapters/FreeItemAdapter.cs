@@ -380,6 +380,12 @@ namespace CALLENEX.Droid.Adapters
         /// </summary>
         private void DataManagerOnDownloadProgress(int bookId, float progress)
         {
+            if (context == null || context.IsFinishing || context.IsDestroyed)
+            {
+                CALLENEX.DataLib.DataManager.OnDownloadProgressChanged -= DataManagerOnDownloadProgress;
+                return;
+            }
+
             if (items?.All(x => x.productID != bookId) == true || viewParent == null)
             {
                 return;
