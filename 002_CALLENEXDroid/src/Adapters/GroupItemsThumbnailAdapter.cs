@@ -134,6 +134,7 @@ namespace CALLENEX.Droid.Adapters
 
                     context.StartActivity(intent);
                 }
+                view.Enabled = true;
 
             }
         }
