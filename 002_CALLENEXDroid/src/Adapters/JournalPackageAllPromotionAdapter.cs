@@ -83,7 +83,7 @@ namespace CALLENEX.Droid.Adapters
             }
 
             var packageBookLayout = view.FindViewById<ListView>(Resource.Id.listViewPromotions);
-            packageBookLayout.Adapter = new JournalPackagePromotionAdapter(context, item.genre_title_row);
+            packageBookLayout.Adapter = item.genre_title_row == null ? null : new JournalPackagePromotionAdapter(context, item.genre_title_row);
 
             int ImgHeight = (int)context.Resources.GetDimension(Resource.Dimension.PromotionPackBookImageHeight);
             int TitleHeight = (int)context.Resources.GetDimension(Resource.Dimension.headingHeight);
@@ -95,7 +95,7 @@ namespace CALLENEX.Droid.Adapters
             ViewGroup.LayoutParams packageBookLayoutParams = packageBookLayout.LayoutParameters;
             // The inner list is given the full height of all its rows so it shows them all inside
             // this outer row without scrolling. A pack with no rows gets a height of zero.
-            packageBookLayoutParams.Height = rowHeight * packageBookLayout.Adapter.Count;
+            packageBookLayoutParams.Height = rowHeight * (packageBookLayout.Adapter?.Count ?? 0);
 
             packageBookLayout.LayoutParameters = packageBookLayoutParams;
             packageBookLayout.RequestLayout();
