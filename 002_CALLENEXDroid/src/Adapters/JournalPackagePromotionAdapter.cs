@@ -69,10 +69,9 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                // Only the first subrow is used for the title. If geners_subrows is null, the
-                // whole expression is null, but an empty list would throw when title_heading is
-                // read.
-                label.Text = FontHelper.GetFontForPromotions(item.geners_subrows?.FirstOrDefault().title_heading);
+                // Only the first subrow is used for the title. If geners_subrows is null or empty,
+                // the whole expression is null.
+                label.Text = FontHelper.GetFontForPromotions(item.geners_subrows?.FirstOrDefault()?.title_heading);
             }
 
             // A new horizontal layout manager is built for each bind. A RecyclerView cannot share
@@ -97,7 +96,7 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                adapter = new BookPageThumbnailApdapter(context, item.geners_subrows?.FirstOrDefault().items, item.geners_subrows?.FirstOrDefault().title_heading, true);
+                adapter = new BookPageThumbnailApdapter(context, item.geners_subrows?.FirstOrDefault()?.items, item.geners_subrows?.FirstOrDefault()?.title_heading, true);
             }
             PromotionalRecyclerView.SetAdapter(adapter);
             PromotionalRecyclerView.RequestLayout();
@@ -112,6 +111,7 @@ namespace CALLENEX.Droid.Adapters
             // The position is kept on the button so the shared click handler knows which section
             // was tapped.
             ShowPromotionListBtn.Tag = position;
+            ShowPromotionListBtn.Enabled = true;
 
             return view;
         }
@@ -125,33 +125,33 @@ namespace CALLENEX.Droid.Adapters
                 return;
             }
 
-            // The button is disabled so repeated taps cannot start the activity twice. This code
-            // never enables it again.
+            // The button is disabled so repeated taps cannot start the activity twice. It is
+            // enabled again when the row is bound again, as it is when the list reloads on resume.
             ShowBtn.Enabled = false;
 
             int pos = Convert.ToInt32(ShowBtn.Tag);
 
             var intent = new Intent(context, typeof(ShowAllBooks));
-            var showPromotionTitle = DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault().title_heading;
+            var showPromotionTitle = DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault()?.title_heading;
             AnalyticsHelper.ShowAllPromotion(showPromotionTitle, true);
 
             // When the first subrow has no genre_id, a fixed id is sent instead. ShowAllBooks then
             // gets a pack list rather than a genre.
-            if (DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault().genre_id != null)
+            if (DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault()?.genre_id != null)
             {               
-                intent.PutExtra( "PromotionId", DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault().genre_id.ToString());
+                intent.PutExtra( "PromotionId", DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault()?.genre_id.ToString());
             }
             else
             {
                 //Hack for sending Pack Promotion Page List to 'ShowAllBooks'
                 intent.PutExtra("PromotionId", "22122");                
             }
-            intent.PutExtra("PromotionName", DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault().title_heading);
+            intent.PutExtra("PromotionName", DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault()?.title_heading);
             // The items are sent as JSON because the intent only carries simple extras. The source
             // picked here follows the same null-subrows rule as the strip.
             string AllItemsInPromotion = DataSource.ElementAt(pos).geners_subrows is null
                                                 ? JsonConvert.SerializeObject(DataSource.ElementAt(pos).items)
-                                                : JsonConvert.SerializeObject(DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault().items);
+                                                : JsonConvert.SerializeObject(DataSource.ElementAt(pos).geners_subrows?.FirstOrDefault()?.items);
             intent.PutExtra( "AllProducts", AllItemsInPromotion );
             intent.PutExtra( "IsBookPackGroup", true );
             // Request code 1 lets the activity that hosts this adapter recognise the result when
