@@ -60,6 +60,7 @@ namespace CALLENEX.Droid.Adapters
 
 
             thumbnailViewHolder.Title.Text = FontHelper.GetLocaleString(product.Title);
+            thumbnailViewHolder.Author.Visibility = ViewStates.Visible;
 
             // hide "part of pack" logo
             if (product.Category.ToLower().Equals("books") || product.Category.Equals("152"))
