@@ -63,6 +63,7 @@ namespace CALLENEX.Droid.Adapters
 
 
             thumbnailViewHolder.Title.Text = FontHelper.GetLocaleString(product.Title);
+            thumbnailViewHolder.Author.Visibility = ViewStates.Visible;
 
             if(product.Category.ToLower().Equals("books") || product.Category.Equals("152"))
             {
