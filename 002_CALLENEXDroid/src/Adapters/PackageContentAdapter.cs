@@ -107,11 +107,14 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                // When month or year is "0", the subtext is not set. A recycled row then keeps the
-                // subtext of its previous item.
+                // When month or year is "0", the subtext is cleared.
                 if (item.BKMonth != "0" && item.BKYear != "0")
                 {
                     txtBKSubInfo.Text = item.BKMonth + "/" + item.BKYear;
+                }
+                else
+                {
+                    txtBKSubInfo.Text = "";
                 }
 
                 if (!string.IsNullOrEmpty(item.BKVolume) && !string.IsNullOrEmpty(item.BKIssue))
@@ -123,6 +126,11 @@ namespace CALLENEX.Droid.Adapters
                     var txtBKIssue2 = view.FindViewById<TextView>(Resource.Id.textview_carousel_item_issue);
                     txtBKIssue2.Visibility = ViewStates.Visible;
                     txtBKIssue2.Text = context.Resources.GetString(Resource.String.MyBooks_Fragment_Text_Issue) + ": " + item.BKIssue;
+                }
+                else
+                {
+                    view.FindViewById<TextView>(Resource.Id.textview_carousel_item_month).Visibility = ViewStates.Gone;
+                    view.FindViewById<TextView>(Resource.Id.textview_carousel_item_issue).Visibility = ViewStates.Gone;
                 }
             }
 
@@ -212,7 +220,7 @@ namespace CALLENEX.Droid.Adapters
             if (reading)
             {
                 //In process
-                if (view.FindViewById<Button>(Resource.Id.btn_bookdowload).Visibility == ViewStates.Visible)
+                if (forceReset || view.FindViewById<Button>(Resource.Id.btn_bookdowload).Visibility == ViewStates.Visible)
                 {
                     view.FindViewById<Button>(Resource.Id.btn_bookdowload).Visibility = ViewStates.Visible;
                     view.FindViewById<ImageView>(Resource.Id.btn_delete_product).Enabled = false;
