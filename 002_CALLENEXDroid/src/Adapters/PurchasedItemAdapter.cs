@@ -194,6 +194,8 @@ namespace CALLENEX.Droid.Adapters
                 // Online, the full object comes from the data layer and the reading is reported;
                 // offline, the listed item and a locally stored extension are used instead.
                 bookDownloadObject = await DataManager.GetBookDownloadObject(productId.ToString());
+                if (bookDownloadObject == null)
+                    return;
                 AnalyticsHelper.TappedOnReadFromMyBooks(bookDownloadObject?.Product_Pack_Title,
                     "Clicked from My books page");
                 DataManager.PostRecentlyReadBook(bookDownloadObject.Product_Pack_ID,
@@ -207,8 +209,8 @@ namespace CALLENEX.Droid.Adapters
             }
 
 
-            // Only guards the online path; offline a missing list item already fails in the
-            // GetBookExtension call above.
+            // Online a missing object already returned above; offline a missing list item
+            // already fails in the GetBookExtension call above.
             if (bookDownloadObject == null)
                 return;
 
@@ -306,6 +308,8 @@ namespace CALLENEX.Droid.Adapters
             var btnView = sender as Button;
             int productId = (int)((View)btnView?.Parent?.Parent?.Parent?.Parent).Tag;
             var item = await DataManager.GetBookDownloadObject(productId.ToString());
+            if (item == null)
+                return;
             DataManager.LogEvent("14", null, item.Product_Pack_Category, null, productId.ToString(), "3", null);
 
             AnalyticsHelper.TappedOnDownloadFromMyBooks(item?.Product_Pack_Title);
