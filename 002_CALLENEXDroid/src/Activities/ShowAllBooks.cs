@@ -118,6 +118,8 @@ namespace CALLENEX.Droid.Activities
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+            // Rebinding the rows enables again the button that the tap on a row disabled.
+            (FindViewById<ListView>(Resource.Id.list_view_list_books).Adapter as BaseAdapter)?.NotifyDataSetChanged();
             if (resultCode == Result.FirstUser)
             {
                 SetResult(Result.FirstUser);

@@ -146,6 +146,7 @@ namespace CALLENEX.Droid.Adapters
             readMoreButton.Click -= ShowKnowMore;
             readMoreButton.Click += ShowKnowMore;
             readMoreButton.Tag = position;
+            readMoreButton.Enabled = true;
             return view;
         }
 
@@ -190,7 +191,7 @@ namespace CALLENEX.Droid.Adapters
             {
                 return;
             }
-            // Disables the button to block double taps; nothing here enables it again.
+            // Disables the button to block double taps; GetView enables it again when the row is bound.
             button.Enabled = false;
             try
             {
