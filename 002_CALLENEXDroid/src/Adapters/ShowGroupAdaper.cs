@@ -75,6 +75,7 @@ namespace CALLENEX.Droid.Adapters
             }
             Button banBookBtn = view.FindViewById<Button>(Resource.Id.btn_open);
             banBookBtn.Text = "Open";
+            banBookBtn.Enabled = true;
             var item = this.GetItem(position);
 
             if (item == null)
@@ -168,8 +169,8 @@ namespace CALLENEX.Droid.Adapters
 
             if (btn == null)
                 return;
-            // Disabled before the awaits so a second tap cannot start another load; this method
-            // never re-enables it.
+            // Disabled before the awaits so a second tap cannot start another load; it is enabled
+            // again once the activity has been started.
             btn.Enabled = false;
             var position = Convert.ToInt32(btn.Tag);
             Group product = this.GetItem((int)position);
@@ -194,6 +195,7 @@ namespace CALLENEX.Droid.Adapters
             // intent transaction limit.
             intent.PutExtra("AllProducts", allProducts);
             this.context.StartActivityForResult(intent, 1);
+            btn.Enabled = true;
 
         }
     }
