@@ -171,6 +171,11 @@ namespace CALLENEX.Droid.Adapters
             resubscribeButton.Visibility = ViewStates.Visible;
             viewPackBtn.Visibility = ViewStates.Visible;
             resubscribeBtnRemoved.Visibility = ViewStates.Gone;
+            view.FindViewById<ImageView>(Resource.Id.imageView5).Visibility = ViewStates.Visible;
+            view.FindViewById<TextView>(Resource.Id.StartDateValue).Visibility = ViewStates.Visible;
+            view.FindViewById<TextView>(Resource.Id.EndDateValue).Visibility = ViewStates.Visible;
+            view.FindViewById<TextView>(Resource.Id.textView9).Visibility = ViewStates.Visible;
+            view.FindViewById<TextView>(Resource.Id.textView10).Visibility = ViewStates.Visible;
 
             // Content_Access "1" takes precedence over any payment status. PaymentStatus "0" and
             // "2" are checked only when access is not "1".
