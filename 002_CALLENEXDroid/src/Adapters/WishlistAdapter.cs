@@ -107,9 +107,9 @@ namespace CALLENEX.Droid.Adapters
             TextView textViewCategory = view.FindViewById<TextView>(Resource.Id.txt_category);
             textViewCategory.Text = FontHelper.GetLocaleString(product.Category);
             // The category code is mapped to an English key used only to choose the localised
-            // label. GetValueOrDefault gives null for an unknown code, and the Equals call below
-            // then throws.
-            var cat = FontHelper.categories.GetValueOrDefault(product.Category);
+            // label. GetValueOrDefault gives null for an unknown code, which is treated as an
+            // empty key that matches none of the labels below.
+            var cat = FontHelper.categories.GetValueOrDefault(product.Category) ?? "";
 
             if (cat.Equals("Books"))
             {
@@ -672,7 +672,7 @@ namespace CALLENEX.Droid.Adapters
 
                     // A delete counts as done when the first result has error equal to 1. Any
                     // other value shows the failure message.
-                    if (responsewishlist.Result.FirstOrDefault().error == 1)
+                    if (responsewishlist?.Result?.FirstOrDefault()?.error == 1)
                     {
                         int bookIdPosition = (int)(sender as Button).Tag;
                         var selectedWish = items.FirstOrDefault(x => x.ID.Equals(item.ID.ToString()));
@@ -1200,8 +1200,8 @@ namespace CALLENEX.Droid.Adapters
                                         }
                                     }
 
-                                    // A null response builds a "something wrong" dialog, but that
-                                    // dialog is never shown, and the buy button stays disabled.
+                                    // A null response shows a "something wrong" dialog, and its OK
+                                    // button enables the buy button again.
                                     PaymentResponseModel responseOTP = await DataManager.SendOTPForPayment(sendParam);
                                     if (responseOTP == null)
                                     {
@@ -1209,8 +1209,9 @@ namespace CALLENEX.Droid.Adapters
                                         builder.SetMessage(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.something_wrong)));
                                         builder.SetPositiveButton(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.ok)), async (s, arg) =>
                                         {
-
+                                            btnBuy.Enabled = true;
                                         });
+                                        builder.Show();
                                     }
                                     else
                                     {
