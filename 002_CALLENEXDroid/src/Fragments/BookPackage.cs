@@ -55,6 +55,10 @@ namespace CALLENEX.Droid.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (context == null)
+            {
+                context = Activity;
+            }
         }
 
         /// <summary>
