@@ -62,13 +62,13 @@ namespace CALLENEX.Droid.Fragments
 
             if (FontHelper.selectedLanguage.Equals("Burmese"))
             {
-                Android.Graphics.Typeface typeface = Android.Graphics.Typeface.CreateFromAsset(context.Assets, "fonts/Pyidaungsu-252_Regular.ttf");
+                Android.Graphics.Typeface typeface = Android.Graphics.Typeface.CreateFromAsset(Activity.Assets, "fonts/Pyidaungsu-252_Regular.ttf");
 
                 tvTitle.Typeface = typeface;
             }
             else
             {
-                Android.Graphics.Typeface typeface = Android.Graphics.Typeface.CreateFromAsset(context.Assets, "fonts/DINRg.ttf");
+                Android.Graphics.Typeface typeface = Android.Graphics.Typeface.CreateFromAsset(Activity.Assets, "fonts/DINRg.ttf");
 
                 tvTitle.Typeface = typeface;
             }
@@ -85,8 +85,8 @@ namespace CALLENEX.Droid.Fragments
             DataPopulated += async (object sender, bool e) =>
             {
 
-                // The dialog is dismissed only after UpdateUI finishes; it stays up on the error
-                // path, and it is not cancelable.
+                // The dialog is dismissed only after UpdateUI finishes; the error path dismisses it
+                // itself, as it is not cancelable.
                 UpdateUI().ContinueWith((a) =>
                 {
                     Activity.RunOnUiThread(async () =>
@@ -132,6 +132,7 @@ namespace CALLENEX.Droid.Fragments
 
         private void EventManagement()
         {
+            progressDialog?.Dismiss();
             progressDialog = new ProgressDialog(Activity, Resource.Animation.basic_animation);
             progressDialog.SetMessage("Loading...");
             progressDialog.SetCancelable(false);
@@ -199,10 +200,16 @@ namespace CALLENEX.Droid.Fragments
                }
                else
                {
-                   Activity.RunOnUiThread(() => Toast.MakeText(Context, "Unable to retrieve correct data from the server. Contact tech support.", ToastLength.Long).Show());
+                   Activity.RunOnUiThread(() => { progressDialog?.Dismiss(); Toast.MakeText(Context, "Unable to retrieve correct data from the server. Contact tech support.", ToastLength.Long).Show(); });
                }
 
                 #endregion
+            }).ContinueWith(t =>
+            {
+                if (t.Exception != null)
+                {
+                    Activity?.RunOnUiThread(() => progressDialog?.Dismiss());
+                }
             });
         }
     }
