@@ -181,6 +181,7 @@ namespace Android.App
         public string Tag { get; private set; }
         public bool IsAdded => activity != null;
         public FragmentManager FragmentManager => activity?.FragmentManager;
+        public Bundle Arguments { get; set; }
         public Android.Content.Res.Resources Resources => activity?.Resources ?? throw new InvalidOperationException("Fragment " + this + " not attached to Activity");
 
         public void StartActivity(Intent intent) => (activity ?? throw new InvalidOperationException("Fragment " + this + " not attached to Activity")).StartActivity(intent);

@@ -34,17 +34,28 @@ namespace CALLENEX.Droid.Fragments
         }
 
         /// <summary>
-        /// Both fields stay null when built through the empty constructor, and OnResume then throws
-        /// on fragmentName.Equals.
+        /// When built through the empty constructor, both fields are restored in OnCreate from the
+        /// arguments and the host activity.
         /// </summary>
         public ComingSoonFragment(string fragmentName, Context context)
         {
             this.fragmentName = fragmentName;
             this.context = context;
+            Bundle args = new Bundle();
+            args.PutString("fragmentName", fragmentName);
+            Arguments = args;
         }
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (fragmentName == null && Arguments != null)
+            {
+                fragmentName = Arguments.GetString("fragmentName");
+            }
+            if (context == null)
+            {
+                context = Activity;
+            }
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
