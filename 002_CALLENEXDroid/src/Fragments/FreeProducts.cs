@@ -29,6 +29,10 @@ namespace CALLENEX.Droid.Fragments
         private IParcelable state;
 
         List<MyProduct> takenFreeProducts = new List<MyProduct>();
+        public FreeProducts()
+        {
+        }
+
         public FreeProducts(List<MyProduct> takenFreeProducts, Context context)
         {
             this.takenFreeProducts = takenFreeProducts;
@@ -201,15 +205,13 @@ namespace CALLENEX.Droid.Fragments
 
                 //Update highlights
 
-                string bookType = "";
+                string bookType = item.Extension;
 
                 if (App.NetworkHelper.IsNetworkAvailable())
 
                 {
 
                     await App.DataManager.UpdateHighlights(StaticProperties.ProductId);
-
-                    bookType = item.Extension;
 
                 }
 
