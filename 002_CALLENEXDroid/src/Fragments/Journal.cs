@@ -47,8 +47,8 @@ namespace CALLENEX.Droid.Fragments
 
         }
         /// <summary>
-        /// context is used for assets, dialogs and intents throughout. It is assigned only by this
-        /// constructor.
+        /// context is used for assets, dialogs and intents throughout. It is assigned by this
+        /// constructor, or from the Activity in OnCreate when the parameterless constructor was used.
         /// </summary>
         public Journal(Context context)
         {
@@ -65,6 +65,8 @@ namespace CALLENEX.Droid.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (context == null)
+                context = Activity;
 
         }
 
@@ -133,8 +135,8 @@ namespace CALLENEX.Droid.Fragments
                 FontHelper.ChangeFontToZawgyiBold(Activity, textsToChange);
                 FontHelper.ChangeButtonFontToZawgyiRegularBold(Activity, buttonsToChange);
 
-                // context is the Context passed to the second constructor and is used here for
-                // font assets.
+                // context is the Context from the second constructor or the Activity, and is used
+                // here for font assets.
                 var font = Typeface.CreateFromAsset(context.Assets, "fonts/Pyidaungsu-252_Regular.ttf");
                 myBooksTitle.Typeface = font;
             }
@@ -322,6 +324,7 @@ namespace CALLENEX.Droid.Fragments
             ElapsedEventHandler(this.OnProgressEvent);
             //define Interval
             timer.Interval = 3000;
+            timer.AutoReset = false;
             //allow the timer to raise event
             timer.Enabled = true;
 
@@ -453,7 +456,7 @@ namespace CALLENEX.Droid.Fragments
         /// </summary>
         private void OnProgressEvent(object sender, ElapsedEventArgs e)
         {
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 progressDialog.Dismiss();
             });
@@ -675,7 +678,8 @@ namespace CALLENEX.Droid.Fragments
 
 
             // The buy button is disabled when the tap arrives. The dialog buttons enable it again
-            // through currentBuyButton. The early returns for no network and not logged in do not.
+            // through currentBuyButton. The early returns for no network and not logged in enable
+            // it themselves.
             btn.Enabled = false;
             // The tapped button is kept in currentBuyButton because the callbacks of the later
             // dialogs need it.
@@ -702,6 +706,7 @@ namespace CALLENEX.Droid.Fragments
                 alert.SetTitle(FontHelper.TypefaceMethod(tf, Resources.GetString(Resource.String.no_network)));
                 alert.SetMessage(FontHelper.TypefaceMethod(tf, Resources.GetString(Resource.String.no_network_exception_msg)));
                 alert.Show();
+                btn.Enabled = true;
                 return;
             }
 
@@ -720,6 +725,7 @@ namespace CALLENEX.Droid.Fragments
                 {
                     this.Activity.StartActivity(typeof(Login));
                 }
+                btn.Enabled = true;
                 return;
             }
 
