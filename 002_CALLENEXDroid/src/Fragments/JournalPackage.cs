@@ -62,12 +62,11 @@ namespace CALLENEX.Droid.Fragments
             progressDialog.SetCancelable(false);
             progressDialog.Show();
 
-            // The timer is never stopped, so OnProgressEvent keeps firing every second. After the
-            // first dismissal IsShowing is false, so later ticks do nothing until the next resume
-            // replaces progressDialog.
+            // The timer fires once, so OnProgressEvent runs a single time per resume.
             System.Timers.Timer timer = new System.Timers.Timer();
             timer.Elapsed += OnProgressEvent;
             timer.Interval = 1000;
+            timer.AutoReset = false;
             timer.Enabled = true;
 
             Initialization();
@@ -195,16 +194,21 @@ namespace CALLENEX.Droid.Fragments
         }
 
         /// <summary>
-        /// The timer raises Elapsed on a thread-pool thread, not the UI thread, so this dismisses
-        /// the dialog from outside the UI thread.
+        /// The timer raises Elapsed on a thread-pool thread, not the UI thread, so the dialog is
+        /// dismissed on the UI thread.
         /// </summary>
         void OnProgressEvent(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (progressDialog.IsShowing)
+            (sender as System.Timers.Timer)?.Dispose();
+            var dialog = progressDialog;
+            Activity?.RunOnUiThread(() =>
             {
-                progressDialog.Dismiss();
-                progressDialog.Dispose();
-            }
+                if (dialog.IsShowing)
+                {
+                    dialog.Dismiss();
+                    dialog.Dispose();
+                }
+            });
         }
 
         void AddNecessoryFonts()
