@@ -315,8 +315,9 @@ namespace CALLENEX.Droid.Fragments
             progressDialog.SetCancelable(false);
             progressDialog.Show();
             // The timer closes the loading dialog after 3 seconds even if data has not arrived; it
-            // is enabled here and nothing in this class stops it.
+            // is enabled here and fires only once.
             System.Timers.Timer timer = new System.Timers.Timer();
+            timer.AutoReset = false;
 
             timer.Elapsed += new System.Timers.ElapsedEventHandler(OnProgressEvent);
             timer.Interval = 3000;
@@ -450,7 +451,7 @@ namespace CALLENEX.Droid.Fragments
 
         private void OnProgressEvent(object sender, System.Timers.ElapsedEventArgs e)
         {
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 progressDialog.Dismiss();
             });
@@ -586,6 +587,7 @@ namespace CALLENEX.Droid.Fragments
                         a.SetMessage(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.OTPnote)) + "!!!");
                         a.SetPositiveButton(FontHelper.TypefaceMethod(tf, context.Resources.GetString(Resource.String.error_button_d)), async (s, arg) =>
                         {
+                            currentBuyButton.Enabled = true;
                         });
                         a.Show();
                         return;
@@ -928,6 +930,7 @@ namespace CALLENEX.Droid.Fragments
             }
             else
             {
+                btn.Enabled = true;
                 alert.SetTitle(FontHelper.TypefaceMethod(tf, Resources.GetString(Resource.String.alert_error_network_title)));
                 alert.SetMessage(FontHelper.TypefaceMethod(tf, Resources.GetString(Resource.String.alert_error_network)));
                 alert.Show();
