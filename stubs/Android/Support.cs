@@ -51,6 +51,7 @@ namespace Android.Support.V4.App
         public virtual void OnResume() { }
         public virtual void OnPause() { }
         public virtual void OnDestroy() { }
+        public virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual void OnActivityResult(int requestCode, Android.App.Result resultCode, Intent data) { }
 
         HostedState IHostedFragment.Hosted => hosted;

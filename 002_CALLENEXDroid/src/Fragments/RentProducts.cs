@@ -28,6 +28,9 @@ namespace CALLENEX.Droid.Fragments
         List<MyProduct> onRent = new List<MyProduct>();
         Context context;
         IParcelable state;
+        public RentProducts()
+        {
+        }
         public RentProducts(List<MyProduct> onRent, Context context)
         {
             this.context = context;
@@ -36,6 +39,16 @@ namespace CALLENEX.Droid.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (context == null)
+                context = Activity;
+            string savedOnRent = savedInstanceState?.GetString("onRent");
+            if (savedOnRent != null)
+                onRent = JsonConvert.DeserializeObject<List<MyProduct>>(savedOnRent);
+        }
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            outState.PutString("onRent", JsonConvert.SerializeObject(onRent));
+            base.OnSaveInstanceState(outState);
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
