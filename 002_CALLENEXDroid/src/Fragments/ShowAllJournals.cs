@@ -113,6 +113,8 @@ namespace CALLENEX.Droid.Fragments
         public override void OnResume()
         {
             base.OnResume();
+            if (context == null)
+                context = Activity as MainActivity;
 
             // toplayoutnavi is looked up in the fragment's view. Hiding it and rebinding search
             // suggestions happens only when that view is present.
@@ -729,6 +731,7 @@ namespace CALLENEX.Droid.Fragments
             {
                 selectedSortOrder = "d";  // d = descending
             }
+            sortSelected = selectedSortOrder;
 
             // The field is updated so that lazy loading uses the request just made, including a
             // search request built locally.
@@ -840,6 +843,7 @@ namespace CALLENEX.Droid.Fragments
             // uneven, which stops further loading here.
             if (listview.Adapter.Count % 10 != 0)
             {
+                progressDialog.Dismiss();
                 return;
             }
 
