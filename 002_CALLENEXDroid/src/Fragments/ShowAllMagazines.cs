@@ -92,6 +92,7 @@ namespace CALLENEX.Droid.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            context = context ?? Activity as MainActivity;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -689,6 +690,7 @@ namespace CALLENEX.Droid.Fragments
             }
 
             bookRequest = bookObject;
+            sortSelected = selectedSortOrder;
             // Rounds a remembered scroll position up to a whole page so the first fetch covers it.
             // For example, currentItem 23 gives (23 / 10 + 1) * 10 = 30 items. A value of 0 gives
             // 0, and the fetch then falls back to the normal 10-item first page.
