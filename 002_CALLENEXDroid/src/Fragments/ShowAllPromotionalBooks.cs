@@ -116,6 +116,10 @@ namespace CALLENEX.Droid.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (context == null)
+            {
+                context = Activity as MainActivity;
+            }
         }
 
         /// <summary>
@@ -541,6 +545,7 @@ namespace CALLENEX.Droid.Fragments
             {
                 selectedSortOrder = "d";
             }
+            sortSelected = selectedSortOrder;
             // The request is stored so that lazy-loaded pages use the same filters.
             bookRequest = bookObject;
             // Rounds the remembered position up to whole pages of 10, plus one page, so the row is
@@ -708,7 +713,7 @@ namespace CALLENEX.Droid.Fragments
 
                     // An empty page ends lazy loading for this request, until LoadData resets the
                     // flag.
-                    if (allPromoBooks.Count == 0)
+                    if (allPromoBooks?.Count == 0)
                     {
                         isDataLoadingFinished = true;
                     }
