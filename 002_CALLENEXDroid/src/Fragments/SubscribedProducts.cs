@@ -139,9 +139,10 @@ namespace CALLENEX.Droid.Fragments
 
 		async void StartDownloadOfBranchedProduct()
 		{
+			DataLib.Helpers.StaticProperties.PackageId = null;
 			await App.DataManager.UpdatePackageContentOfUser(subscribed.FirstOrDefault()?.Product_Pack_ID);
 			// Only the first two subscribed packages are searched for the linked product;
-			// PackageId stays unchanged when neither holds it.
+			// PackageId stays empty when neither holds it.
 			bool hasData = (await App.DataManager.GetPackageContentOfUser(subscribed.FirstOrDefault()?.Product_Pack_ID)).Any(x => x.ID == DataLib.Helpers.StaticProperties.ProductId);
 			if (hasData)
 			{
@@ -159,9 +160,13 @@ namespace CALLENEX.Droid.Fragments
 			MyProduct package = new MyProduct();
 			if (!string.IsNullOrEmpty(DataLib.Helpers.StaticProperties.PackageId))
 			{
-				package = subscribed.FirstOrDefault(x => x.productID == int.Parse(DataLib.Helpers.StaticProperties.PackageId));
+				package = subscribed.FirstOrDefault(x => x.Product_Pack_ID == DataLib.Helpers.StaticProperties.PackageId);
 			}
 			else
+			{
+				return;
+			}
+			if (package == null)
 			{
 				return;
 			}
