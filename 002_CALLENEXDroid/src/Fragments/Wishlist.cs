@@ -51,19 +51,19 @@ namespace CALLENEX.Droid.Fragments
             // default font.
             if ((FontHelper.selectedLanguage.Equals("Burmese")))
             {
-                var cf = Typeface.CreateFromAsset(context.Assets, "fonts/Pyidaungsu-252_Regular.ttf");
+                var cf = Typeface.CreateFromAsset(Activity.Assets, "fonts/Pyidaungsu-252_Regular.ttf");
                 mtitle.Typeface = cf;
             }
             else
             {
-                var cf = Typeface.CreateFromAsset(context.Assets, "fonts/DINRg.ttf");
+                var cf = Typeface.CreateFromAsset(Activity.Assets, "fonts/DINRg.ttf");
                 mtitle.Typeface = cf;
             }
             mtitle.Text = pageName;
             Activity.Title = "";
             // LoadData looks up the wishlist views, which exist only in the online layout, so it
-            // runs only when the network is available.
-            if (App.NetworkHelper.IsNetworkAvailable())
+            // runs only when the network is available and that layout is shown.
+            if (App.NetworkHelper.IsNetworkAvailable() && View?.FindViewById(Resource.Id.mywishlist) != null)
             {
                 LoadData();
             }
@@ -74,6 +74,8 @@ namespace CALLENEX.Droid.Fragments
         {
             // GetWishlist is called with "2"; a null or empty result shows the empty-state panel.
             var mypontoon = await App.DataManager.GetWishlist("2");
+            if (View == null)
+                return;
 
             if (mypontoon != null && mypontoon.Count != 0)
             {
