@@ -24,7 +24,7 @@ namespace CALLENEX.Droid.Helpers {
 					uri = FileProvider.GetUriForFile(Application.Context, info.PackageName + ".provider", file);
 				}
 				var intent2 = new Intent(Intent.ActionView);
-				intent2.SetFlags((int) Android.OS.Build.VERSION.SdkInt >= 24 ? ActivityFlags.GrantReadUriPermission : ActivityFlags.NewTask);
+				intent2.SetFlags((int) Android.OS.Build.VERSION.SdkInt >= 24 ? ActivityFlags.GrantReadUriPermission | ActivityFlags.NewTask : ActivityFlags.NewTask);
 				intent2.SetDataAndType(uri, "application/vnd.android.package-archive");
                 try
                 {
