@@ -157,7 +157,7 @@ namespace CALLENEX.Droid.Helpers
 
                 if (text.Contains(langStartsWith) && text.Contains(langEndsWith))
                 {
-                    var stopIndex = text.IndexOf(langEndsWith);
+                    var stopIndex = text.IndexOf("[:", startIndex, StringComparison.Ordinal);
                     return text.Substring(startIndex, stopIndex - startIndex);
                 }
                 else if (!text.Contains(langStartsWith) && !text.Contains(langEndsWith))
