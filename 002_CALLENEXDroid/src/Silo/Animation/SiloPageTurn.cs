@@ -103,8 +103,6 @@ namespace CALLENEX.Droid.Silo.Animation
                 percentage = 1F - percentage;
             }
 
-            percentage = 0.3F;
-
             if (timeDif >= animationDuration)
             {
                 view.Visibility = ViewStates.Visible;
