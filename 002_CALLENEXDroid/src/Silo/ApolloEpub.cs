@@ -433,9 +433,9 @@ namespace CALLENEX.Droid.Silo
                 currentPage = _loading.JumpPage;
             }
 
-            for (int i = 0; i < this.flipBook.ChildCount; i++)
+            for (int i = this.flipBook.ChildCount - 1; i >= 0; i--)
             {
-                View child = this.flipBook.FindViewById(context.Resources.GetIdentifier(i.ToString(), "LinearLayout", "mm.com.callenex.mptbooks"));
+                View child = this.flipBook.GetChildAt(i);
                 // Keeps only holders within lazyLoadLimit of the centre: centre 10 with limit 3
                 // keeps 7 through 13. A null child makes both lifted comparisons false, so it is
                 // skipped.
@@ -583,7 +583,7 @@ namespace CALLENEX.Droid.Silo
                 newPosition = 0;
             }
 
-            this.flipBook.ScrollTo(0, newPosition);
+            this.scrollView.ScrollTo(0, newPosition);
 
             // track current location
             if (String.IsNullOrEmpty(node))
