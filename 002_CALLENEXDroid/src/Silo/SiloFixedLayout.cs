@@ -91,7 +91,8 @@ namespace CALLENEX.Droid.Silo
 
             // With no previous page, as on first load, the animation is skipped and the swap is
             // immediate.
-            if (CurrentPage == null || NewPage == null)
+            if (NewPage == null) return;
+            if (CurrentPage == null)
             {
                 AnimationComplete();
                 return;
