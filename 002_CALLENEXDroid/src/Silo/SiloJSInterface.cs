@@ -60,6 +60,8 @@ namespace CALLENEX.Droid.Silo
         /// page started the load.
         /// </summary>
         private static List<HighlightModel> allHighlights;
+        private static SiloJSInterface activeInstance;
+        private static readonly System.Threading.SemaphoreSlim highlightLock = new System.Threading.SemaphoreSlim(1, 1);
         private ApolloClone apolloClone;
 
         public SiloJSInterface(Activity context, WebView currentPage, string bookId, int pageNo , ApolloClone apolloClone)
@@ -105,6 +107,7 @@ namespace CALLENEX.Droid.Silo
             currentSelection = JsonConvert.SerializeObject(currentHighlight);
 
             isFreshHighlight = false;
+            activeInstance = this;
             ShowHighlightBar();
         }
 
@@ -118,13 +121,14 @@ namespace CALLENEX.Droid.Silo
         {
             currentSelection = data;
             isFreshHighlight = true;
+            activeInstance = this;
             ShowHighlightBar();
         }
 
         private void Highlight(object sender, EventArgs e)
         {
             // Without a pending selection the tap does nothing and the bar stays as it is.
-            if (string.IsNullOrWhiteSpace(currentSelection))
+            if (activeInstance != this || string.IsNullOrWhiteSpace(currentSelection))
             {
                 return;
             }
@@ -145,7 +149,7 @@ namespace CALLENEX.Droid.Silo
                 // Serializing twice makes a JSON string literal that holds the highlight's JSON.
                 // JSON.parse in the page then rebuilds the object.
                 currentPage?.LoadUrl($"javascript:HighlightNodes(false,ParseHighlight(JSON.parse({JsonConvert.SerializeObject(JsonConvert.SerializeObject(highlight))})))");
-                // Runs without being awaited. It reads currentSelection itself and clears it after
+                // Runs without being awaited. It takes currentSelection itself and clears it before
                 // saving.
                 PostHighlight();
             }
@@ -155,6 +159,11 @@ namespace CALLENEX.Droid.Silo
 
         private async void PostHighlight()
         {
+            var selection = currentSelection;
+            currentSelection = null;
+            await highlightLock.WaitAsync();
+            try
+            {
             // This local list hides the static field, so the cache that LoadHighlightsPagewise
             // uses is not refreshed here.
             List<HighlightModel> allHighlights = new List<HighlightModel>();
@@ -174,7 +183,7 @@ namespace CALLENEX.Droid.Silo
             };
             // Parsed again from the raw selection, so the saved text still contains any tabs and
             // line breaks that Highlight stripped.
-            var highlight = JsonConvert.DeserializeObject<Highlight>(currentSelection, settings);
+            var highlight = JsonConvert.DeserializeObject<Highlight>(selection, settings);
 
             var note = new Note();
             note.details = null;
@@ -209,12 +218,16 @@ namespace CALLENEX.Droid.Silo
 
             // The full list for the book is written back, not only the new entry.
             await App.DataManager.SaveHighlights(allHighlights);
-            currentSelection = null;
+            }
+            finally
+            {
+                highlightLock.Release();
+            }
         }
 
         private void OpenNotesWindow(object sender, EventArgs e)
         {
-            if (string.IsNullOrWhiteSpace(currentSelection))
+            if (activeInstance != this || string.IsNullOrWhiteSpace(currentSelection))
             {
                 return;
             }
@@ -231,6 +244,10 @@ namespace CALLENEX.Droid.Silo
                         MissingMemberHandling = MissingMemberHandling.Ignore
                     };
                 var highlight = JsonConvert.DeserializeObject<Highlight>(currentSelection,settings);
+                if (highlight == null)
+                {
+                    return;
+                }
                 var test = Regex.Replace(highlight.text, @"\t|\n|\r", "");
                 highlight.text = test;
                    currentPage?.LoadUrl($"javascript:HighlightNodes(false,ParseHighlight(JSON.parse({JsonConvert.SerializeObject(JsonConvert.SerializeObject(highlight))})))");
