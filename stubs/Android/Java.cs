@@ -117,6 +117,12 @@ namespace Java.IO
             return false;
         }
 
+        public bool RenameTo(File dest)
+        {
+            try { System.IO.File.Move(Path, dest.Path, true); return true; }
+            catch (System.IO.IOException) { return false; }
+        }
+
         public override string ToString() => Path;
     }
 
