@@ -75,7 +75,9 @@ namespace CALLENEX.Droid.Silo
             gestureDetector = new GestureDetector(context, this);
             AnimationDuration = 200U;
             Engine = new Odyssey(this);
+#if DEBUG
             Android.Webkit.WebView.SetWebContentsDebuggingEnabled(true);
+#endif
             HandleEvents();
 
         }
@@ -97,7 +99,8 @@ namespace CALLENEX.Droid.Silo
             await Task.Delay(200);
             // On the first page there is no CurrentPage to animate from, so the swap happens at
             // once.
-            if (CurrentPage == null || NewPage == null)
+            if (NewPage == null) return;
+            if (CurrentPage == null)
             {
                 AnimationComplete();
                 return;
