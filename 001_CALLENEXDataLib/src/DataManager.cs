@@ -29,9 +29,8 @@ namespace CALLENEX.DataLib
                 var data = Database.Table<ItemHashTable>().First(x => x.Id == key);
                 if (data == null) return null;
                 var result = JsonConvert.DeserializeObject<Promotions>(data.Data);
-                // The stored time comes from DateTime.Now but is compared with DateTime.UtcNow, so
-                // the 30 minute window shifts by the device's offset from UTC.
-                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
+                // The stored time comes from DateTime.Now and is compared with DateTime.Now.
+                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.Now)
                     UpdateLatestUploadedProducts();
                 return result;
             }
@@ -68,7 +67,7 @@ namespace CALLENEX.DataLib
                 var data = Database.Table<ItemHashTable>().First(x => x.Id == key);
                 if (data == null) return null;
                 var result = JsonConvert.DeserializeObject<Promotions>(data.Data);
-                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
+                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.Now)
                     UpdateTopSellingProducts();
                 return result;
             }
@@ -106,7 +105,7 @@ namespace CALLENEX.DataLib
 		        try
 		        {
 		            var result = JsonConvert.DeserializeObject<List<Promotions>>(data.Data);
-		            if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
+		            if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.Now)
 		                UpdatePromotionalData();
 		            var filteredListForDateComparision = new List<Promotions>();
 		            foreach (var promotion in result)
@@ -263,7 +262,7 @@ namespace CALLENEX.DataLib
                 if (data == null) return null;
                 var result = JsonConvert.DeserializeObject<MagazinePackageHolder>(data.Data);
 
-                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
+                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.Now)
                     GetMagazinePackage(updatedPhonenumber);
                 return result;
             }
@@ -297,7 +296,7 @@ namespace CALLENEX.DataLib
                 if (data == null) return null;
                 var result = JsonConvert.DeserializeObject<MagazinePackageHolder>(data.Data);
 
-                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.UtcNow)
+                if (data.Updated.AddMinutes(data.CacheFrequencyMinutes) < DateTime.Now)
                     GetMagazinePackageData(updatedPhonenumber);
                 return result;
             }
