@@ -441,6 +441,12 @@ namespace CALLENEX.Droid.Adapters
 
         private void DataManagerOnDownloadProgress(int bookId, float progress)
         {
+            if (context == null || context.IsFinishing || context.IsDestroyed)
+            {
+                CALLENEX.DataLib.DataManager.OnDownloadProgressChanged -= DataManagerOnDownloadProgress;
+                return;
+            }
+
             // A null DataSource gives true here, so events are handled even without a list.
             if (!(DataSource?.Any(x => x.ID.Equals(bookId.ToString())) ?? true))
                 return;

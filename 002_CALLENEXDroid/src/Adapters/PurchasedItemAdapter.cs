@@ -427,6 +427,12 @@ namespace CALLENEX.Droid.Adapters
         /// </summary>
         private void DataManagerOnDownloadProgress(int bookId, float progress)
         {
+            if (context == null || context.IsFinishing || context.IsDestroyed)
+            {
+                DataLib.DataManager.OnDownloadProgressChanged -= DataManagerOnDownloadProgress;
+                return;
+            }
+
             // If it doesn't exist, just don't care
             if (items?.All(x => x.productID != bookId) ?? false)
                 return;

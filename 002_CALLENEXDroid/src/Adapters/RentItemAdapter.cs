@@ -830,6 +830,12 @@ namespace CALLENEX.Droid.Adapters
 
         private void DataManagerOnDownloadProgress(int bookId, float progress)
         {
+            if (context == null || context.IsFinishing || context.IsDestroyed)
+            {
+                CALLENEX.DataLib.DataManager.OnDownloadProgressChanged -= DataManagerOnDownloadProgress;
+                return;
+            }
+
             // Progress for books not in this list is ignored.
             if (items?.All(x => x.productID != bookId) == true)
                 return;
