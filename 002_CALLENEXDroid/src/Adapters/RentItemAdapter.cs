@@ -626,7 +626,7 @@ namespace CALLENEX.Droid.Adapters
         /// <summary>
         /// This is static so it can be called from the progress callback with only a row view. A
         /// downloaded book always wins. The downloading and not-downloaded states only change rows
-        /// whose download button is currently visible.
+        /// whose download button is currently visible, unless GetView forces a reset.
         /// </summary>
         public static void SetProductAccessState(View view, int id, bool forceReset = false)
         {
@@ -649,7 +649,7 @@ namespace CALLENEX.Droid.Adapters
             }
             else if (isDownloading)
             {
-                if (view.FindViewById<Button>(Resource.Id.btnDownload).Visibility == ViewStates.Visible)
+                if (forceReset || view.FindViewById<Button>(Resource.Id.btnDownload).Visibility == ViewStates.Visible)
                 {
                     view.FindViewById<Button>(Resource.Id.btnDownload).Visibility = ViewStates.Visible;
                     view.FindViewById<ImageView>(Resource.Id.deleteIcon).Visibility = ViewStates.Gone;
@@ -665,7 +665,7 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                if (view.FindViewById<Button>(Resource.Id.btnDownload).Visibility == ViewStates.Visible)
+                if (forceReset || view.FindViewById<Button>(Resource.Id.btnDownload).Visibility == ViewStates.Visible)
                 {
                     view.FindViewById<Button>(Resource.Id.btnDownload).Visibility = ViewStates.Visible;
                     view.FindViewById<ImageView>(Resource.Id.deleteIcon).Visibility = ViewStates.Gone;
