@@ -118,6 +118,8 @@ namespace CALLENEX.Droid.Adapters
             if (NetworkHelper.IsNetworkAvailable())
             {
                 item = await DataManager.GetBookDownloadObject(productId.ToString());
+                if (item == null)
+                    return;
                 await DataManager.UpdateHighlights(productId.ToString());
                 AnalyticsHelper.TappedOnReadFromMyBooks(item?.Product_Pack_Title, "Clicked from My books page");
                 DataManager.PostRecentlyReadBook(item.Product_Pack_ID, item.Product_Pack_Category);
@@ -282,6 +284,8 @@ namespace CALLENEX.Droid.Adapters
                 var productId = (int)((View)btnView?.Parent?.Parent?.Parent?.Parent).Tag;
                 MyProduct product;
                 product = await DataManager.GetBookDownloadObject(productId.ToString());
+                if (product == null)
+                    return;
 
                 if (!string.IsNullOrEmpty(product.Downloadurl))
                 {

@@ -536,9 +536,9 @@ namespace CALLENEX.Droid.Adapters
             if (Helpers.App.NetworkHelper.IsNetworkAvailable())
             {
                 product = await Helpers.App.DataManager.GetBookDownloadObject(productId.ToString());
+                if (product == null)
+                    return;
                 AnalyticsHelper.TappedOnReadFromMyBooks(product?.Product_Pack_Title, "Clicked from My books page");
-                // If the fetch returns null, this line throws even though the analytics call above
-                // tolerates null.
                 Helpers.App.DataManager.PostRecentlyReadBook(product.Product_Pack_ID, product.Product_Pack_Category);
                 bookExtension = product.Extension;
             }
@@ -763,6 +763,8 @@ namespace CALLENEX.Droid.Adapters
             // If the fetch returns null, the LogEvent call below throws, and the exception is
             // outside the try.
             product = await Helpers.App.DataManager.GetBookDownloadObject(productId.ToString());
+            if (product == null)
+                return;
             AnalyticsHelper.TappedOnDownloadFromMyBooks(product?.Product_Pack_Title);
             Helpers.App.DataManager.LogEvent("14", null, product.Product_Pack_Category, null, productId.ToString(), "3", null);
             // Only starting the download and refreshing the row are guarded. Failures are reported
