@@ -192,14 +192,23 @@ namespace CALLENEX.Droid.Silo
                 // repeated here, so two turns queued before the first posts can both run.
                 context.RunOnUiThread(() =>
                 {
-                    LoadContent(page);
-
-                    if (NewPage != null)
+                    try
                     {
-                        // Index 0 puts the new page behind the current one, so the animation
-                        // reveals it from underneath.
-                        placeholder?.AddView(NewPage, 0);
-                        OnContentLoaded?.Invoke();
+                        LoadContent(page);
+
+                        if (NewPage != null)
+                        {
+                            // Index 0 puts the new page behind the current one, so the animation
+                            // reveals it from underneath.
+                            placeholder?.AddView(NewPage, 0);
+                            OnContentLoaded?.Invoke();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Crashes.TrackError(ex);
+                        CloseFile();
+                        State = State.Ready;
                     }
                 });
             }
@@ -222,8 +231,8 @@ namespace CALLENEX.Droid.Silo
 
             NewPage.SetScaleType(ImageView.ScaleType.FitCenter);
 
-            // The full-size page cache sits at "<package>/<package>-<page>.png". Any file at that
-            // path is used as is, with no check that it is complete.
+            // The full-size page cache sits at "<package>/<package>-<page>.png". The file only
+            // appears at that path once it has been written completely.
             string cacheFileName = FileManager.GetFullPath(System.IO.Path.Combine(package, string.Format("{0}-{1}.png", package, page)));
             Java.IO.File cacheFile = new Java.IO.File(cacheFileName);
             if (FileManager.Exists(cacheFileName))
@@ -245,13 +254,15 @@ namespace CALLENEX.Droid.Silo
                 CloseFile();
 
                 // The PNG is written in the background while the same bitmap is shown at once.
-                // Another load of this page before the write ends may read a partly written file.
+                // It goes to a temporary file that is renamed into place when complete.
                 Task.Run(() =>
                 {
-                    using (Stream stream = FileManager.Write(cacheFileName))
+                    string tempFileName = cacheFileName + ".tmp";
+                    using (Stream stream = FileManager.Write(tempFileName))
                     {
                         bitmap.Compress(Bitmap.CompressFormat.Png, 85, stream);
                     }
+                    new Java.IO.File(tempFileName).RenameTo(cacheFile);
                 });
 
                 NewPage.SetImageBitmap(bitmap);
