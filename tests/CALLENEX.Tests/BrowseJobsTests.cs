@@ -95,6 +95,9 @@ namespace CALLENEX.Tests
 
             Tap(Children(books.FindViewById<ListView>(R.Id.list_view_list_books))[1].FindViewById(R.Id.knowMore));
             Assert.Equal("Counting with Cats", Text(WaitFor<IndivialProductPDP>(), R.Id.activityTitle));
+            AndroidHost.Back();
+            AndroidHost.RunUntilIdle();
+            Assert.True(Children(books.FindViewById<ListView>(R.Id.list_view_list_books))[1].FindViewById(R.Id.knowMore).Enabled);
         }
 
         [Fact]

@@ -63,6 +63,14 @@ namespace CALLENEX.Tests
             Assert.Equal("p1", Assert.Single(marks).location);
         }
 
+        [Fact]
+        public async Task AServerOutOfReachGivesNoAnswerRatherThanAnError()
+        {
+            var manager = Open();
+            Assert.Null(await manager.RemoveProduct("1002"));
+            Assert.Empty(await manager.GetHighlights("1002"));
+        }
+
         public void Dispose()
         {
             try { Directory.Delete(folder, true); } catch (IOException) { }

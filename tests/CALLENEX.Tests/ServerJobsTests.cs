@@ -40,12 +40,13 @@ namespace CALLENEX.Tests
             await Device.StopServerAsync(server);
         }
 
-        private DataManager Open() => new DataManager(new SQLiteConnection(Path.Combine(folder, "callenex.db")), new FileManager(), new NetworkHelper(), new Preprocessor());
+        private DataManager Open(string database = "callenex.db") => new DataManager(new SQLiteConnection(Path.Combine(folder, database)), new FileManager(), new NetworkHelper(), new Preprocessor());
 
-        private async Task SignIn()
+        private async Task SignIn(DataManager device = null, string deviceId = "device-1")
         {
-            await manager.LoginCall(Mobile, "device-1");
-            await manager.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), "device-1", "reg-1");
+            device ??= manager;
+            await device.LoginCall(Mobile, deviceId);
+            await device.LoginOTPCall(Mobile, server.Store.PendingOtp(Mobile), deviceId, "reg-1");
         }
 
         [Fact]
@@ -108,6 +109,25 @@ namespace CALLENEX.Tests
             for (var i = 0; i < 50 && !manager.Database.Table<MyProduct>().Any(p => p.productID == 1002); i++)
                 await Task.Delay(100);
             Assert.Contains(manager.Database.Table<MyProduct>().ToList(), p => p.productID == 1002);
+        }
+
+        [Fact]
+        public async Task ReadingMarksFollowWhatAnotherDeviceLeftOnTheServer()
+        {
+            await SignIn();
+            await manager.AddBookmark(new List<Bookmark> { new Bookmark { bookId = 1002, location = "4" } });
+            Assert.Single(await manager.GetBookmarks("1002"));
+            await manager.SaveHighlights(new List<HighlightModel> { new HighlightModel { bookId = 1002, pageNo = 4, highlights = new List<Highlight> { new Highlight { id = 1, text = "Thiri held the rail" } } } });
+            await manager.UpdateHighlights("1002");
+
+            var other = Open("other.db");
+            await SignIn(other, "device-2");
+            Assert.Equal("Thiri held the rail", Assert.Single(Assert.Single(await other.GetHighlights("1002")).highlights).text);
+            await other.RemoveBookmark(new List<Bookmark> { new Bookmark { bookId = 1002, location = "4" } });
+
+            Assert.Empty(await manager.GetBookmarks("1002"));
+            AndroidHost.NetworkUp = false;
+            Assert.Empty(await manager.GetBookmarks("1002"));
         }
 
         [Fact]
