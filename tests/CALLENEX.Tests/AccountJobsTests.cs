@@ -23,7 +23,7 @@ namespace CALLENEX.Tests
 
         private static string Shown(Activity activity, int id) => activity.FindViewById<TextView>(id).Text;
 
-        // Job 9: a guest taps My Books, the carrier finds no number, so the number and the OTP are typed.
+        // A guest taps My Books, the carrier finds no number, so the number and the OTP are typed.
         [Fact]
         public void GuestSignsInWithOtpFromMyBooksTab()
         {
@@ -41,7 +41,7 @@ namespace CALLENEX.Tests
             Assert.Equal(Mobile, Shown(main, R.Id.login_name));
         }
 
-        // Job 9, the HE page: the carrier's number is shown; the HE sign-in is refused, so the same number gets an OTP.
+        // The HE page: the carrier's number is shown; the HE sign-in is refused, so the same number gets an OTP.
         [Fact]
         public void CarrierNumberSignsInWithOtpWhenHeIsRefused()
         {
@@ -62,7 +62,7 @@ namespace CALLENEX.Tests
             Assert.Equal(Mobile, Shown(main, R.Id.login_name));
         }
 
-        // Job 10: the drawer's Login entry of a signed-in user asks, logs out and goes Home as a guest, who owns none of the user's books.
+        // The drawer's Login entry of a signed-in user asks, logs out and goes Home as a guest, who owns none of the user's books.
         [Fact]
         public async Task SignedInUserLogsOutFromDrawer()
         {
@@ -80,7 +80,7 @@ namespace CALLENEX.Tests
             Assert.False(await App.DataManager.CheckUserOwnProduct("1002"));
         }
 
-        // Job 22: the wishlist shows what was added; a row is removed; a free item goes to My Books.
+        // The wishlist shows what was added; a row is removed; a free item goes to My Books.
         [Fact]
         public async Task WishlistRemovesAnItemAndTakesAFreeOne()
         {
@@ -114,7 +114,7 @@ namespace CALLENEX.Tests
             return Children(list).Single(v => ((TextView)v.FindViewById(R.Id.txt_title)).Text == title);
         }
 
-        // Job 22: a guest's My Wishlist goes to sign-in.
+        // A guest's My Wishlist goes to sign-in.
         [Fact]
         public void GuestWishlistGoesToSignIn()
         {
@@ -123,7 +123,7 @@ namespace CALLENEX.Tests
             Assert.IsType<Login>(AndroidHost.CurrentActivity);
         }
 
-        // Job 25: Settings switches the language (Burmese at first start) to English, stored and marked.
+        // Settings switches the language (Burmese at first start) to English, stored and marked.
         [Fact]
         public void SettingsSwitchesTheLanguage()
         {
@@ -141,7 +141,7 @@ namespace CALLENEX.Tests
             Assert.Same(main, AndroidHost.CurrentActivity);
         }
 
-        // Job 26: the drawer footer opens the profile; the new name is saved and shown in the drawer.
+        // The drawer footer opens the profile; the new name is saved and shown in the drawer.
         [Fact]
         public async Task ProfileRenamesTheUser()
         {
@@ -159,7 +159,7 @@ namespace CALLENEX.Tests
             Assert.Equal("Aung Aung", App.DataManager.UserName);
         }
 
-        // Job 27: About from the drawer, help, privacy and terms from the footer, each the server's page.
+        // About from the drawer, help, privacy and terms from the footer, each the server's page.
         [Fact]
         public void StaticPagesShowTheServersText()
         {
