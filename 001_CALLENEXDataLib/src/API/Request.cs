@@ -216,8 +216,6 @@ namespace CALLENEX.DataLib.API
 
 		public static async Task<T> GetData<T>(Type type, string id)
 		{
-			var lol = Config.GetFullURL(type);
-
 			var url = Config.GetFullURL(type).Replace("{0}", id.ToString());
 
 			using (var client = new HttpClient())
@@ -247,8 +245,6 @@ namespace CALLENEX.DataLib.API
 		}
 		public static async Task<T> GetMyData<T>(Type type, string id)
 		{
-			var lol = Config.GetFullURL(type);
-
 			var url = Config.GetFullURL(type).Replace("{0}", id.ToString());
 
 			using (var client = new HttpClient())
@@ -383,8 +379,6 @@ namespace CALLENEX.DataLib.API
 
 		public static async Task<T> GetRank<T>(Type type, string categoryId,string genreId, string productId)
 		{
-			var lol = Config.GetFullURL(type);
-
 			var url = Config.GetFullURL(type).Replace("{0}", categoryId.ToString()).Replace("{1}",genreId.ToString()).Replace("{2}",productId.ToString());
 
 			using (var client = new HttpClient())
