@@ -144,8 +144,7 @@ namespace CALLENEX.Droid.Silo
                 // Tabs and line breaks are stripped before the text is placed inside a JavaScript
                 // call. LoadHighlightsPagewise strips stored text the same way before replaying
                 // it.
-                var test = Regex.Replace(highlight.text, @"\t|\n|\r", "");
-                highlight.text = test;
+                highlight.text = Regex.Replace(highlight.text, @"\t|\n|\r", "");
                 // Serializing twice makes a JSON string literal that holds the highlight's JSON.
                 // JSON.parse in the page then rebuilds the object.
                 currentPage?.LoadUrl($"javascript:HighlightNodes(false,ParseHighlight(JSON.parse({JsonConvert.SerializeObject(JsonConvert.SerializeObject(highlight))})))");
@@ -248,8 +247,7 @@ namespace CALLENEX.Droid.Silo
                 {
                     return;
                 }
-                var test = Regex.Replace(highlight.text, @"\t|\n|\r", "");
-                highlight.text = test;
+                highlight.text = Regex.Replace(highlight.text, @"\t|\n|\r", "");
                    currentPage?.LoadUrl($"javascript:HighlightNodes(false,ParseHighlight(JSON.parse({JsonConvert.SerializeObject(JsonConvert.SerializeObject(highlight))})))");
                 // The unmodified selection JSON goes to AddNotes with request code 1. Saving the
                 // note is left to that screen.
@@ -314,8 +312,7 @@ namespace CALLENEX.Droid.Silo
                         // iteration, so each lambda captures its own highlight.
                         context.RunOnUiThread(() =>
                         {
-                            var test = Regex.Replace(item1.text, @"\t|\n|\r", "");
-                            item1.text = test;
+                            item1.text = Regex.Replace(item1.text, @"\t|\n|\r", "");
                             currentPage.EvaluateJavascript("LoadHighlight(" + JsonConvert.SerializeObject(JsonConvert.SerializeObject(item1)) + ",true)", null);
                         });
                     }
