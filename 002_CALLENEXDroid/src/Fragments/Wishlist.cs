@@ -73,19 +73,19 @@ namespace CALLENEX.Droid.Fragments
         async void LoadData()
         {
             // GetWishlist is called with "2"; a null or empty result shows the empty-state panel.
-            var mypontoon = await App.DataManager.GetWishlist("2");
+            var wishlist = await App.DataManager.GetWishlist("2");
             if (View == null)
                 return;
 
-            if (mypontoon != null && mypontoon.Count != 0)
+            if (wishlist != null && wishlist.Count != 0)
             {
                 View.FindViewById(Resource.Id.norecords).Visibility = ViewStates.Gone;
                 View.FindViewById(Resource.Id.mywishlist).Visibility = ViewStates.Visible;
                 var ListView = View.FindViewById(Resource.Id.mywishlist) as ListView;
-                if (ListView != null && mypontoon != null)
+                if (ListView != null && wishlist != null)
                 {
                     // Sorted so the most recently added items come first.
-                    ListView.Adapter = new WishlistAdapter(Activity, 0, mypontoon.OrderByDescending(x => x.WishlistAddedDate).ToList(), this);
+                    ListView.Adapter = new WishlistAdapter(Activity, 0, wishlist.OrderByDescending(x => x.WishlistAddedDate).ToList(), this);
                 }
             }
             else
