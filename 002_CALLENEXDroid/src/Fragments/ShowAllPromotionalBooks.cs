@@ -551,13 +551,13 @@ namespace CALLENEX.Droid.Fragments
             // Rounds the remembered position up to whole pages of 10, plus one page, so the row is
             // loaded. Example: currentItem 23 gives (2 + 1) * 10 = 30 items. A value of 0 means
             // only the first 10 are loaded.
-            int temo = currentItem > 0 ? ((currentItem / 10) + 1) * 10 : 0;
+            int take = currentItem > 0 ? ((currentItem / 10) + 1) * 10 : 0;
 
             List<ProductBookHolder> result;
 
-            if (temo > 0)
+            if (take > 0)
             {
-                result = await DataManager.FetchOnlineProducts(0, temo, selectedSortOrder, bookObject);
+                result = await DataManager.FetchOnlineProducts(0, take, selectedSortOrder, bookObject);
             }
             else
             {
