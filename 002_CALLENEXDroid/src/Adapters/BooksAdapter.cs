@@ -134,7 +134,7 @@ namespace CALLENEX.Droid.Adapters
             PromotionalRecyclerView.DrawingCacheQuality = DrawingCacheQuality.Auto;
             //create the BookPageThumbnailAdapter with the context and data Source filtered by promotion id
             //Assign the adapter to the PromotionalRecyclerView
-            BookPageThumbnailApdapter BPTA = null;
+            BookPageThumbnailApdapter thumbnailAdapter = null;
             GroupItemsThumbnailAdapter GITA = null;
             // Group promotions show item.Groups, and all other promotions show item.Products. Only
             // one of the two adapters is ever created for a row.
@@ -145,8 +145,8 @@ namespace CALLENEX.Droid.Adapters
             }
             else
             {
-                BPTA = new BookPageThumbnailApdapter(context, Books, font, false);
-                PromotionalRecyclerView.SetAdapter(BPTA);
+                thumbnailAdapter = new BookPageThumbnailApdapter(context, Books, font, false);
+                PromotionalRecyclerView.SetAdapter(thumbnailAdapter);
             }
             //apply the request layout to resize the grid size and make the promotion row with books scrollable horizontally
             PromotionalRecyclerView.RequestLayout();
