@@ -55,9 +55,9 @@ namespace CALLENEX.DataLib.API
 
             #region FreeBooksLink
 
-            // This entry is a complete address, so it should be read with GetURL; the prefixing
-            // helpers would put a base in front of it.
-            urls.Add(Type.GetFreeBooks, "http://192.168.101.59/JsonFiles/all-books.json");
+            // This entry is a complete address on the server, so it should be read with GetURL; the
+            // prefixing helpers would put a base in front of it.
+            urls.Add(Type.GetFreeBooks, Server + "JsonFiles/all-books.json");
 
             #endregion
 
