@@ -116,6 +116,7 @@ namespace CALLENEX.Tests
         {
             await SignIn();
             await manager.AddBookmark(new List<Bookmark> { new Bookmark { bookId = 1002, location = "4" } });
+            Assert.True(await manager.AddBookmark(new List<Bookmark> { new Bookmark { bookId = 1001, location = "4" } }));
             Assert.Single(await manager.GetBookmarks("1002"));
             await manager.SaveHighlights(new List<HighlightModel> { new HighlightModel { bookId = 1002, pageNo = 4, highlights = new List<Highlight> { new Highlight { id = 1, text = "Thiri held the rail" } } } });
             await manager.UpdateHighlights("1002");

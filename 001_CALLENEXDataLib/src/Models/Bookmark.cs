@@ -3,7 +3,7 @@ using SQLite;
 namespace CALLENEX.DataLib.Models
 {
     /// <summary>
-    /// Bookmark row. The location must be unique across the whole table, not just within one book.
+    /// Bookmark row. The location must be unique within one book.
     /// </summary>
     public class Bookmark
     {
@@ -11,8 +11,9 @@ namespace CALLENEX.DataLib.Models
         public int Id { get; set; }
 
         public int custId { get; set; }
+        [Indexed(Name = "BookLocation", Order = 1, Unique = true)]
         public int bookId { get; set; }
-        [Unique]
+        [Indexed(Name = "BookLocation", Order = 2, Unique = true)]
         public string location { get; set; }
         public string date { get; set; }
         public string bookmark_text { get; set; }
