@@ -113,6 +113,18 @@ namespace CALLENEX.Tests
             Tap(page.FindViewById(R.Id.btnSubscribe));
 
             Assert.Contains("2011", (await App.DataManager.UpdateMyProducts()).Select(p => p.Product_Pack_ID));
+
+            // An issue whose package count is 0 opens on the buy row, as one with no count does.
+            var product = ProductOf(page);
+            product.InPackage = "0";
+            var intent = new Intent(page, typeof(PackProductPDP));
+            intent.PutExtra("OBJECT", JsonConvert.SerializeObject(product));
+            AndroidHost.RunOnMain(() => page.StartActivity(intent));
+            AndroidHost.RunUntilIdle(5000);
+            var outOfPack = Assert.IsType<PackProductPDP>(AndroidHost.CurrentActivity);
+            Assert.NotSame(page, outOfPack);
+            Assert.True(outOfPack.FindViewById<RadioButton>(R.Id.ThirdRadioButton).Checked);
+            Assert.Equal(ViewStates.Gone, outOfPack.FindViewById(R.Id.FirstRadioButtonOuter).Visibility);
         }
 
         [Fact]

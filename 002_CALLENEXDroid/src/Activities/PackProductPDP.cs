@@ -233,31 +233,26 @@ namespace CALLENEX.Droid.Activities
             FindViewById<RelativeLayout>(Resource.Id.ThirdRadioButtonOuter).Visibility = ViewStates.Visible;
             FindViewById<TextView>(Resource.Id.txtPackPdpProductPrice).Text = this.Resources.GetString(Resource.String.product_pdp_buy_pack);
 
-            // InPackage is a numeric string. int.Parse throws on text that is not a number or does
-            // not fit in an int, so a value such as "abc" crashes here.
-            if (!string.IsNullOrEmpty(product.InPackage))
+            // InPackage is a numeric string. A count that is missing, not above 0 or not a number
+            // takes the buy branch below.
+            if (int.TryParse(product.InPackage, out int packageCount) && packageCount > 0)
             {
-                // An InPackage of "0" or a negative number matches neither branch. No radio
-                // selection or button text is set, and the layout defaults remain.
-                if (int.Parse(product.InPackage) > 0)
-                {
-                    // A positive package count shows the first row and checks it alone, which
-                    // selects the subscribe path.
-                    FindViewById<RelativeLayout>(Resource.Id.FirstRadioButtonOuter).Visibility = ViewStates.Visible;
-                    FindViewById<RadioButton>(Resource.Id.FirstRadioButton).Checked = true;
-                    FindViewById<RadioButton>(Resource.Id.SecondRadioButton).Checked = false;
-                    FindViewById<RadioButton>(Resource.Id.FourthRadioButton).Checked = false;
-                    FindViewById<RadioButton>(Resource.Id.ThirdRadioButton).Checked = false;
-                    FindViewById<RadioButton>(Resource.Id.FifthRadioButton).Checked = false;
-                    // The restyle must happen before the button label is set, because
-                    // ChangeSelectionToDailySubscribe writes the same subscribe text itself.
-                    ChangeSelectionToDailySubscribe();
-                    FindViewById<Button>(Resource.Id.btnSubscribe).Visibility = ViewStates.Visible;
-                    FindViewById<Button>(Resource.Id.btnBuy).Visibility = ViewStates.Gone;
-                    // btnSubscribe is the single visible action button for both paths. btnBuy is
-                    // always hidden, and the label tells the two apart.
-                    FindViewById<TextView>(Resource.Id.btnSubscribe).Text = this.Resources.GetString(Resource.String.product_pdp_btn_subscribe_now);
-                }
+                // A positive package count shows the first row and checks it alone, which
+                // selects the subscribe path.
+                FindViewById<RelativeLayout>(Resource.Id.FirstRadioButtonOuter).Visibility = ViewStates.Visible;
+                FindViewById<RadioButton>(Resource.Id.FirstRadioButton).Checked = true;
+                FindViewById<RadioButton>(Resource.Id.SecondRadioButton).Checked = false;
+                FindViewById<RadioButton>(Resource.Id.FourthRadioButton).Checked = false;
+                FindViewById<RadioButton>(Resource.Id.ThirdRadioButton).Checked = false;
+                FindViewById<RadioButton>(Resource.Id.FifthRadioButton).Checked = false;
+                // The restyle must happen before the button label is set, because
+                // ChangeSelectionToDailySubscribe writes the same subscribe text itself.
+                ChangeSelectionToDailySubscribe();
+                FindViewById<Button>(Resource.Id.btnSubscribe).Visibility = ViewStates.Visible;
+                FindViewById<Button>(Resource.Id.btnBuy).Visibility = ViewStates.Gone;
+                // btnSubscribe is the single visible action button for both paths. btnBuy is
+                // always hidden, and the label tells the two apart.
+                FindViewById<TextView>(Resource.Id.btnSubscribe).Text = this.Resources.GetString(Resource.String.product_pdp_btn_subscribe_now);
             }
             else
             {
