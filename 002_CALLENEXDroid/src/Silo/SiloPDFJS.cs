@@ -31,7 +31,7 @@ namespace CALLENEX.Droid.Silo
     /// ViewPager. The state moves Initializing, Ready, ContentLoading, ContentLoaded, then back to
     /// Ready after the page-change animation completes.
     /// </summary>
-    public class SiloPDFJS : Java.Lang.Object, ISiloRenderer
+    public class SiloPDFJS : Java.Lang.Object, ISiloRenderer, GestureDetector.IOnGestureListener, GestureDetector.IOnDoubleTapListener
     {
         private readonly string package;
 
@@ -71,6 +71,7 @@ namespace CALLENEX.Droid.Silo
             placeholder = wrapper;
             context = page;
             Animation = animation;
+            gestureDetector = new GestureDetector(context, this);
 
             AnimationDuration = 5000;
             HandleEvents();
