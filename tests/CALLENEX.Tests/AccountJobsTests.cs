@@ -24,10 +24,16 @@ namespace CALLENEX.Tests
         private static string Shown(Activity activity, int id) => activity.FindViewById<TextView>(id).Text;
 
         // A guest taps My Books, the carrier finds no number, so the number and the OTP are typed.
+        // Offline, Home's My Books tab only says so, and can be tapped again once that is answered.
         [Fact]
         public void GuestSignsInWithOtpFromMyBooksTab()
         {
             var main = StartApp();
+            AndroidHost.NetworkUp = false;
+            Tap(main, R.Id.btn_fragBooks);
+            Answer(DialogButtonType.Positive);
+            Assert.True(main.FindViewById(R.Id.btn_fragBooks).Enabled);
+            AndroidHost.NetworkUp = true;
             Tap(main, R.Id.my_books_layout);
 
             var login = Assert.IsType<Login>(AndroidHost.CurrentActivity);

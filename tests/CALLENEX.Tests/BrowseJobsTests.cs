@@ -52,6 +52,9 @@ namespace CALLENEX.Tests
             var list = WaitFor<ShowAllBooks>();
             Assert.Equal("The Bagan Series", Text(list, R.Id.activityTitle));
             Assert.Equal(new[] { "Kings of Bagan", "Kings of Bagan II" }, Titles(list, R.Id.list_view_list_books));
+            // Home's banners stand still while another screen is over it.
+            var banner = pager.CurrentItem;
+            Assert.False(AndroidHost.RunUntil(() => pager.CurrentItem != banner, 7000));
 
             AndroidHost.Back();
             AndroidHost.RunUntilIdle();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -29,8 +30,15 @@ namespace CALLENEX.Tests
             server = await Device.StartServerAsync();
         }
 
+        /// <summary>
+        /// Leaves the app, as a device's Home key does: its screen pauses, so that its timers do not run on into the
+        /// next test (the host has no public call for that key).
+        /// </summary>
         public async Task DisposeAsync()
         {
+            var top = AndroidHost.CurrentActivity;
+            if (top != null)
+                AndroidHost.RunOnMain(() => typeof(Activity).GetMethod("PerformPause", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(top, null));
             await Device.StopServerAsync(server);
         }
 

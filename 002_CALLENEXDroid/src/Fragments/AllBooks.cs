@@ -127,6 +127,15 @@ namespace CALLENEX.Droid.Fragments
 		}
 
 		/// <summary>
+		/// The banner timer stops while Home is not shown; OnResume starts a new one through SetupBanners.
+		/// </summary>
+		public override void OnPause()
+		{
+			base.OnPause();
+			timer?.Stop();
+		}
+
+		/// <summary>
 		/// The tab fragments sit in this fragment's mainFragment but are added to the activity's fragment manager, so
 		/// they are removed with this view; left there they would be resumed later with no views to show in.
 		/// </summary>
@@ -373,31 +382,40 @@ namespace CALLENEX.Droid.Fragments
 		}
 
 		/// <summary>
-		/// Runs on a timer pool thread, not the UI thread, and stops its own timer so it fires only
-		/// once.
+		/// Runs on a timer pool thread, not the UI thread: it stops its own timer so it fires only
+		/// once, and the buttons are enabled from inside RunOnUiThread.
 		/// </summary>
 		void EnablingButtonsExceptBooks(object sender, ElapsedEventArgs e)
 		{
-			View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Enabled = true;
-			View.FindViewById<Button>(Resource.Id.btnFragJournalPack).Enabled = true;
-			View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
 			(sender as Timer).Stop();
+			Activity.RunOnUiThread(() =>
+			{
+				View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Enabled = true;
+				View.FindViewById<Button>(Resource.Id.btnFragJournalPack).Enabled = true;
+				View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
+			});
 		}
 
 		void EnablingButtonsExceptMagazine(object sender, ElapsedEventArgs e)
 		{
-			View.FindViewById<Button>(Resource.Id.btnFragBooks).Enabled = true;
-			View.FindViewById<Button>(Resource.Id.btnFragJournalPack).Enabled = true;
-			View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
 			(sender as Timer).Stop();
+			Activity.RunOnUiThread(() =>
+			{
+				View.FindViewById<Button>(Resource.Id.btnFragBooks).Enabled = true;
+				View.FindViewById<Button>(Resource.Id.btnFragJournalPack).Enabled = true;
+				View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
+			});
 		}
 
 		void EnablingButtonsExceptJournal(object sender, ElapsedEventArgs e)
 		{
-			View.FindViewById<Button>(Resource.Id.btnFragBooks).Enabled = true;
-			View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Enabled = true;
-			View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
 			(sender as Timer).Stop();
+			Activity.RunOnUiThread(() =>
+			{
+				View.FindViewById<Button>(Resource.Id.btnFragBooks).Enabled = true;
+				View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Enabled = true;
+				View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
+			});
 		}
 
 		/// <summary>
@@ -526,7 +544,7 @@ namespace CALLENEX.Droid.Fragments
 			View.FindViewById<Button>(Resource.Id.btnFragMagazinePack).Enabled = true;
 			View.FindViewById<Button>(Resource.Id.btnFragJournalPack).Enabled = true;
 			// My Books stays disabled and is re-enabled in OnResume when the user comes back, for
-			// example from sign-in.
+			// example from sign-in, or by the OK of the offline dialog below.
 			View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = false;
 
 			App.DataManager.LogEvent("5", null, "0", "0", "0", "3");
@@ -554,7 +572,7 @@ namespace CALLENEX.Droid.Fragments
 					alert.SetMessage(FontHelper.TypefaceMethod(tf, Resources.GetString(Resource.String.noInternetMessage)));
 					alert.SetPositiveButton(FontHelper.TypefaceMethod(tf, Resources.GetString(Resource.String.ok)), (senderAlert, args) =>
 					{
-						return;
+						View.FindViewById<Button>(Resource.Id.btn_fragBooks).Enabled = true;
 					});
 
 					Activity.RunOnUiThread(() =>
@@ -645,6 +663,8 @@ namespace CALLENEX.Droid.Fragments
 					imagePager.Adapter = new BannerImageAdapter(context, banners);
 					imagePager.RequestLayout();
 				});
+				// The timer of an earlier resume is stopped, so only this one turns the pages.
+				timer?.Stop();
 				timer = new Timer();
 				timer.Elapsed -= OnTimedEvent;
 				timer.Elapsed += OnTimedEvent;
